@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace FileViewerTypes
+{
+    public class Vector2
+    {
+        private float X;
+
+        private float Y;
+
+        public int x;
+
+        public int y;
+    }
+
+    public class Vector3
+    {
+        public float X;
+
+        public float Y;
+
+        public float Z;
+
+        public Vector3(float valueX, float valueY, float valueZ)
+        {
+            X = valueX;
+            Y = valueY;
+            Z = valueZ;
+        }
+
+        public Vector3()
+        {
+            Z = 0.0f;
+            Y = 0.0f;
+            X = 0.0f;
+        }
+
+        public static Vector3 Zero()
+        {
+            Vector3 vector = new Vector3(0.0f, 0.0f, 0.0f);
+            return vector;
+        }
+
+        public static Vector3 operator +(Vector3 lhs, Vector3 rhs)
+        {
+            Vector3 result = null;
+            result = new Vector3(lhs.X + rhs.X, lhs.Y + rhs.Y, lhs.Z + rhs.Z);
+            return result;
+        }
+
+        [SpecialName]
+        public static Vector3 op_SubtractionAssignment(Vector3 lhs, Vector3 rhs)
+        {
+            Vector3 result = null;
+            result = new Vector3(lhs.X - rhs.X, lhs.Y - rhs.Y, lhs.Z - rhs.Z);
+            return result;
+        }
+
+        public static Vector3 operator -(Vector3 lhs, Vector3 rhs)
+        {
+            Vector3 result = null;
+            result = new Vector3(lhs.X - rhs.X, lhs.Y - rhs.Y, lhs.Z - rhs.Z);
+            return result;
+        }
+
+        public static double Magnitude(Vector3 v)
+        {
+            double result;
+            double num = Math.Sqrt((double)v.X * v.X + (double)v.Y * v.Y + (double)v.Z * v.Z);
+            result = num;
+            return result;
+        }
+
+        public double Magnitude()
+        {
+            double result;
+            double num = Math.Sqrt((double)X * X + (double)Y * Y + (double)Z * Z);
+            result = num;
+            return result;
+        }
+
+        public Vector3 Cross(Vector3 right)
+        {
+            Vector3 result = null;
+            result = new Vector3((float)((double)Y * right.Z - (double)Z * right.Y), (float)((double)Z * right.X - (double)X * right.Z), (float)((double)X * right.Y - (double)Y * right.X));
+            return result;
+        }
+
+        public static Vector3 Cross(Vector3 left, Vector3 right)
+        {
+            Vector3 result = null;
+            result = new Vector3((float)((double)left.Y * right.Z - (double)left.Z * right.Y), (float)((double)left.Z * right.X - (double)left.X * right.Z), (float)((double)left.X * right.Y - (double)left.Y * right.X));
+            return result;
+        }
+
+        public static Vector3 Normalize(Vector3 vNormal)
+        {
+            double num = 0.0;
+            num = Magnitude(vNormal);
+            vNormal.X = (float)((double)vNormal.X / (float)num);
+            vNormal.Y = (float)((double)vNormal.Y / (float)num);
+            vNormal.Z = (float)((double)vNormal.Z / (float)num);
+            Vector3 result = vNormal;
+            return result;
+        }
+
+        public static Vector3 DivideVectorByScaler(Vector3 vec, float scaler)
+        {
+            Vector3 result = null;
+            result = new Vector3(0.0f, 0.0f, 0.0f);
+            result.X = (float)((double)vec.X / (double)scaler);
+            result.Y = (float)((double)vec.Y / (double)scaler);
+            result.Z = (float)((double)vec.Z / (double)scaler);
+            return result;
+        }
+
+        public static Vector3 operator /(Vector3 vec, float scaler)
+        {
+            Vector3 result = null;
+            result = new Vector3(0.0f, 0.0f, 0.0f);
+            result.X = (float)((double)vec.X / (double)scaler);
+            result.Y = (float)((double)vec.Y / (double)scaler);
+            result.Z = (float)((double)vec.Z / (double)scaler);
+            return result;
+        }
+
+        public static Vector3 operator *(Vector3 lhs, float scaler)
+        {
+            Vector3 result = null;
+            result = new Vector3(lhs.X * scaler, lhs.Y * scaler, lhs.Z * scaler);
+            return result;
+        }
+
+        public static Vector3 operator *(Vector3 lhs, Vector3 rhs)
+        {
+            Vector3 result = null;
+            result = new Vector3((float)((double)lhs.Y * rhs.Z - (double)lhs.Z * rhs.Y), (float)((double)lhs.Z * rhs.X - (double)lhs.X * rhs.Z), (float)((double)lhs.X * rhs.Y - (double)lhs.Y * rhs.X));
+            return result;
+        }
+
+        public float innerProduct(Vector3 v)
+        {
+            float result = (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
+            return result;
+        }
+
+        public float Dot(Vector3 v)
+        {
+            float result = (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
+            return result;
+        }
+
+        public unsafe void Rotate(double* Matrix)
+        {
+            double num = 0.0;
+            double num2 = 0.0;
+            double num3 = 0.0;
+            num = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 3);
+            num2 = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 7);
+            num3 = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 11);
+            X = (float)num;
+            Y = (float)num2;
+            Z = (float)num3;
+        }
+
+        public void Translate(float x, float y, float z)
+        {
+            float num = 0.0f;
+            float num2 = 0.0f;
+            float num3 = 0.0f;
+            num = x;
+            num2 = y;
+            num3 = z;
+            num += X;
+            num2 += Y;
+            num3 += Z;
+            X = num;
+            Y = num2;
+            Z = num3;
+        }
+    }
+
+    public class Vector4
+    {
+        public float X;
+
+        public float Y;
+
+        public float Z;
+
+        public float W;
+
+        public Vector4(float valueX, float valueY, float valueZ, float valueW)
+        {
+            X = valueX;
+            Y = valueY;
+            Z = valueZ;
+            W = valueW;
+        }
+
+        public static Vector4 Zero()
+        {
+            Vector4 vector = new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
+            return vector;
+        }
+    }
+
+    public class Vertex
+    {
+        public Vector3 position;
+
+        public Vector3 normal;
+
+        public int boneIndex;
+
+        public List<int> triIndices;
+
+        public int m_incident;
+
+        public Vertex(float x, float y, float z)
+        {
+            triIndices = new List<int>();
+            position = new Vector3(x, y, z);
+            normal = new Vector3(0.5f, 0.5f, 0.5f);
+            m_incident = 0;
+        }
+
+        public Vertex()
+        {
+            triIndices = new List<int>();
+            position = new Vector3(0.5f, 0.5f, 0.5f);
+            normal = new Vector3(0.5f, 0.5f, 0.5f);
+            m_incident = 0;
+            boneIndex = 0;
+        }
+
+        public int BoneIndex
+        {
+            get
+            {
+                int result = boneIndex;
+                return result;
+            }
+            set
+            {
+                boneIndex = value;
+            }
+        }
+    }
+
+    public class Triangle
+    {
+        public List<int> VertexIndices;
+
+        public List<Vertex> Normals;
+
+        public List<Vector2> TextureCoordinates;
+
+        public Vector3 Normal;
+
+        public Triangle(int a, int b, int c)
+        {
+            VertexIndices = new List<int>();
+            VertexIndices.Add(a);
+            VertexIndices.Add(b);
+            VertexIndices.Add(c);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace OpenGLDemo
+{
+    public class Global
+    {
+        public static gldemoengine GLEngine = new gldemoengine();
+    }
+}

@@ -1,0 +1,972 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PluginInterface;
+using GeometryInterface;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Text;
+
+namespace xplugin
+{
+    public class xplugin : IPlugin
+    {
+        public IModel IModelRef;
+        public IMesh curIMeshRef;
+
+        private int m_MeshCnt = 0;
+        private int m_ObjCnt = 0;
+        public long _lLength;
+        public int _bytesread;
+        public int _version;
+
+        public float[] m_Cur4x4Matrix = null;
+        public StreamReader _reader;
+        public BinaryReader _binreader = null;
+        public FileStream _inStream;
+
+        public bool bSingleHostModel;
+
+
+        public int vertIndexOffset;
+        public int triIndexOffset;
+
+        // necessary
+        public string myType;
+        public string myExtension;
+        public int myExtCount;
+        public string myName;
+        public string myDescription;
+        public string myAuthor;
+        public string myVersion;
+        public IPluginHost myHost;
+
+        private int m_CurBytePosition;
+        private short curToken;
+
+        public virtual IPluginHost GetHost() { return (this.myHost); }
+        public virtual void SetHost(IPluginHost host) { this.myHost = host; }
+
+        public virtual String Type() { return (this.myType); }
+        public virtual String Extension(int i) { return (this.myExtension); }
+        public virtual int ExtensionCount() { return (this.myExtCount); }
+        public virtual String Name() { return (this.myName); }
+        public virtual String Description(int i) { return (this.myDescription); }
+        public virtual String Author() { return (this.myAuthor); }
+        public virtual String Version() { return (this.myVersion); }
+
+        public virtual int BytesRead() { return _bytesread; }
+
+        public virtual int FileSizeBytes() { return (int)_lLength; }
+
+        int m_iFloatSize = 0;
+        bool m_bIsBinFile = false;
+        bool m_bHeaderRead = false;
+        StreamWriter m_DebugFile;
+        StringBuilder m_debugStrBuilder;
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool DoImport(String filePath, List<GeometryInterface.IModel> _IModelList)
+        {
+            bool bRVal = false;
+
+            return bRVal;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool DoImport(String filePath, GeometryInterface.IModel Model)
+        {
+            bool bRVal = true;  //(..f this XFILE import function is being called; then it must have been Selected for import manually by user.)
+
+            m_iFloatSize = 0;
+            m_bIsBinFile = false;
+
+            m_bHeaderRead = false;
+            m_ObjCnt = 0;
+            m_MeshCnt = 0;
+
+            bSingleHostModel = true;
+
+            IModelRef = Model;
+            IModelRef.FullFilePath = filePath;
+            curIMeshRef = null;
+
+            _bytesread = 0;
+
+            _reader = new StreamReader(filePath);
+
+            if (!ReadXFileHeader())
+                MessageBox.Show("\n Aborting Operation! Due to x file header not conforming to format specification.", "Corrupt FileHeader XFILE Import MESSAGE",
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+
+            if (!m_bIsBinFile)
+            {
+                ReadTextXFile();
+                _reader.Close();
+            }
+            else
+            {
+                MessageBox.Show("\n Binary X File not fully supported Yet.", "XFILE Import MESSAGE",
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                _reader.Close();
+            }
+
+            if (_reader != null) _reader.Dispose();
+            _reader = null;
+
+            bRVal = true;
+
+            return bRVal;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool DoExport(String filePath, List<GeometryInterface.IModel> _IModelList)
+        {
+            bool bRVal = false;
+
+            return bRVal;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool DoExport(String filePath, GeometryInterface.IModel Model)
+        {
+            MessageBox.Show("DirectX X file exporter not implemented yet ", "xplugin DoExport");
+
+            bool bRVal = true;
+
+            return bRVal;
+        }
+
+
+        public virtual void Initialize()
+        {
+            _bytesread = 0;
+
+            myType = "import";
+
+            myExtension = ".x";
+            myExtCount = 1;
+            myName = "DirectX X Plugin";
+            myDescription = "DirectX X file";
+            myAuthor = "Belvodex Rentato";
+            myVersion = "1.0.1";
+            myHost = null;
+            bSingleHostModel = false;
+        }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    private bool ReadRecordBearingTokens()
+        {
+            string tokenName = null;
+
+            curToken = (short)(_binreader.ReadUInt16());
+            m_CurBytePosition = m_CurBytePosition + 2;
+
+            if (1 == curToken)
+            {
+                tokenName = GetTokenName();
+                if (!string.IsNullOrEmpty(tokenName))
+                {
+                    if (TokenNameIsTemplateId(tokenName) != 0)
+                    {
+                        ++m_ObjCnt;
+                        ProcessObject(tokenName);
+                    }
+                }
+            }
+
+            return false;
+        }
+
+
+    private string GetTokenName()
+        {
+            StringBuilder bldr = null;
+
+            // Get the length of token name
+            int nameLength = 0;
+
+            nameLength = _binreader.ReadInt32();
+
+            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+            if (nameLength > 255)
+            {
+                return null;
+            }
+
+            bldr = new StringBuilder();
+            int ch = bldr.EnsureCapacity(255 + 1);
+
+            // Read token name
+            for (int i = 0; i + 1 < nameLength + 1; ++i)
+            {
+                char curChar = _binreader.ReadChar();
+
+                m_CurBytePosition = (int)(m_CurBytePosition + 1);
+
+                string dummyStr = curChar.ToString();
+
+                bldr.Append(dummyStr);
+            }
+                        
+            Char[] strChar = bldr.ToString().ToCharArray();
+            return new string(strChar);
+        }
+
+
+    int TokenNameIsTemplateId(String token)
+        {
+            return (token.Equals("Frame") ||
+                     token.Equals("FrameTransformMatrix") ||
+                     token.Equals("MeshMaterialList") ||
+                     token.Equals("MeshNormals") ||
+                     token.Equals("MeshTextureCoords") ||
+                     token.Equals("TextureFilename") ||
+                     token.Equals("Material") ||
+                     token.Equals("Mesh")) ? 1 : 0;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ProcessObject(String ObjectID)
+        {
+            StringBuilder name  = null;
+            String meshName = null;
+            StringBuilder defaultName = null;
+
+            name = null;
+
+            if (ObjectID.Equals("Mesh")
+                    && !ReadRecordBearingTokens())
+            {
+
+                if (curToken == 10)
+                {
+                    ++Module1.bb;
+                    defaultName = new StringBuilder("Mesh");
+                    defaultName.Append(Module1.bb);
+                    meshName = defaultName.ToString();
+                }
+
+                else if (2 == curToken)
+                {
+                    ++Module1.bb;
+                    name = new StringBuilder("Mesh");
+                    name.Append(Module1.bb);
+
+                    meshName = name.ToString();
+                }
+                else
+                {
+                    MessageBox.Show("Unexpected curToken Processing Mesh = " + curToken, "ProcessObject");
+                    return false;
+                }
+
+                ReadMeshBin(meshName);
+            }
+
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ReadMeshBin(String meshName)
+        {
+            System.Collections.Generic.List<int> vectorIndices = null;
+            int vectorSize = 0, vertCnt = 0;
+            GeometryInterface.IMesh meshRef = null;
+
+            int index1, index2, index3;
+
+            int numVertices = IModelRef.VertexCount;
+            int numFaces = 0;
+            int j, k;
+
+            curToken = (short)(_binreader.ReadUInt16());
+            m_CurBytePosition = m_CurBytePosition + 2;
+
+            meshRef = IModelRef.GetMesh(meshName);
+
+            if (meshRef == null)
+            {
+                meshRef = IModelRef.CreateMesh();
+                IModelRef.AddMesh(meshRef);
+                meshRef.Name = meshName;
+                ++m_MeshCnt;
+            }
+
+            curIMeshRef = meshRef;
+
+            if (6 == curToken)
+            {
+                int num_float_tokens = 0;
+
+                vertCnt = 0;
+                vertCnt = _binreader.ReadInt32();
+                m_CurBytePosition = m_CurBytePosition + 4;
+
+                float vreal_0, vreal_1, vreal_2;
+
+                num_float_tokens = _binreader.ReadInt32();
+                m_CurBytePosition = m_CurBytePosition + 4;
+
+                curToken = (short)(_binreader.ReadUInt16());
+                 m_CurBytePosition = m_CurBytePosition + 2;
+
+                if (7 == curToken)
+                {
+                    int num_float_bits = 0;
+
+                    num_float_bits = _binreader.ReadInt32();
+
+                    m_CurBytePosition = m_CurBytePosition + 4;
+
+                    // Assuming float data
+                    for (int m = 0; m < num_float_tokens; ++m)
+                    {
+                        vreal_2 = _binreader.ReadSingle();
+                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                        vreal_1 = _binreader.ReadSingle();
+                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                        vreal_0 = _binreader.ReadSingle();
+                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                        // convert to left handed coordinates
+                        IModelRef.AddVertex(vreal_2, -vreal_0, vreal_1, 0);
+                    }
+                }
+            }
+
+            j = 0;
+            k = 0;
+
+            curToken = (short)(_binreader.ReadUInt16());
+            m_CurBytePosition = m_CurBytePosition + 2;
+
+            if (6 == curToken)
+            {
+                int numFloatTokens = 0;
+                int numFloats = 0;
+
+                numFloats = _binreader.ReadInt32();
+                m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                numFloatTokens = _binreader.ReadInt32();
+                m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                for (j = 0; j < numFloatTokens; ++j)
+                {
+                    int curNumVertices = _binreader.ReadInt32();
+                    m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                    vectorIndices = new System.Collections.Generic.List<int>();
+
+                    for (k = 0; k < curNumVertices; ++k)
+                    {
+                        int curIndex = _binreader.ReadInt32();
+                        m_CurBytePosition = (int)(m_CurBytePosition + 4);
+
+                        vectorIndices.Add(curIndex);
+                    }
+
+                    numFaces = 1;
+                    vectorSize = vectorIndices.Count - 2;
+
+                    for (int n = 0; n < vectorSize; ++n)
+                    {
+                        index1 = vectorIndices[0] + numVertices;
+                        index2 = vectorIndices[numFaces] + numVertices;
+                        index3 = vectorIndices[numFaces + 1] + numVertices;
+
+                        IModelRef.SetDuplicateVert( index1, IModelRef.TriangleCount );
+                        IModelRef.SetDuplicateVert( index2, IModelRef.TriangleCount );
+                        IModelRef.SetDuplicateVert( index3, IModelRef.TriangleCount );
+
+                        curIMeshRef.AddTriangle(0, index1, index2, index3);
+                        IModelRef.AddTriangle(index1, index2, index3);
+
+                        ++numFaces;
+                    }
+                }
+            }
+
+            bool bOut = true;
+            return bOut;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+            private bool ReadXFileHeader()
+        {
+            String headXLine = null;
+
+            headXLine = _reader.ReadLine();
+
+            if (headXLine[0] != 'x' || headXLine[1] != 'o' || headXLine[2] != 'f' || headXLine[3] != ' ')
+            {
+                return false;
+            }
+
+            char[] tmpCharBuf = new char[4];
+            _reader.Read(tmpCharBuf, 0, 4);
+
+            if (headXLine[8] == 't' && headXLine[9] == 'x' && headXLine[10] == 't' && headXLine[11] == ' ')
+            {
+                m_bIsBinFile = false;
+            }
+            else if (headXLine[8] == 'b' && headXLine[9] == 'i' && headXLine[10] == 'n' && headXLine[11] == ' ')
+            {
+                m_bIsBinFile = true;
+            }
+
+            if (headXLine[12] != '0' || headXLine[13] != '0')
+            {
+                return false;
+            }
+
+            if (!(headXLine[14] == '6' || headXLine[14] == '3'))
+            {
+                return false;
+            }
+            else if (headXLine[14] == '6' && headXLine[15] == '4')
+            {
+                m_iFloatSize = 64;
+                m_bHeaderRead = true;
+            }
+            else if (headXLine[14] == '3' && headXLine[15] == '2')
+            {
+                m_iFloatSize = 32;
+                m_bHeaderRead = true;
+            }
+            else return false;
+
+            return true;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ReadBinXFile()
+        {
+            bool bRval = false;
+
+            _inStream = new FileStream(IModelRef.FullFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            _binreader = new BinaryReader(_inStream);
+
+            _lLength = _inStream.Length;
+
+            m_CurBytePosition = 0;
+            while (m_CurBytePosition < _lLength)
+            {
+                try
+                {
+                    ReadRecordBearingTokens();
+                }
+                catch (Exception)
+                {
+                    m_ObjCnt = 0;
+                    break;
+                }
+                continue;
+            }
+
+            _binreader.Close();
+            if ( _binreader != null ) _binreader.Dispose();
+            _binreader = null;
+
+            if (m_ObjCnt == 0)
+                bRval = false;
+            else
+                bRval = true;
+
+            return bRval;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ReadObjectTxt(String[] line)
+        {
+            bool bRval = true;
+
+            if (line[0].Equals("Frame"))
+            {
+            }
+            else if (line[0].Equals("FrameTransformMatrix"))
+            {
+                ReadFrameTransformMatrix(line);
+            }
+            else if (line[0].Equals("template"))
+            {
+            }
+            else if (line[0].Equals("Mesh"))
+            {
+                bRval = ReadMesh(line);
+            }
+            else if (line[0].Equals("MeshNormals"))
+            {
+            }
+            else if (line[0].Equals("MeshMaterialList"))
+            {
+            }
+            else if (line[0].Equals("MeshTextureCoords"))
+            {
+                ReadMeshTextureCoords();
+            }
+            else if (line[0].Equals("Material"))
+            {
+                ReadMaterial(line);
+            }
+
+
+            return bRval;
+        }
+
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ReadTextXFile()
+        {
+            String[] line = null;
+            int firstChar;
+            String firstStr = null;
+
+
+            while (!_reader.EndOfStream)
+            {
+                line = ReadLineTokens();
+
+                if (line != null)
+                {
+                    firstStr = line[0];
+
+                    firstChar = (int) firstStr[0];
+
+                    switch ((char)firstChar)
+                    {
+                        case 'F':
+                        case 'M':
+                            ReadObjectTxt(line);
+                            break;
+                    }
+                }
+            }
+
+            if (m_Cur4x4Matrix != null)
+            {
+                m_Cur4x4Matrix = null;
+            }
+
+            return true;
+        }
+
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ReadMesh(String[] line)
+        {
+            int numVertices = 0;
+            int numVertIndices = 0;
+            int numFaces = 0;
+
+            int i = 0, j = 0;
+
+            String[] v1 = null;
+            String[] v2 = null;
+
+            String meshName = null;
+            IMesh rPODMesh;
+
+            int index1, index2, index3;
+
+
+            meshName = null;
+            rPODMesh = null;
+            v1 = null;  //data lines
+            v2 = null;
+
+            if (line.Length > 3)
+            {
+                return false;
+            }
+
+            if (line.Length == 2)
+            {
+                if (line[0].Equals("Mesh"))
+                {
+                    if (line[1].Equals("{"))
+                    {
+                        meshName = "NoName";
+                    }
+                    else
+                    {
+                        meshName = line[1];
+
+                        ReadLineTokens();
+                    }
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+            //..
+            //..  Process line of length 3
+            if (line.Length == 3)
+            {
+                if (line[0].Equals("Mesh") && line[2].Equals("{"))
+                {
+                    meshName = line[1];
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+
+            // see if mesh exists
+            rPODMesh = IModelRef.GetMesh(meshName);
+
+            if (rPODMesh == null)
+            {
+                rPODMesh = IModelRef.CreateMesh();
+                IModelRef.AddMesh(rPODMesh);
+                rPODMesh.Name = meshName;
+                m_MeshCnt += 1;
+            }
+
+            curIMeshRef = rPODMesh;
+            vertIndexOffset = IModelRef.VertexCount;
+            triIndexOffset = IModelRef.TriangleCount;
+
+            //..               VERTICES
+            ////////////////////////////////////////////////
+
+            line = ReadLineTokens();        //..read num_vertices
+
+            numVertices = int.Parse(line[0]);
+
+            for (i = 0; i < numVertices; i++)
+            {
+                v1 = ReadLineTokens();      //..read vertices
+
+                float v0, v1f, v2f;
+                v0 = (float)(double.Parse(v1[0]));
+                v1f = (float)(double.Parse(v1[1]));
+                v2f = (float)(double.Parse(v1[2]));
+
+                //..vertex expected in x y then z
+
+                IModelRef.AddVertex(v0, -v2f, v1f, 0);   //..convert to left handed coordinates
+                IModelRef.AddTVertex(-1, 0.5f, 0.5f, 0.5f);     //..initial texture color
+            }
+
+
+            //..               FACES
+            ////////////////////////////////////////////////
+
+            line = ReadLineTokens();        //..read num_face_vertices
+
+            numVertIndices = int.Parse(line[0]);
+
+            // Get faces
+            //
+            for (i = 0; i < numVertIndices; i++)
+            {
+                v2 = ReadLineTokens();      //..read faces
+
+                numFaces = int.Parse(v2[0]);
+
+                int numTris = numFaces - 2;
+
+                j = 2;
+                for (int u0 = 0; u0 < numTris; u0++)
+                {
+                    index1 = int.Parse(v2[1]) + vertIndexOffset;  //..vertIndexOffset  = index into vertices array 
+                    index2 = int.Parse(v2[j]) + vertIndexOffset;
+                    index3 = int.Parse(v2[j + 1]) + vertIndexOffset;
+
+                    IModelRef.SetDuplicateVert(index1, IModelRef.TriangleCount);
+                    IModelRef.SetDuplicateVert(index2, IModelRef.TriangleCount);
+                    IModelRef.SetDuplicateVert(index3, IModelRef.TriangleCount);                    
+
+                    curIMeshRef.AddTriangle(0, index1, index2, index3);  //..add tri to Mesh
+                    IModelRef.AddTriangle(index1, index2, index3);  //..add tri to Model
+                    j += 1;
+                }
+            }
+
+            return true;
+        }
+
+        private void ReadMeshTextureCoords()
+        {
+            int i;
+
+            String[] v1 = null;
+            String[] line = null;
+
+
+            line = ReadLineTokens();        //..read number of texture coords
+            int numTexCoords = int.Parse(line[0]);
+
+            float v0;   //..for xfile vertex floats
+            float v1f;
+
+            for (i = 0; i < numTexCoords; i++)
+            {
+
+                v1 = ReadLineTokens();      //..read tex-coords
+
+                v0 = (float)double.Parse(v1[0]);  //..convert dbl to float
+                v1f = (float)(1.0 - (float)double.Parse(v1[1]));  //..must convert dbl in x file to float
+
+                if (m_Cur4x4Matrix != null)
+                {
+                    if (m_Cur4x4Matrix[14] > (-50) && m_Cur4x4Matrix[14] < (-49))  //. mirror transform
+                    {
+                        v1f = (float)double.Parse(v1[1]);
+                    }
+                }
+
+                IModelRef.AddTVertex(vertIndexOffset + i, v0, -v1f, 0);
+            }
+
+        }
+
+        private void ReadFrameTransformMatrix(String[] line)
+        {
+            int j, i, k;
+
+            String[] v1 = null;
+            String[] v2;
+            String[] v3 = null;
+
+            m_Cur4x4Matrix = new float[16];
+            i = 0;
+
+            if (line.Length == 1)
+            {
+                v1 = ReadLineTokens();
+
+                if (v1.Length == 1 && v1[0].Equals("{"))
+                {
+                    while (i < 16)       //just read the  4X4 matix
+                    {
+                        v2 = ReadLineTokens();
+                        for (k = 0; k < v2.Length; k++)
+                        {
+                            m_Cur4x4Matrix[i] = (float)(double.Parse(v2[k]));
+                            ++i;
+                        }
+                    }
+                }
+            }
+            else if (line.Length == 2)
+            {
+                if (line[1].Equals("{"))
+                {
+                    while (i < 16)       //just read the  4X4 matix
+                    {
+                        v3 = ReadLineTokens();
+
+                        for (j = 0; j < v3.Length; j++)
+                        {
+                            m_Cur4x4Matrix[i] = (float)double.Parse(v3[j]);   //converting to float
+                            ++i;
+                        }
+                    }
+                }
+            }
+            else
+            {
+                MessageBox.Show("\n ReadFrameTransformMatrix : !the4x4Matrix->Length == 16 " + line.Length, 
+                    "xplugin::ReadFrameTransformMatrix MESSAGE", MessageBoxButtons.OK);
+            }
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private bool ReadMaterial(String[] line)
+        {
+            String matName = null;
+            IMaterial podMaterial = null;
+            String[] v0 = null;
+
+            String[] v1 = null;
+            String[] v2 = null;
+            String[] v3 = null;
+            String[] v4 = null;
+
+            String filename = null;
+            String[] filelinetest = null;
+            String filepath = null;
+            System.IO.FileInfo info;
+            String podModel;
+            String podDirectory;
+            String texFilename;
+
+            ITexture tx;
+
+            matName = null;
+            podMaterial = null;
+            v0 = null;
+
+            if (curIMeshRef == null)
+            {
+                MessageBox.Show("\n DXID_MATERIAL : curIMeshRef == nullptr ", 
+                       "xplugin::ReadMaterial MESSAGE", MessageBoxButtons.OK );
+
+                return false;
+            }
+
+            if (line == null)
+            {
+                MessageBox.Show("\n DXID_MATERIAL : line != nullptr ", 
+                    "xplugin::ReadMaterial MESSAGE", MessageBoxButtons.OK);
+
+                return false;
+            }
+
+            if (line.Length > 3)
+            {
+                return false;
+            }
+
+            if (line.Length == 1 && line[0].Equals("Material"))
+            {
+                v0 = ReadLineTokens();
+                if (!v0[0].Equals("{"))
+                {
+                    return false;
+                }
+
+                matName = "NoMatName" + Module1.ba++;
+            }
+
+            if (line.Length == 2)
+            {
+                if (line[0].Equals("Material") && line[1].Equals("{"))
+                {
+                    matName = "NoMatName" + Module1.ba++;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+            if (line.Length == 3)
+            {
+                if (line[0].Equals("Material") && line[2].Equals("{"))
+                {
+                    matName = line[1];
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+            podMaterial = curIMeshRef.CreateMaterial();
+            podMaterial.Name = matName;
+
+            v1 = ReadLineTokens();
+            v2 = ReadLineTokens();
+            v3 = ReadLineTokens();
+            v4 = ReadLineTokens();
+
+            podMaterial.SetAmbientColor((float)(double.Parse(v1[0])), (float)(double.Parse(v1[1])), (float)(double.Parse(v1[2])));
+            podMaterial.SetDiffuseColor((float)(double.Parse(v1[0])), (float)(double.Parse(v1[1])), (float)(double.Parse(v1[2])));
+            podMaterial.SetSpecularColor((float)(double.Parse(v3[0])), (float)(double.Parse(v3[1])), (float)(double.Parse(v3[2])));
+            podMaterial.SetEmissiveColor((float)(double.Parse(v4[0])), (float)(double.Parse(v4[1])), (float)(double.Parse(v4[2])));
+
+            v0 = ReadLineTokens();
+
+            // Read texture if it exists as well
+            if (v0 != null && v0[0].Equals("TextureFilename"))
+            {
+                if (v0.Length > 2)
+                    filename = v0[2];
+                else if (v0.Length == 2)
+                {
+                    filelinetest = ReadLineTokens();
+                    filename = filelinetest[0];
+                }
+
+                // Combine with model directory to get full path.
+                podModel = IModelRef.FullFilePath;
+
+                info = new System.IO.FileInfo(podModel);
+                podDirectory = info.DirectoryName;
+
+                filepath = podDirectory;
+
+                texFilename = filepath + @"\" + filename;
+                              
+                tx = podMaterial.CreateTexture();
+                tx.FullFilePath = texFilename;
+            }
+
+            return true;
+        }
+
+
+        // Reads the next non-empty line and splits it into tokens
+        private String[] ReadLineTokens()
+        {
+            int i = 0;
+
+            System.Collections.Generic.List<String> tmpStr = null;
+            String readline = null;
+            String[] v2 = null;
+            String[] v1 = null;
+
+            char[] delim;
+            String delims = null;
+
+            readline = null;
+            v2 = null;
+            v1 = null;
+            tmpStr = null;
+            readline = null;
+
+            while (string.IsNullOrEmpty(readline))
+            {
+                readline = _reader.ReadLine();
+                if (_reader.EndOfStream)
+                {
+                    return null;
+                }
+            }
+
+            v1 = null;
+
+            delims = " ,;\t\"";
+            delim = delims.ToCharArray();
+
+            v2 = readline.Split(delim);
+
+            tmpStr = new System.Collections.Generic.List<String>();
+            for (i = 0; i < v2.Length; ++i)
+            {
+                if (v2[i] != "")
+                {
+                    tmpStr.Add(v2[i]);
+                }
+            }
+
+            if (tmpStr.Count > 0)
+            {
+                v1 = tmpStr.ToArray();
+            }
+
+            return v1;
+        }
+
+    }
+}

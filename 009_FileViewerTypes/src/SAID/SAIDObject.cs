@@ -1,0 +1,18 @@
+namespace SAID
+{
+    public unsafe class SAIDObject
+    {
+        public SAIDObject() 
+        {
+        }
+        ~SAIDObject()
+        {
+            Release();
+        }
+        public void Release()
+        {
+        }
+    }
+
+
+}
