@@ -43,6 +43,14 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 	public virtual string Version() { return myVersion;}
 	public virtual int BytesRead() { return _bytesread;}
 	public virtual int FileSizeBytes() { return (int)_lLength; }
+	public virtual bool DoImport(string filePath, List<IModel> _IModelList)
+	{
+		throw new NotImplementedException("issue 4: Import .3ds");
+	}
+	public virtual bool DoImport(string filePath, IModel Model)
+	{
+		throw new NotImplementedException("issue 4: Import .3ds");
+	}
 	public virtual bool DoExport(string filePath, List<IModel> _IModelList) { return false; }
 	public virtual bool DoExport(string filePath, IModel Model)
 	{

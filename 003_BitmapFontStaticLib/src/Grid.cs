@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 
 using FileViewerTypes;
-using AxisIconControl;
 
 public class Grid
 {
@@ -195,14 +194,14 @@ public class Grid
 
         double i = 0.0, j = 0.0, k = 0.0;
 
-        GL.glDisable(GL.GL_LIGHTING);
-        GL.glDisable(GL.GL_LINE_SMOOTH);
-        GL.glDisable(GL.GL_TEXTURE_2D);
+        Module1.glDisable(Module1.GL_LIGHTING);
+        Module1.glDisable(Module1.GL_LINE_SMOOTH);
+        Module1.glDisable(Module1.GL_TEXTURE_2D);
  
-        GL.glLineWidth(1.0f);
+        Module1.glLineWidth(1.0f);
         
         // set up latitude and longitude lines parallel to Y-Z and X-Z plane
-        GL.glBegin(GL.GL_LINES);
+        Module1.glBegin(Module1.GL_LINES);
 
         // these for-loops starting at center and moving left to right/bottom to top
         //  
@@ -215,23 +214,23 @@ public class Grid
             {
                 if (i <= 1.0e-6f && i > -1.0e-6f)
                 {
-                    GL.glColor3f(m_GridColor.X, m_GridColor.Y, m_GridColor.Z);
+                    Module1.glColor3f(m_GridColor.X, m_GridColor.Y, m_GridColor.Z);
                     mgridcounter = 0;
                 }
                 else if (mgridcounter == m_fNumSubGridsPerMajGrid)
                 {
-                    GL.glColor3f(m_MajGridColor.X, m_MajGridColor.Y, m_MajGridColor.Z);
+                    Module1.glColor3f(m_MajGridColor.X, m_MajGridColor.Y, m_MajGridColor.Z);
                     mgridcounter = 0;
                 }
                 else
                 {
-                    GL.glColor3f(m_SubGridColor.X, m_SubGridColor.Y, m_SubGridColor.Z);
+                    Module1.glColor3f(m_SubGridColor.X, m_SubGridColor.Y, m_SubGridColor.Z);
                 }
 
-                GL.glVertex3f(-(float)axislinewidth, 0.0f, (float)i);	// -y to y
-                GL.glVertex3f((float)axislinewidth, 0.0f, (float)i);
-                GL.glVertex3f((float)i, 0.0f, -(float)axislinewidth);	// left to right
-                GL.glVertex3f((float)i, 0.0f, (float)axislinewidth);
+                Module1.glVertex3f(-(float)axislinewidth, 0.0f, (float)i);	// -y to y
+                Module1.glVertex3f((float)axislinewidth, 0.0f, (float)i);
+                Module1.glVertex3f((float)i, 0.0f, -(float)axislinewidth);	// left to right
+                Module1.glVertex3f((float)i, 0.0f, (float)axislinewidth);
                 mgridcounter++;
             }
         }
@@ -245,23 +244,23 @@ public class Grid
             {
                 if (j <= 1.0e-6f && j > -1.0e-6f)
                 {
-                    GL.glColor3f(m_GridColor.X, m_GridColor.Y, m_GridColor.Z);
+                    Module1.glColor3f(m_GridColor.X, m_GridColor.Y, m_GridColor.Z);
                     mgridcounter = 0;
                 }
                 else if (mgridcounter == m_fNumSubGridsPerMajGrid)
                 {
-                    GL.glColor3f(m_MajGridColor.X, m_MajGridColor.Y, m_MajGridColor.Z);
+                    Module1.glColor3f(m_MajGridColor.X, m_MajGridColor.Y, m_MajGridColor.Z);
                     mgridcounter = 0;
                 }
                 else
                 {
-                    GL.glColor3f(m_SubGridColor.X, m_SubGridColor.Y, m_SubGridColor.Z);
+                    Module1.glColor3f(m_SubGridColor.X, m_SubGridColor.Y, m_SubGridColor.Z);
                 }
 
-                GL.glVertex3f(-(float)axislinewidth, (float)j, 0.0f);	// -y to y
-                GL.glVertex3f((float)axislinewidth, (float)j, 0.0f);
-                GL.glVertex3f((float)j, -(float)axislinewidth, 0.0f);	// left to right
-                GL.glVertex3f((float)j, (float)axislinewidth, 0.0f);
+                Module1.glVertex3f(-(float)axislinewidth, (float)j, 0.0f);	// -y to y
+                Module1.glVertex3f((float)axislinewidth, (float)j, 0.0f);
+                Module1.glVertex3f((float)j, -(float)axislinewidth, 0.0f);	// left to right
+                Module1.glVertex3f((float)j, (float)axislinewidth, 0.0f);
                 mgridcounter++;
             }
         }
@@ -275,30 +274,30 @@ public class Grid
             {
                 if (k <= 1.0e-6f && k > -1.0e-6f)
                 {
-                    GL.glColor3f(m_GridColor.X, m_GridColor.Y, m_GridColor.Z);
+                    Module1.glColor3f(m_GridColor.X, m_GridColor.Y, m_GridColor.Z);
                     mgridcounter = 0;
                 }
                 else if (mgridcounter == m_fNumSubGridsPerMajGrid)
                 {
-                    GL.glColor3f(m_MajGridColor.X, m_MajGridColor.Y, m_MajGridColor.Z);
+                    Module1.glColor3f(m_MajGridColor.X, m_MajGridColor.Y, m_MajGridColor.Z);
                     mgridcounter = 0;
                 }
                 else
                 {
-                    GL.glColor3f(m_SubGridColor.X, m_SubGridColor.Y, m_SubGridColor.Z);
+                    Module1.glColor3f(m_SubGridColor.X, m_SubGridColor.Y, m_SubGridColor.Z);
                 }
 
-                GL.glVertex3f(0.0f, -(float)axislinewidth, (float)k);	// -y to y
-                GL.glVertex3f(0.0f, (float)axislinewidth, (float)k);
-                GL.glVertex3f(0.0f, (float)k, -(float)axislinewidth);	// left to right
-                GL.glVertex3f(0.0f, (float)k, (float)axislinewidth);
+                Module1.glVertex3f(0.0f, -(float)axislinewidth, (float)k);	// -y to y
+                Module1.glVertex3f(0.0f, (float)axislinewidth, (float)k);
+                Module1.glVertex3f(0.0f, (float)k, -(float)axislinewidth);	// left to right
+                Module1.glVertex3f(0.0f, (float)k, (float)axislinewidth);
                 mgridcounter++;
             }
         }
 
-        GL.glEnd();
-        GL.glEnable(GL.GL_TEXTURE_2D);
-        GL.glEnable(GL.GL_LIGHTING);
+        Module1.glEnd();
+        Module1.glEnable(Module1.GL_TEXTURE_2D);
+        Module1.glEnable(Module1.GL_LIGHTING);
     }
 
 

@@ -47,8 +47,8 @@ public enum glViewportProjection : int	// Viewport ProjectionModes
 
 public enum CameraState : int
 {
-    Off,
-    ZoomOn,
-    RotationOn,
-    PanOn
+    None,
+    Zoom,
+    Rotate,
+    Pan
 };

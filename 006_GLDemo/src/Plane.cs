@@ -24,26 +24,26 @@ public class Plane
     }
     public void DrawNormal()
     {
-        OglDelegates.glDisable(OglCons.GL_LIGHTING);
-        OglDelegates.glEnable(OglCons.GL_LINE_SMOOTH);
-        OglDelegates.glDisable(OglCons.GL_TEXTURE_2D);
-        OglDelegates.glLineWidth(2.0f);
-        OglDelegates.glBegin(OglCons.GL_LINES);
-        OglDelegates.glColor3f(1.0f, 1.0f, 0.0f);
-        OglDelegates.glVertex3f((float)Position.X, (float)Position.Z, (float)Position.Y);
-        OglDelegates.glVertex3f((float)(Normal.X * 10.0 + Position.X), (float)(Normal.Z * 10.0 + Position.Z), (float)(Normal.Y * 10.0 + Position.Y));
-        OglDelegates.glEnd();
-        OglDelegates.glEnable(OglCons.GL_LIGHTING);
-        OglDelegates.glDisable(OglCons.GL_LINE_SMOOTH);
-        OglDelegates.glEnable(OglCons.GL_TEXTURE_2D);
+        Module1.glDisable(Module1.GL_LIGHTING);
+        Module1.glEnable(Module1.GL_LINE_SMOOTH);
+        Module1.glDisable(Module1.GL_TEXTURE_2D);
+        Module1.glLineWidth(2.0f);
+        Module1.glBegin(Module1.GL_LINES);
+        Module1.glColor3f(1.0f, 1.0f, 0.0f);
+        Module1.glVertex3f((float)Position.X, (float)Position.Z, (float)Position.Y);
+        Module1.glVertex3f((float)(Normal.X * 10.0 + Position.X), (float)(Normal.Z * 10.0 + Position.Z), (float)(Normal.Y * 10.0 + Position.Y));
+        Module1.glEnd();
+        Module1.glEnable(Module1.GL_LIGHTING);
+        Module1.glDisable(Module1.GL_LINE_SMOOTH);
+        Module1.glEnable(Module1.GL_TEXTURE_2D);
     }
     public void Draw()
     {
-        OglDelegates.glDisable(OglCons.GL_LIGHTING);
-        OglDelegates.glEnable(OglCons.GL_LINE_SMOOTH);
-        OglDelegates.glDisable(OglCons.GL_TEXTURE_2D);
-        OglDelegates.glEnable(OglCons.GL_COLOR_MATERIAL);
-        OglDelegates.glLineWidth(1.0f);
+        Module1.glDisable(Module1.GL_LIGHTING);
+        Module1.glEnable(Module1.GL_LINE_SMOOTH);
+        Module1.glDisable(Module1.GL_TEXTURE_2D);
+        Module1.glEnable(Module1.GL_COLOR_MATERIAL);
+        Module1.glLineWidth(1.0f);
         float zoom = 5.0f;
            
         float yarr;
@@ -52,7 +52,7 @@ public class Plane
         yarr = Position.Z;
         zarr = Position.Y;
 
-        OglDelegates.glPushMatrix();
+        Module1.glPushMatrix();
 
         if (axesAlignment == AXES_XYZ)
         {
@@ -62,45 +62,45 @@ public class Plane
         }
         else if (axesAlignment == AXES_XZY)
         {
-            OglDelegates.glRotatef(90.0f, 1.0f, 0.0f, 0.0f);
+            Module1.glRotatef(90.0f, 1.0f, 0.0f, 0.0f);
             x = Position.X;
             yarr = Position.Y;
             zarr = -Position.Z;
         }
         else if (axesAlignment == AXES_YZX)
         {
-            OglDelegates.glRotatef(-90.0f, 0.0f, 0.0f, 1.0f);
+            Module1.glRotatef(-90.0f, 0.0f, 0.0f, 1.0f);
             x = -Position.Z;
             yarr = Position.X;
             zarr = Position.Y;
         }
               
-        OglDelegates.glEnable(OglCons.GL_BLEND);
-        OglDelegates.glBlendFunc(OglCons.GL_SRC_ALPHA, OglCons.GL_ONE_MINUS_SRC_ALPHA);
-        OglDelegates.glColor4f(1, 0, 1, 0.2f);
-        OglDelegates.glBegin(OglCons.GL_QUADS);
-        OglDelegates.glVertex3f((float)(x - zoom), yarr, (float)(zarr - zoom));
-        OglDelegates.glVertex3f((float)(x - zoom), yarr, (float)(zarr + zoom));
-        OglDelegates.glVertex3f((float)(x + zoom), yarr, (float)(zarr + zoom));
-        OglDelegates.glVertex3f((float)(x + zoom), yarr, (float)(zarr - zoom));
-        OglDelegates.glEnd();
-        OglDelegates.glDisable(OglCons.GL_BLEND);
-        OglDelegates.glColor3f(1.0f, 0.0f, 0.0f);
+        Module1.glEnable(Module1.GL_BLEND);
+        Module1.glBlendFunc(Module1.GL_SRC_ALPHA, Module1.GL_ONE_MINUS_SRC_ALPHA);
+        Module1.glColor4f(1, 0, 1, 0.2f);
+        Module1.glBegin(Module1.GL_QUADS);
+        Module1.glVertex3f((float)(x - zoom), yarr, (float)(zarr - zoom));
+        Module1.glVertex3f((float)(x - zoom), yarr, (float)(zarr + zoom));
+        Module1.glVertex3f((float)(x + zoom), yarr, (float)(zarr + zoom));
+        Module1.glVertex3f((float)(x + zoom), yarr, (float)(zarr - zoom));
+        Module1.glEnd();
+        Module1.glDisable(Module1.GL_BLEND);
+        Module1.glColor3f(1.0f, 0.0f, 0.0f);
         //# draw lines: boundary of plane 
-        OglDelegates.glBegin(OglCons.GL_LINES);
-        OglDelegates.glVertex3f((float)(x - zoom), yarr, (float)(zarr - zoom));
-        OglDelegates.glVertex3f((float)(x - zoom), yarr, (float)(zarr + zoom));
-        OglDelegates.glVertex3f((float)(x + zoom), yarr, (float)(zarr - zoom));
-        OglDelegates.glVertex3f((float)(x + zoom), yarr, (float)(zarr + zoom));
-        OglDelegates.glVertex3f((float)(x - zoom), yarr, (float)(zarr - zoom));
-        OglDelegates.glVertex3f((float)(x + zoom), yarr, (float)(zarr - zoom));
-        OglDelegates.glVertex3f((float)(x - zoom), yarr, (float)(zarr + zoom));
-        OglDelegates.glVertex3f((float)(x + zoom), yarr, (float)(zarr + zoom));
-        OglDelegates.glEnd();
-        OglDelegates.glPopMatrix();
-        OglDelegates.glEnable(OglCons.GL_LIGHTING);
-        OglDelegates.glDisable(OglCons.GL_LINE_SMOOTH);
-        OglDelegates.glEnable(OglCons.GL_TEXTURE_2D);
+        Module1.glBegin(Module1.GL_LINES);
+        Module1.glVertex3f((float)(x - zoom), yarr, (float)(zarr - zoom));
+        Module1.glVertex3f((float)(x - zoom), yarr, (float)(zarr + zoom));
+        Module1.glVertex3f((float)(x + zoom), yarr, (float)(zarr - zoom));
+        Module1.glVertex3f((float)(x + zoom), yarr, (float)(zarr + zoom));
+        Module1.glVertex3f((float)(x - zoom), yarr, (float)(zarr - zoom));
+        Module1.glVertex3f((float)(x + zoom), yarr, (float)(zarr - zoom));
+        Module1.glVertex3f((float)(x - zoom), yarr, (float)(zarr + zoom));
+        Module1.glVertex3f((float)(x + zoom), yarr, (float)(zarr + zoom));
+        Module1.glEnd();
+        Module1.glPopMatrix();
+        Module1.glEnable(Module1.GL_LIGHTING);
+        Module1.glDisable(Module1.GL_LINE_SMOOTH);
+        Module1.glEnable(Module1.GL_TEXTURE_2D);
     }
     public uint AxesAlignment
     {

@@ -196,9 +196,9 @@ public class Scene
         }
         else
         {
-            glRenderer.OglDelegates.glPushMatrix();
+            Module1.glPushMatrix();
             DrawMeshesOrdered(curRenderMode);
-            glRenderer.OglDelegates.glPopMatrix();
+            Module1.glPopMatrix();
         }
         DrawPickedObjectGadget();
     }

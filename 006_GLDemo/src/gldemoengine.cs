@@ -22,6 +22,17 @@ public class gldemoengine
     {
     }
 
+    // Decides, from the current context's extensions, whether models use vertex buffer objects.
+    public unsafe void InitialiseGLCAPS()
+    {
+        byte[] name = System.Text.Encoding.ASCII.GetBytes("GL_ARB_vertex_buffer_object\0");
+        fixed (byte* p = name)
+        {
+            Module1.IS_VERTEX_BUFFER_SUPPORTED = IsOpenGLExtensionSupported(null, (sbyte*)p);
+        }
+        m_bInitialized = true;
+    }
+
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsOpenGLExtensionSupported(byte* extensions, sbyte* szTargetExtension)
     {
@@ -93,55 +104,55 @@ public class gldemoengine
 
     public void DrawBoxGLV(float Rcolor, float Gcolor, float Bcolor, float x1, float x2, float y1, float y2, float z1, float z2)
     {
-        OglDelegates.glDisable(OglCons.GL_TEXTURE_2D);
-        OglDelegates.glDisable(OglCons.GL_LIGHTING);
-        OglDelegates.glLineWidth(1.0f);
-        OglDelegates.glColor3f(Rcolor, Gcolor, Bcolor);
+        Module1.glDisable(Module1.GL_TEXTURE_2D);
+        Module1.glDisable(Module1.GL_LIGHTING);
+        Module1.glLineWidth(1.0f);
+        Module1.glColor3f(Rcolor, Gcolor, Bcolor);
         DrawBoxEdges(x1, x2, y1, y2, z1, z2);
-        OglDelegates.glEnable(OglCons.GL_TEXTURE_2D);
-        OglDelegates.glEnable(OglCons.GL_LIGHTING);
+        Module1.glEnable(Module1.GL_TEXTURE_2D);
+        Module1.glEnable(Module1.GL_LIGHTING);
     }
 
     public void GLDrawBoxGL(int Color, float x1, float x2, float y1, float y2, float z1, float z2)
     {
-        OglDelegates.glDisable(OglCons.GL_TEXTURE_2D);
-        OglDelegates.glDisable(OglCons.GL_LIGHTING);
-        OglDelegates.glLineWidth(1.0f);
+        Module1.glDisable(Module1.GL_TEXTURE_2D);
+        Module1.glDisable(Module1.GL_LIGHTING);
+        Module1.glLineWidth(1.0f);
         if (Color == 1)
-            OglDelegates.glColor3f(1.0f, 0.0f, 0.0f);
+            Module1.glColor3f(1.0f, 0.0f, 0.0f);
         if (Color == 2)
-            OglDelegates.glColor3f(0.0f, 1.0f, 0.0f);
+            Module1.glColor3f(0.0f, 1.0f, 0.0f);
         if (Color == 3)
-            OglDelegates.glColor3f(0.0f, 0.0f, 1.0f);
+            Module1.glColor3f(0.0f, 0.0f, 1.0f);
         DrawBoxEdges(x1, x2, y1, y2, z1, z2);
-        OglDelegates.glEnable(OglCons.GL_TEXTURE_2D);
-        OglDelegates.glEnable(OglCons.GL_LIGHTING);
+        Module1.glEnable(Module1.GL_TEXTURE_2D);
+        Module1.glEnable(Module1.GL_LIGHTING);
     }
 
     //bottom and top outlines, then the four vertical edges
     void DrawBoxEdges(float x1, float x2, float y1, float y2, float z1, float z2)
     {
-        OglDelegates.glBegin(OglCons.GL_LINE_LOOP);
-        OglDelegates.glVertex3f(x1, y1, z1);
-        OglDelegates.glVertex3f(x2, y1, z1);
-        OglDelegates.glVertex3f(x2, y2, z1);
-        OglDelegates.glVertex3f(x1, y2, z1);
-        OglDelegates.glEnd();
-        OglDelegates.glBegin(OglCons.GL_LINE_LOOP);
-        OglDelegates.glVertex3f(x1, y1, z2);
-        OglDelegates.glVertex3f(x2, y1, z2);
-        OglDelegates.glVertex3f(x2, y2, z2);
-        OglDelegates.glVertex3f(x1, y2, z2);
-        OglDelegates.glEnd();
-        OglDelegates.glBegin(OglCons.GL_LINES);
-        OglDelegates.glVertex3f(x1, y1, z1);
-        OglDelegates.glVertex3f(x1, y1, z2);
-        OglDelegates.glVertex3f(x1, y2, z1);
-        OglDelegates.glVertex3f(x1, y2, z2);
-        OglDelegates.glVertex3f(x2, y1, z1);
-        OglDelegates.glVertex3f(x2, y1, z2);
-        OglDelegates.glVertex3f(x2, y2, z1);
-        OglDelegates.glVertex3f(x2, y2, z2);
-        OglDelegates.glEnd();
+        Module1.glBegin(Module1.GL_LINE_LOOP);
+        Module1.glVertex3f(x1, y1, z1);
+        Module1.glVertex3f(x2, y1, z1);
+        Module1.glVertex3f(x2, y2, z1);
+        Module1.glVertex3f(x1, y2, z1);
+        Module1.glEnd();
+        Module1.glBegin(Module1.GL_LINE_LOOP);
+        Module1.glVertex3f(x1, y1, z2);
+        Module1.glVertex3f(x2, y1, z2);
+        Module1.glVertex3f(x2, y2, z2);
+        Module1.glVertex3f(x1, y2, z2);
+        Module1.glEnd();
+        Module1.glBegin(Module1.GL_LINES);
+        Module1.glVertex3f(x1, y1, z1);
+        Module1.glVertex3f(x1, y1, z2);
+        Module1.glVertex3f(x1, y2, z1);
+        Module1.glVertex3f(x1, y2, z2);
+        Module1.glVertex3f(x2, y1, z1);
+        Module1.glVertex3f(x2, y1, z2);
+        Module1.glVertex3f(x2, y2, z1);
+        Module1.glVertex3f(x2, y2, z2);
+        Module1.glEnd();
     }
 }

@@ -10,9 +10,10 @@ using System.Drawing;
 [Microsoft.VisualC.DebugInfoInPDB, Microsoft.VisualC.MiscellaneousBits(64)]
 internal struct CVector4
 {
+    public float x, y, z, w;
     [System.Runtime.CompilerServices.SpecialName]
     public unsafe static void ko(CVector4* a, CVector4* b)
     {
-        Module1.jg(a, b);
+        Module1.CVector4Assign(a, b);
     }
 }

@@ -9,7 +9,7 @@ using FileViewerTypes;
 using GeometryInterface;
 using TextureLib;
 
-public class Material : IMaterial
+public partial class Material : IMaterial
 {
 	#region variables and properties
 	private Single m_version;

@@ -16,22 +16,22 @@ public class MaterialMesh : Mesh
     {
         if (m_VertexArray != null)
         {
-            glRenderer.delete(m_VertexArray);
+            Module1.delete(m_VertexArray);
             m_VertexArray = null;
         }
         if (m_VNormalArray != null)
         {
-            glRenderer.delete(m_VNormalArray);
+            Module1.delete(m_VNormalArray);
             m_VNormalArray = null;
         }
         if (m_UVArray != null)
         {
-            glRenderer.delete(m_UVArray);
+            Module1.delete(m_UVArray);
             m_UVArray = null;
         }
         if (m_VertexIndexArray != null)
         {
-            glRenderer.delete(m_VertexIndexArray);
+            Module1.delete(m_VertexIndexArray);
             m_VertexIndexArray = null;
         }
     }

@@ -19,13 +19,13 @@ public partial class Model : IModel
         double radInc = 360.0 / ((float)(slices));
         float deg2Rad = 0.01745328f;
 
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_LINE_LOOP);
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
         for (ang = 0.0f; ang < 360.0f; ang += ((float)radInc))
         {
             rVert = ang * deg2Rad;
-            GetRawModelGL.glVertex3d(Math.Sin(rVert) * radius, Math.Cos(rVert) * radius, 0);
+            Module1.glVertex3d(Math.Sin(rVert) * radius, Math.Cos(rVert) * radius, 0);
         }
-        GetRawModelGL.glEnd();
+        Module1.glEnd();
     }
     public byte[] PickColor
     {
@@ -67,9 +67,9 @@ public partial class Model : IModel
     {
         if(m_skeleton != null)
         {
-            GetRawModelGL.glPushMatrix();
+            Module1.glPushMatrix();
             m_skeleton.RenderAnimated();        
-            GetRawModelGL.glPopMatrix();
+            Module1.glPopMatrix();
         }
     }
 
@@ -205,13 +205,13 @@ public partial class Model : IModel
     {
         if(m_TransformGadgetRef != null)
         {
-            GetRawModelGL.glPushMatrix();
-            if( (GetRawModelGL.m_GLDrawMode & GetRawModelGL.GLModelTypes.GLM_Skeleton) == (GetRawModelGL.GLModelTypes)0 )                                        // Skeletons matrix system is too complicated. don't attempt to draw gadget along side animated model.. yet..
+            Module1.glPushMatrix();
+            if( (Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == (Module1.GLModelTypes)0 )                                        // Skeletons matrix system is too complicated. don't attempt to draw gadget along side animated model.. yet..
             {
-                GetRawModelGL.glTranslatef(m_Position.X + m_WorldPosition.X, m_Position.Y + m_WorldPosition.Y, m_Position.Z + m_WorldPosition.Z);
+                Module1.glTranslatef(m_Position.X + m_WorldPosition.X, m_Position.Y + m_WorldPosition.Y, m_Position.Z + m_WorldPosition.Z);
                 m_TransformGadgetRef.Draw(Vector3.Zero(), false, -1);
             }
-            GetRawModelGL.glPopMatrix();
+            Module1.glPopMatrix();
         }
     }
 
@@ -258,17 +258,17 @@ public partial class Model : IModel
     public void Rotate(Vector3 pivotPoint)
     {
         // same as script from reading pivot points in scene
-        GetRawModelGL.glTranslatef(pivotPoint.X, pivotPoint.Y, pivotPoint.Z);
+        Module1.glTranslatef(pivotPoint.X, pivotPoint.Y, pivotPoint.Z);
 
         // Rotate around the pivot point.
-        GetRawModelGL.glRotatef(m_WorldRotation.X, 1, 0, 0);
-        GetRawModelGL.glRotatef(m_WorldRotation.Y, 0, 1, 0);
-        GetRawModelGL.glRotatef(m_WorldRotation.Z, 0, 0, 1);
+        Module1.glRotatef(m_WorldRotation.X, 1, 0, 0);
+        Module1.glRotatef(m_WorldRotation.Y, 0, 1, 0);
+        Module1.glRotatef(m_WorldRotation.Z, 0, 0, 1);
 
-        GetRawModelGL.glTranslatef(-(pivotPoint.X), -(pivotPoint.Y), -(pivotPoint.Z));
+        Module1.glTranslatef(-(pivotPoint.X), -(pivotPoint.Y), -(pivotPoint.Z));
     }
 
-    public void Rotate(FileViewerTypes.CMQuaternion qrot)
+    public void Rotate(CMQuaternion qrot)
     {
         m_RotationQuat.x = qrot.x;
         m_RotationQuat.y = qrot.y;
@@ -279,7 +279,7 @@ public partial class Model : IModel
     
     public Model()
     {
-        m_RotationQuat = new FileViewerTypes.CMQuaternion();
+        m_RotationQuat = new CMQuaternion();
         Color c = FileViewer.Global.colorCollection.GetRandomColor();
         pickColor = new byte[3];
         pickColor[0] = c.R;
@@ -507,12 +507,12 @@ public partial class Model : IModel
     public void SelfRotate()
     {
         // same as script from reading pivot points in scene
-        GetRawModelGL.glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
         // Rotate around the pivot point.
-        GetRawModelGL.glRotatef(m_WorldRotation.X, 1, 0, 0);
-        GetRawModelGL.glRotatef(m_WorldRotation.Y, 0, 1, 0);
-        GetRawModelGL.glRotatef(m_WorldRotation.Z, 0, 0, 1);
-        GetRawModelGL.glTranslatef(-(m_Position.X), -(m_Position.Y), -(m_Position.Z));
+        Module1.glRotatef(m_WorldRotation.X, 1, 0, 0);
+        Module1.glRotatef(m_WorldRotation.Y, 0, 1, 0);
+        Module1.glRotatef(m_WorldRotation.Z, 0, 0, 1);
+        Module1.glTranslatef(-(m_Position.X), -(m_Position.Y), -(m_Position.Z));
     }
     public void ApplyBaseWorldRotation()
     {
@@ -520,9 +520,9 @@ public partial class Model : IModel
     }
     public void ApplyBaseWorldTranslation()
     {
-        if ((GetRawModelGL.m_GLDrawMode & GetRawModelGL.GLModelTypes.GLM_Skeleton) == (GetRawModelGL.GLModelTypes)0)
+        if ((Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == (Module1.GLModelTypes)0)
         {       
-            GetRawModelGL.glTranslatef(m_WorldPosition.X,m_WorldPosition.Y, m_WorldPosition.Z);
+            Module1.glTranslatef(m_WorldPosition.X,m_WorldPosition.Y, m_WorldPosition.Z);
         }           // Dont affect skeleton.. FOR NOW!!
     }
 
@@ -928,37 +928,37 @@ public partial class Model : IModel
     {
         int slices;
         Vertex v1 = null;
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
         slices = 100;
         v1 = new Vertex(m_Position.X, m_Position.Y, m_Position.Z);
-        GetRawModelGL.glPushMatrix();
-        GetRawModelGL.glPointSize(10.0f);
-        GetRawModelGL.glColor3f(0.0f, 1.0f, 0.0f);        // point color.
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_POINTS);
-        GetRawModelGL.glVertex3fv(v1.PosXYZ);
-        GetRawModelGL.glEnd();
-        GetRawModelGL.glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glPushMatrix();
+        Module1.glPointSize(10.0f);
+        Module1.glColor3f(0.0f, 1.0f, 0.0f);        // point color.
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_POINTS);
+        Module1.glVertex3fv(v1.PosXYZ);
+        Module1.glEnd();
+        Module1.glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
 
-        GLUquadric* quadric = GetRawModelGL.gluNewQuadric();
-        GetRawModelGL.gluQuadricDrawStyle(quadric, (UInt32)GetRawModelGL.GLUquadricFlags.GLU_SILHOUETTE);
+        GLUquadric* quadric = Module1.gluNewQuadric();
+        Module1.gluQuadricDrawStyle(quadric, (UInt32)Module1.GLUquadricFlags.GLU_SILHOUETTE);
 
         mygluDisk(m_radius, slices);
-        GetRawModelGL.glPushMatrix();
-        GetRawModelGL.glColor3f(0.0f, 0.0f, 1.0f);
-        GetRawModelGL.glRotatef((float)(90), 1.0f, 0.0f, 0.0f);
+        Module1.glPushMatrix();
+        Module1.glColor3f(0.0f, 0.0f, 1.0f);
+        Module1.glRotatef((float)(90), 1.0f, 0.0f, 0.0f);
         mygluDisk(m_radius, slices);
-        GetRawModelGL.glPopMatrix();
+        Module1.glPopMatrix();
 
-        GetRawModelGL.glPushMatrix();
-        GetRawModelGL.glColor3f(1.0f, 0.0f, 0.0f);
-        GetRawModelGL.glRotatef((float)(90), 0.0f, 1.0f, 0.0f);
+        Module1.glPushMatrix();
+        Module1.glColor3f(1.0f, 0.0f, 0.0f);
+        Module1.glRotatef((float)(90), 0.0f, 1.0f, 0.0f);
         mygluDisk(m_radius, slices);
-        GetRawModelGL.glPopMatrix();
+        Module1.glPopMatrix();
 
-        GetRawModelGL.glPopMatrix();
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+        Module1.glPopMatrix();
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
     }
 
     // method to calculate largest bb let us use then in dx
@@ -1110,116 +1110,116 @@ public partial class Model : IModel
     {
         int i;
         Mesh m = null;
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_COLOR_MATERIAL);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_DITHER);
-        GetRawModelGL.GLModelTypes either_purge_raw = GetRawModelGL.GLModelTypes.GLM_PickModeMesh;
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_DITHER);
+        Module1.GLModelTypes either_purge_raw = Module1.GLModelTypes.GLM_PickModeMesh;
         int c = MeshList.Count;
         for (i = 0; i < c; i++)
         {
             m = MeshList[i];
             m.Draw((UInt32)either_purge_raw);
         }
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_COLOR_MATERIAL);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_DITHER);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_DITHER);
     }
 
     public void DrawPickModeModel()
     {
         int c = MeshList.Count;
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_COLOR_MATERIAL);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_DITHER);
-        GetRawModelGL.GLModelTypes hier = GetRawModelGL.GLModelTypes.GLM_PickModeModel;
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_DITHER);
+        Module1.GLModelTypes hier = Module1.GLModelTypes.GLM_PickModeModel;
         for (int i = 0; i < c; i++)
         {
             Mesh m = MeshList[i];
             m.Draw((UInt32)hier);
         }
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_COLOR_MATERIAL);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_DITHER);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_DITHER);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
     }
 
     public void Draw(UInt32 renderMode)
     {
         System.ValueType cr = null;
 
-        GetRawModelGL.glPushMatrix();
+        Module1.glPushMatrix();
         ApplyBaseWorldTransformation();
         m_renderMode = renderMode;
         cr = Color.White;
 
-        if ((GetRawModelGL.m_GLDrawMode & GetRawModelGL.GLModelTypes.GLM_PickModeMesh) == 0)
+        if ((Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_PickModeMesh) == 0)
         {
             if (!GLVBOSupport)
             {
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_Points) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_Points) != 0)
                 {
                     this.DrawModelPoints();
                 }
 
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_BoundingBox) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_BoundingBox) != 0)
                 {
                     this.DrawBoundingBox(cr);
                 }
 
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_Skeleton) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_Skeleton) != 0)
                 {
                     this.DrawSkeleton();
                 }
 
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_SmoothShaded) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_SmoothShaded) != 0)
                 {
                     this.DrawSmoothAndHighlights();
                 }
 
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_Wireframe) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_Wireframe) != 0)
                 {
                     this.DrawWireFrame();
                 }
             }
             else
             {
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_BoundingBox) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_BoundingBox) != 0)
                 {
                     this.DrawBoundingBox(cr);
                 }
 
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_Skeleton) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_Skeleton) != 0)
                 {
                     this.DrawSkeleton();
                 }
 
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_SmoothShaded) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_SmoothShaded) != 0)
                 {
                     this.DrawSmoothAndHighlights();
                 }
 
                 // draw retained mode triangle data
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_GLVBOMIM) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_GLVBOMIM) != 0)
                 {
                     this.DrawWireFrame();
                 }
-                if ((renderMode & (UInt32)GetRawModelGL.GLModelTypes.GLM_AtchPts) != 0)
+                if ((renderMode & (UInt32)Module1.GLModelTypes.GLM_AtchPts) != 0)
                 {
                     this.DrawAtchPointsGL();
                 }
             }
         }
-        GetRawModelGL.glPopMatrix();
+        Module1.glPopMatrix();
     }
 
     // modified Drawing procedure for improved performance on vertex arrays      
     public void DrawGL(UInt32 renderMode)
     {
         m_renderMode = renderMode;
-        GetRawModelGL.glPushMatrix();
+        Module1.glPushMatrix();
         DrawMeshGLMode(renderMode);             // Here available for legacy (MIM) or v8.0 data (VBO)
-        GetRawModelGL.glPopMatrix();
+        Module1.glPopMatrix();
     }
 
     public void DrawMeshGLMode(UInt32 renderMode)
@@ -1276,14 +1276,14 @@ public partial class Model : IModel
         Mesh m = null;
         Triangle tri = null;
         // Save current modelview matrix.
-        GetRawModelGL.glPushMatrix();
-        GetRawModelGL.glColor3f(1.0f, 1.0f, 1.0f);
-        GetRawModelGL.glLineWidth(1.0f);
+        Module1.glPushMatrix();
+        Module1.glColor3f(1.0f, 1.0f, 1.0f);
+        Module1.glLineWidth(1.0f);
 
         int c = MeshList.Count;
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_LINES);        // mode
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINES);        // mode
         for (t = 0; t < c; t++)
         {
             m = MeshList[t];
@@ -1300,29 +1300,29 @@ public partial class Model : IModel
                 int j2 = tri.VertexIndices[1];
                 int j3 = tri.VertexIndices[2];
 
-                GetRawModelGL.glVertex3fv(VertexList[j1].PosXYZ);        // 0
-                GetRawModelGL.glVertex3fv(VertexList[j2].PosXYZ);        // 1
-                GetRawModelGL.glVertex3fv(VertexList[j2].PosXYZ);        // 1
-                GetRawModelGL.glVertex3fv(VertexList[j3].PosXYZ);        // 2
-                GetRawModelGL.glVertex3fv(VertexList[j3].PosXYZ);        // 2
-                GetRawModelGL.glVertex3fv(VertexList[j1].PosXYZ);        // 0
+                Module1.glVertex3fv(VertexList[j1].PosXYZ);        // 0
+                Module1.glVertex3fv(VertexList[j2].PosXYZ);        // 1
+                Module1.glVertex3fv(VertexList[j2].PosXYZ);        // 1
+                Module1.glVertex3fv(VertexList[j3].PosXYZ);        // 2
+                Module1.glVertex3fv(VertexList[j3].PosXYZ);        // 2
+                Module1.glVertex3fv(VertexList[j1].PosXYZ);        // 0
             }
         }
-        GetRawModelGL.glEnd();
+        Module1.glEnd();
 
-        GetRawModelGL.glPopMatrix();
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
+        Module1.glPopMatrix();
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
     }
     private unsafe void DrawModelPointsGLIM()                                   // Legacy MIM (a.k.a When I was a Boy) aka basic conceptual draw method
     {
         int j, i, k;
         Mesh m = null;
         Triangle tri = null;
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         int c = MeshList.Count;
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_POINTS);
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_POINTS);
         // draw vertices 
         for (k = 0; k < c; k++)
         {
@@ -1334,17 +1334,17 @@ public partial class Model : IModel
                 for (j = 0; j < 3; j++)
                 {
                     int index = tri.VertexIndices[j];
-                    GetRawModelGL.glPushMatrix();
-                    GetRawModelGL.glPointSize(3.0f);
-                    GetRawModelGL.glColor3f(0.0f, 0.0f, 1.0f);
-                    GetRawModelGL.glVertex3fv(VertexList[index].PosXYZ);
-                    GetRawModelGL.glPopMatrix();
+                    Module1.glPushMatrix();
+                    Module1.glPointSize(3.0f);
+                    Module1.glColor3f(0.0f, 0.0f, 1.0f);
+                    Module1.glVertex3fv(VertexList[index].PosXYZ);
+                    Module1.glPopMatrix();
                 }
             }
         }
-        GetRawModelGL.glEnd();
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+        Module1.glEnd();
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
     }
     private void DrawSmoothAndHighlightsGLIM()
     {
@@ -1352,20 +1352,20 @@ public partial class Model : IModel
         Mesh m;
         Mesh mesh = null;
         // Save current modelview matrix.
-        GetRawModelGL.glPushMatrix();
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glColor4f(1.0f, 1.0f, 1.0f, 1.0f);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_COLOR_MATERIAL);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+        Module1.glPushMatrix();
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glColor4f(1.0f, 1.0f, 1.0f, 1.0f);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
         m = null;
         c = MeshList.Count;
-        GetRawModelGL.glPolygonMode((UInt32)GetRawModelGL.PolyMode.GL_FRONT_AND_BACK, (UInt32)GetRawModelGL.PolygonMode.GL_FILL);
+        Module1.glPolygonMode((UInt32)Module1.PolyMode.GL_FRONT_AND_BACK, (UInt32)Module1.PolygonMode.GL_FILL);
         for (j = 0; j < c; j++)
         {
             m = MeshList[j];
             if (!m.HasAlphaChannel)
             {
-                GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+                Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
                 DrawMeshTexturedGLIMMode(m);
             }
         }
@@ -1375,13 +1375,13 @@ public partial class Model : IModel
             mesh = MeshList[i];
             if (mesh.HasAlphaChannel)
             {
-                GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+                Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
                 DrawMeshTexturedGLIMMode(mesh);
             }
         }
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_COLOR_MATERIAL);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glPopMatrix();
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glPopMatrix();
     }
     private void DrawMeshTexturedGLIMMode(Mesh mesh)
     {
@@ -1391,19 +1391,19 @@ public partial class Model : IModel
 
         if (mesh.HasAlphaChannel)
         {
-            GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_BLEND);               // prepare for trans par
-            GetRawModelGL.glBlendFunc((UInt32)GetRawModelGL.BlendEffect.GL_SRC_ALPHA, (UInt32)GetRawModelGL.BlendEffect.GL_ONE_MINUS_SRC_ALPHA);
-            GetRawModelGL.glDepthMask(0);                                   // turn off z-buffer depth mask writing
-            GetRawModelGL.glCullFace((UInt32)GetRawModelGL.CullFaceMode.GL_FRONT);
-            GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_CULL_FACE);
+            Module1.glEnable((UInt32)Module1.EnableCap.GL_BLEND);               // prepare for trans par
+            Module1.glBlendFunc((UInt32)Module1.BlendEffect.GL_SRC_ALPHA, (UInt32)Module1.BlendEffect.GL_ONE_MINUS_SRC_ALPHA);
+            Module1.glDepthMask(0);                                   // turn off z-buffer depth mask writing
+            Module1.glCullFace((UInt32)Module1.CullFaceMode.GL_FRONT);
+            Module1.glEnable((UInt32)Module1.EnableCap.GL_CULL_FACE);
 
             DrawMeshGLIMTriangles(mesh, false);
 
-            GetRawModelGL.glCullFace((UInt32)GetRawModelGL.CullFaceMode.GL_BACK);
+            Module1.glCullFace((UInt32)Module1.CullFaceMode.GL_BACK);
             DrawMeshGLIMTriangles(mesh, false);
 
-            GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_CULL_FACE);
-            GetRawModelGL.glDepthMask(1);                   // OK - turn z-write back on
+            Module1.glDisable((UInt32)Module1.EnableCap.GL_CULL_FACE);
+            Module1.glDepthMask(1);                   // OK - turn z-write back on
 
             mat = (Material)mesh.MeshMaterial;
 
@@ -1412,13 +1412,13 @@ public partial class Model : IModel
                 DrawMeshGLIMTriangles(mesh, true);
             }
 
-            GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_BLEND);              // Disable trans par
+            Module1.glDisable((UInt32)Module1.EnableCap.GL_BLEND);              // Disable trans par
         }
         else
         {
-            if (GetRawModelGL.glIsEnabled((uint)GetRawModelGL.EnableCap.GL_DEPTH_TEST) == 0)
+            if (Module1.glIsEnabled((uint)Module1.EnableCap.GL_DEPTH_TEST) == 0)
             {
-                GetRawModelGL.glEnable((uint)GetRawModelGL.EnableCap.GL_DEPTH_TEST);  // turn on the z buffer read for draping points
+                Module1.glEnable((uint)Module1.EnableCap.GL_DEPTH_TEST);  // turn on the z buffer read for draping points
             }
 
             DrawMeshGLIMTriangles(mesh, false);
@@ -1435,7 +1435,7 @@ public partial class Model : IModel
         Int32 triCount = 0;
         triCount = m.TriangleCount;
 
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_TRIANGLES);
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_TRIANGLES);
 
         if (bBackwards)                                     // Reverse order of rendering.
         {
@@ -1445,12 +1445,12 @@ public partial class Model : IModel
                 for (k = 0; k < 3; k++)
                 {
                     j = t.VertexIndices[k];
-                    GetRawModelGL.glNormal3fv(VertexList[j].Normal);
+                    Module1.glNormal3fv(VertexList[j].Normal);
                     if (j >= 0 && j < UVWTexList.Count)
                     {
-                        GetRawModelGL.glTexCoord2f(UVWTexList[j].X, UVWTexList[j].Y);
+                        Module1.glTexCoord2f(UVWTexList[j].X, UVWTexList[j].Y);
                     }
-                    GetRawModelGL.glVertex3fv(VertexList[j].PosXYZ);
+                    Module1.glVertex3fv(VertexList[j].PosXYZ);
                 }
             }
             // If not, no transparency is set, full solidity - safe to just remove these escapes if rendering is erratic - no other way to test
@@ -1464,62 +1464,62 @@ public partial class Model : IModel
                 for (k = 0; k < 3; k++)
                 {
                     i = tri.VertexIndices[k];
-                    GetRawModelGL.glNormal3fv(VertexList[i].Normal);
+                    Module1.glNormal3fv(VertexList[i].Normal);
                     if (i >= 0 && i < UVWTexList.Count)
                     {
-                        GetRawModelGL.glTexCoord2f(UVWTexList[i].X, UVWTexList[i].Y);
+                        Module1.glTexCoord2f(UVWTexList[i].X, UVWTexList[i].Y);
                     }
-                    GetRawModelGL.glVertex3fv(VertexList[i].PosXYZ);
+                    Module1.glVertex3fv(VertexList[i].PosXYZ);
                 }
             }
         }
-        GetRawModelGL.glEnd();
+        Module1.glEnd();
     }
 
     private void DrawBoundingBoxGL(System.ValueType c)                              // render models bounding box
     {
-        GetRawModelGL.glPushMatrix();
+        Module1.glPushMatrix();
         DrawBoxGL(c, boundingBox[0], boundingBox[1], boundingBox[2], boundingBox[3], boundingBox[4], boundingBox[5]);
-        GetRawModelGL.glPopMatrix();
+        Module1.glPopMatrix();
     }
     private void DrawBoxGL(System.ValueType c, float x1, float x2, float y1, float y2, float z1, float z2)
     {
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glDisable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
-        GetRawModelGL.glLineWidth(1.0f);
-        GetRawModelGL.glColor3f(1.0f, 0.0f, 0.0f);
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_LINE_LOOP);
-        GetRawModelGL.glVertex3f(x1, y1, -z1);
-        GetRawModelGL.glVertex3f(x2, y1, -z1);
-        GetRawModelGL.glVertex3f(x2, y2, -z1);
-        GetRawModelGL.glVertex3f(x1, y2, -z1);
-        GetRawModelGL.glEnd();
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
+        Module1.glLineWidth(1.0f);
+        Module1.glColor3f(1.0f, 0.0f, 0.0f);
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
+        Module1.glVertex3f(x1, y1, -z1);
+        Module1.glVertex3f(x2, y1, -z1);
+        Module1.glVertex3f(x2, y2, -z1);
+        Module1.glVertex3f(x1, y2, -z1);
+        Module1.glEnd();
 
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_LINE_LOOP);
-        GetRawModelGL.glVertex3f(x1, y1, -z2);
-        GetRawModelGL.glVertex3f(x2, y1, -z2);
-        GetRawModelGL.glVertex3f(x2, y2, -z2);
-        GetRawModelGL.glVertex3f(x1, y2, -z2);
-        GetRawModelGL.glEnd();
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
+        Module1.glVertex3f(x1, y1, -z2);
+        Module1.glVertex3f(x2, y1, -z2);
+        Module1.glVertex3f(x2, y2, -z2);
+        Module1.glVertex3f(x1, y2, -z2);
+        Module1.glEnd();
 
-        GetRawModelGL.glBegin((UInt32)GetRawModelGL.PrimitiveType.GL_LINES);
-        GetRawModelGL.glVertex3f(x1, y1, -z1);
-        GetRawModelGL.glVertex3f(x1, y1, -z2);
-        GetRawModelGL.glVertex3f(x1, y2, -z1);
-        GetRawModelGL.glVertex3f(x1, y2, -z2);
-        GetRawModelGL.glVertex3f(x2, y1, -z1);
-        GetRawModelGL.glVertex3f(x2, y1, -z2);
-        GetRawModelGL.glVertex3f(x2, y2, -z1);
-        GetRawModelGL.glVertex3f(x2, y2, -z2);
-        GetRawModelGL.glEnd();
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_TEXTURE_2D);
-        GetRawModelGL.glEnable((UInt32)GetRawModelGL.EnableCap.GL_LIGHTING);
+        Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINES);
+        Module1.glVertex3f(x1, y1, -z1);
+        Module1.glVertex3f(x1, y1, -z2);
+        Module1.glVertex3f(x1, y2, -z1);
+        Module1.glVertex3f(x1, y2, -z2);
+        Module1.glVertex3f(x2, y1, -z1);
+        Module1.glVertex3f(x2, y1, -z2);
+        Module1.glVertex3f(x2, y2, -z1);
+        Module1.glVertex3f(x2, y2, -z2);
+        Module1.glEnd();
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
+        Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
     }
 
     private String _filePath;                                                       // Entire path ( including current filename) of model
     private String _name;                                                           // Name of model (filename only)
     private UInt32 m_renderMode;                                                    // Saved render mode, adds effect of (maybe not having to pass this)
-    readonly FileViewerTypes.CMQuaternion m_RotationQuat = null;                    // Rotation State Quaternion - trackball
+    readonly CMQuaternion m_RotationQuat = null;                    // Rotation State Quaternion - trackball
     Vector3 m_Position;                                                             // Position Axis
     Vector3 m_WorldPosition;                                                        // Position wrt to World Offset
     Vector3 m_WorldRotation;                                                        // World Rotation, Wrt Local (Texturing/BoundingBox only)

@@ -59,7 +59,7 @@ public class glengine
 		// and the later one returns true.
 		for (;;)
 		{
-			pszWhere = (byte*)Module1.kr((sbyte*)pszStart, szTargetExtension );
+			pszWhere = (byte*)Module1.strstr((sbyte*)pszStart, szTargetExtension );
 			if (pszWhere == null)
 			    break;
 		    pszTerminator = pszWhere + Module1.strlen( szTargetExtension );

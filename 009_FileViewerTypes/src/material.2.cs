@@ -4,7 +4,7 @@ using FileViewerTypes;
 using GeometryInterface;
 
 
-public class Material : GeometryInterface.IMaterial
+public partial class Material : GeometryInterface.IMaterial
 {
     public string materialName = "";
     public string textureFilename = "";

@@ -278,13 +278,13 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
         if (boundingBox == null)
             return;
 
-        OpenTKNativeMethods.Native_glDisable(0x0B50 /*GL_LIGHTING*/);
+        Module1.glDisable(0x0B50 /*GL_LIGHTING*/);
         DrawBoxCorners(
                 boundingBox[0], boundingBox[1],
                 boundingBox[2], boundingBox[3],
                 boundingBox[4], boundingBox[5]
             );
-        OpenTKNativeMethods.Native_glEnable(0x0B50 /*GL_LIGHTING */);
+        Module1.glEnable(0x0B50 /*GL_LIGHTING */);
     }
 
     public void DrawBoxCorners(
@@ -293,12 +293,12 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
             float z1, float z2
         )
     {
-        OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+        Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
 
         // draw actual box
         // draw corners
-        OpenTKNativeMethods.Native_glLineWidth(1);
-        OpenTKNativeMethods.Native_glColor3f(1.0f, 1.0f, 1.0f);
+        Module1.glLineWidth(1);
+        Module1.glColor3f(1.0f, 1.0f, 1.0f);
 
         // uggly .. i know ...
         float xl = selectionBox[0];
@@ -310,80 +310,80 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
         float zt = selectionBox[5];
 
         // bottom
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(-xt, -yt, -zt);
+        Module1.glTranslatef(-xt, -yt, -zt);
         SelfRotate(90.0f, 0.0f, 0.0f);
         DrawCorner(xl, yl, zl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(-xt, yt, -zt);
+        Module1.glTranslatef(-xt, yt, -zt);
         SelfRotate(90.0f, 0.0f, 0.0f);
         DrawCorner(xl, zl, yl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
 
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(-xt, -yt, zt);
+        Module1.glTranslatef(-xt, -yt, zt);
         SelfRotate(-90.0f, 0.0f, 0.0f);
         DrawCorner(xl, zl, yl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(-xt, yt, zt);
+        Module1.glTranslatef(-xt, yt, zt);
         SelfRotate(-180.0f, 0.0f, 0.0f);
         DrawCorner(xl, yl, zl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
         // top
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(xt, -yt, -zt);
+        Module1.glTranslatef(xt, -yt, -zt);
         SelfRotate(0.0f, 0.0f, 90.0f);
         DrawCorner(yl, xl, zl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(xt, yt, -zt);
+        Module1.glTranslatef(xt, yt, -zt);
         SelfRotate(90.0f, 0.0f, 90.0f);
         DrawCorner(zl, xl, yl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
 
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(xt, -yt, zt);
+        Module1.glTranslatef(xt, -yt, zt);
         SelfRotate(-90.0f, 0.0f, 90.0f);
         DrawCorner(zl, xl, yl);
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
 
-        OpenTKNativeMethods.Native_glTranslatef(xt, yt, zt);
+        Module1.glTranslatef(xt, yt, zt);
         SelfRotate(-180.0f, 0.0f, 90.0f);
         DrawCorner(yl, xl, zl);
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
 
 
-        OpenTKNativeMethods.Native_glEnable(0x0DE1 /*GL_TEXTURE_2D*/ );
+        Module1.glEnable(0x0DE1 /*GL_TEXTURE_2D*/ );
     }
 
 	/*
@@ -396,41 +396,41 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
     // does a self rotation
     public void SelfRotate()
     {
-        OpenTKNativeMethods.Native_glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
-        OpenTKNativeMethods.Native_glRotatef(m_WorldRotation.X, 1.0f, 0.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(m_WorldRotation.Y, 0.0f, 1.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(m_WorldRotation.Z, 0.0f, 0.0f, 1.0f);
-        OpenTKNativeMethods.Native_glTranslatef(-m_Position.X, -m_Position.Y, -m_Position.Z);
+        Module1.glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glRotatef(m_WorldRotation.X, 1.0f, 0.0f, 0.0f);
+        Module1.glRotatef(m_WorldRotation.Y, 0.0f, 1.0f, 0.0f);
+        Module1.glRotatef(m_WorldRotation.Z, 0.0f, 0.0f, 1.0f);
+        Module1.glTranslatef(-m_Position.X, -m_Position.Y, -m_Position.Z);
     }
 
     // see function above
     public void SelfRotate(float xangle, float yangle, float zangle)
     {
-        OpenTKNativeMethods.Native_glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
-        OpenTKNativeMethods.Native_glRotatef(xangle, 1.0f, 0.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(yangle, 0.0f, 1.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(zangle, 0.0f, 0.0f, 1.0f);
-        OpenTKNativeMethods.Native_glTranslatef(-m_Position.X, -m_Position.Y, -m_Position.Z);
+        Module1.glTranslatef(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glRotatef(xangle, 1.0f, 0.0f, 0.0f);
+        Module1.glRotatef(yangle, 0.0f, 1.0f, 0.0f);
+        Module1.glRotatef(zangle, 0.0f, 0.0f, 1.0f);
+        Module1.glTranslatef(-m_Position.X, -m_Position.Y, -m_Position.Z);
     }
 
 
     public void DrawCorner(float xl, float yl, float zl)
     {
         /* axis */
-        OpenTKNativeMethods.Native_glBegin(1 /*GL_LINES*/);
-        OpenTKNativeMethods.Native_glVertex3f(m_Position.X, m_Position.Y, m_Position.Z);
-        OpenTKNativeMethods.Native_glVertex3f(m_Position.X + xl, m_Position.Y, m_Position.Z);
-        OpenTKNativeMethods.Native_glEnd();
+        Module1.glBegin(1 /*GL_LINES*/);
+        Module1.glVertex3f(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glVertex3f(m_Position.X + xl, m_Position.Y, m_Position.Z);
+        Module1.glEnd();
 
-        OpenTKNativeMethods.Native_glBegin(1 /*GL_LINES*/);
-        OpenTKNativeMethods.Native_glVertex3f(m_Position.X, m_Position.Y, m_Position.Z);
-        OpenTKNativeMethods.Native_glVertex3f(m_Position.X, m_Position.Y + yl, m_Position.Z);
-        OpenTKNativeMethods.Native_glEnd();
+        Module1.glBegin(1 /*GL_LINES*/);
+        Module1.glVertex3f(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glVertex3f(m_Position.X, m_Position.Y + yl, m_Position.Z);
+        Module1.glEnd();
 
-        OpenTKNativeMethods.Native_glBegin(1 /*GL_LINES*/);
-        OpenTKNativeMethods.Native_glVertex3f(m_Position.X, m_Position.Y, m_Position.Z);
-        OpenTKNativeMethods.Native_glVertex3f(m_Position.X, m_Position.Y, m_Position.Z + zl);
-        OpenTKNativeMethods.Native_glEnd();
+        Module1.glBegin(1 /*GL_LINES*/);
+        Module1.glVertex3f(m_Position.X, m_Position.Y, m_Position.Z);
+        Module1.glVertex3f(m_Position.X, m_Position.Y, m_Position.Z + zl);
+        Module1.glEnd();
     }
 
 
@@ -456,7 +456,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
                 boneRef = (Bone)((Model)m_ParentModelRef).m_skeleton.GetBoneByName(BoneName);
             if (boneRef != null)
             {
-                OpenTKNativeMethods.Native_glTranslatef(boneRef.GetFinalPositionX(), boneRef.GetFinalPositionY(), boneRef.GetFinalPositionZ());
+                Module1.glTranslatef(boneRef.GetFinalPositionX(), boneRef.GetFinalPositionY(), boneRef.GetFinalPositionZ());
             }
         }
     }
@@ -564,24 +564,24 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
     
     public void ApplyTranslation(Vector3 translation)
     {
-        OpenTKNativeMethods.Native_glTranslatef(translation.X, translation.Y, translation.Z);
+        Module1.glTranslatef(translation.X, translation.Y, translation.Z);
     }
 
     // creates a rotation around pivotpoint
     public void ApplyRotation(Vector3 pivotPoint)
     {
-        OpenTKNativeMethods.Native_glTranslatef(pivotPoint.X, pivotPoint.Y, pivotPoint.Z);
-        OpenTKNativeMethods.Native_glRotatef(m_WorldRotation.X, 1.0f, 0.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(m_WorldRotation.Y, 0.0f, 1.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(m_WorldRotation.Z, 0.0f, 0.0f, 1.0f);
-        OpenTKNativeMethods.Native_glTranslatef(-pivotPoint.X, -pivotPoint.Y, -pivotPoint.Z);
+        Module1.glTranslatef(pivotPoint.X, pivotPoint.Y, pivotPoint.Z);
+        Module1.glRotatef(m_WorldRotation.X, 1.0f, 0.0f, 0.0f);
+        Module1.glRotatef(m_WorldRotation.Y, 0.0f, 1.0f, 0.0f);
+        Module1.glRotatef(m_WorldRotation.Z, 0.0f, 0.0f, 1.0f);
+        Module1.glTranslatef(-pivotPoint.X, -pivotPoint.Y, -pivotPoint.Z);
     }
 
     public void Rotate(Vector3 angles)
     {
-        OpenTKNativeMethods.Native_glRotatef(angles.X, 1.0f, 0.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(angles.Y, 0.0f, 1.0f, 0.0f);
-        OpenTKNativeMethods.Native_glRotatef(angles.Z, 0.0f, 0.0f, 1.0f);
+        Module1.glRotatef(angles.X, 1.0f, 0.0f, 0.0f);
+        Module1.glRotatef(angles.Y, 0.0f, 1.0f, 0.0f);
+        Module1.glRotatef(angles.Z, 0.0f, 0.0f, 1.0f);
     }
 
 	/*##################################*/
@@ -631,19 +631,19 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
 		int n = m_vertexCnt * 3;
 		int allocsize = (n <= 1073741823) ? (n * 4) : -1;
-		m_VertexArray = (float *)TalleRio.Native_new((uint)allocsize);
+		m_VertexArray = (float *)Module1.@new((uint)allocsize);
 		
 		n = m_vertexCnt * 3;
 		allocsize = (n <= 1073741823) ? (n * 4) : -1;
-		m_VNormalArray = (float*) TalleRio.Native_new((uint)allocsize);
+		m_VNormalArray = (float*) Module1.@new((uint)allocsize);
 
 		n = m_vertexCnt * 2; // since (U,V)
 		allocsize = (n <= 1073741823) ? (n * 4) : -1;
-		m_UVArray = (float*) TalleRio.Native_new((uint)allocsize);
+		m_UVArray = (float*) Module1.@new((uint)allocsize);
 		
 		n = m_vertexCnt; // no need for *VertexCountPerTriangle
 		allocsize = (n <= 1073741823) ? (n * 2) : -1;
-		m_VertexIndexArray = (ushort *)TalleRio.Native_new((uint)allocsize);
+		m_VertexIndexArray = (ushort *)Module1.@new((uint)allocsize);
 
 
 		// copy the data from global vertexdata
@@ -859,7 +859,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
             if (MaterialIndex == -1)
             {
-                OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+                Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
                 return false;
             }
 
@@ -867,13 +867,13 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
             if (m.TextureCount <= 0)
             {
-                OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+                Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
                 return false;
             }
 
             if (m.CurTextureID <= 0)
             {
-                OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+                Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
                 return false;
             }
 
@@ -916,22 +916,22 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
     {
         if (m_VertexArray != null)
         {
-            TalleRio.Native_delete(m_VertexArray);
+            Module1.delete(m_VertexArray);
             m_VertexArray = null;
         }
         if (m_VNormalArray != null)
         {
-            TalleRio.Native_delete(m_VNormalArray);
+            Module1.delete(m_VNormalArray);
             m_VNormalArray = null;
         }
         if (m_UVArray != null)
         {
-            TalleRio.Native_delete(m_UVArray);
+            Module1.delete(m_UVArray);
             m_UVArray = null;
         }
         if (m_VertexIndexArray != null)
         {
-            TalleRio.Native_delete(m_VertexIndexArray);
+            Module1.delete(m_VertexIndexArray);
             m_VertexIndexArray = null;
         }
 
@@ -1012,7 +1012,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
     private void DrawGL(uint mode)
     {
-        OpenTKNativeMethods.Native_glPushMatrix();
+        Module1.glPushMatrix();
        
        ApplyTranslation (m_WorldPosition);
 
@@ -1028,7 +1028,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
             DrawGLArraysClientside(mode);
 
 
-        OpenTKNativeMethods.Native_glPopMatrix();
+        Module1.glPopMatrix();
     }
 
     private unsafe void DrawGLArraysClientside(uint renderMode)
@@ -1041,20 +1041,20 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
         else
         {
 
-            OpenTKNativeMethods.Native_glEnableClientState(0x8074 /*GL_VERTEX_ARRAY */);
-            OpenTKNativeMethods.Native_glVertexPointer(3, 0x1406 /*GL_FLOAT*/, 0, m_VertexArray);
+            Module1.glEnableClientState(0x8074 /*GL_VERTEX_ARRAY */);
+            Module1.glVertexPointer(3, 0x1406 /*GL_FLOAT*/, 0, m_VertexArray);
           
-            OpenTKNativeMethods.Native_glEnableClientState(0x8075 /*GL_NORMAL_ARRAY */);
-            OpenTKNativeMethods.Native_glNormalPointer(0x1406 /*GL_FLOAT*/, 0, m_VNormalArray);
+            Module1.glEnableClientState(0x8075 /*GL_NORMAL_ARRAY */);
+            Module1.glNormalPointer(0x1406 /*GL_FLOAT*/, 0, m_VNormalArray);
 
-            OpenTKNativeMethods.Native_glEnableClientState(0x8078 /*GL_TEXTURE_COORD_ARRAY */);
-            OpenTKNativeMethods.Native_glTexCoordPointer(2,0x1406 /*GL_FLOAT*/, 0, m_UVArray);
+            Module1.glEnableClientState(0x8078 /*GL_TEXTURE_COORD_ARRAY */);
+            Module1.glTexCoordPointer(2,0x1406 /*GL_FLOAT*/, 0, m_UVArray);
 
             GLArraysRender(renderMode);
 
-            OpenTKNativeMethods.Native_glDisableClientState(0x8074 /* GL_VERTEX_ARRAY */);
-            OpenTKNativeMethods.Native_glDisableClientState(0x8075 /* GL_NORMAL_ARRAY */);
-            OpenTKNativeMethods.Native_glDisableClientState(0x8078 /* GL_TEXTURE_COORD_ARRAY */);   
+            Module1.glDisableClientState(0x8074 /* GL_VERTEX_ARRAY */);
+            Module1.glDisableClientState(0x8075 /* GL_NORMAL_ARRAY */);
+            Module1.glDisableClientState(0x8078 /* GL_TEXTURE_COORD_ARRAY */);   
         }
     }
 
@@ -1099,114 +1099,114 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         if ((renderMode & 0x0001 /*RenderModeTypes.VERT*/) != 0)
         {
-            OpenTKNativeMethods.Native_glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B00 /*GL_POINT */);            
-            OpenTKNativeMethods.Native_glShadeModel(0x1D01 /*GL_FLAT*/);
-            OpenTKNativeMethods.Native_glDisable(0x0B50 /*GL_LIGHTING*/);
-            OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B00 /*GL_POINT */);            
+            Module1.glShadeModel(0x1D01 /*GL_FLAT*/);
+            Module1.glDisable(0x0B50 /*GL_LIGHTING*/);
+            Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
 
-            OpenTKNativeMethods.Native_glPointSize(3);
-            OpenTKNativeMethods.Native_glColor3f(0.0f, 0.0f, 1.0f);
-            OpenTKNativeMethods.Native_glPushMatrix();
-            OpenTKNativeMethods.Native_glDrawArrays(0x0000 /*GL_POINTS*/, 0, m_vertexCnt);
-            OpenTKNativeMethods.Native_glPopMatrix();
+            Module1.glPointSize(3);
+            Module1.glColor3f(0.0f, 0.0f, 1.0f);
+            Module1.glPushMatrix();
+            Module1.glDrawArrays(0x0000 /*GL_POINTS*/, 0, m_vertexCnt);
+            Module1.glPopMatrix();
 
-            OpenTKNativeMethods.Native_glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
-            OpenTKNativeMethods.Native_glEnable(0x0B50 /*GL_LIGHTING*/);
+            Module1.glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glEnable(0x0B50 /*GL_LIGHTING*/);
         }
 
         if (((renderMode & 0x0002 /*RenderModeTypes.WIRE*/) != 0) ||
             ((renderMode & 0x10000 /* RenderModeTypes.WIRE_PLUS*/)  != 0)) // new service mode :)
         {
-            OpenTKNativeMethods.Native_glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B01 /*GL_LINE */);
-            OpenTKNativeMethods.Native_glDisable(0x0B50 /*GL_LIGHTING*/);
-            OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B01 /*GL_LINE */);
+            Module1.glDisable(0x0B50 /*GL_LIGHTING*/);
+            Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
 
-            OpenTKNativeMethods.Native_glColor3f(CurrentWireColor.X, CurrentWireColor.Y, CurrentWireColor.Z);
-            OpenTKNativeMethods.Native_glLineWidth(1);
+            Module1.glColor3f(CurrentWireColor.X, CurrentWireColor.Y, CurrentWireColor.Z);
+            Module1.glLineWidth(1);
 
             if ((renderMode & 0x2000 /*RenderModeTypes.WIRE_HIGH*/) != 0)
-                OpenTKNativeMethods.Native_glLineWidth(2);
+                Module1.glLineWidth(2);
 
-            OpenTKNativeMethods.Native_glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+            Module1.glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
 
-            OpenTKNativeMethods.Native_glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
-            OpenTKNativeMethods.Native_glEnable(0x0B50 /*GL_LIGHTING*/);
+            Module1.glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glEnable(0x0B50 /*GL_LIGHTING*/);
         }
 
         if ((renderMode & 0x4000 /*RenderModeTypes.PICK*/) != 0)
         {
-            OpenTKNativeMethods.Native_glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B02 /*GL_FILL */);
-            OpenTKNativeMethods.Native_glShadeModel(0x1D01 /*GL_FLAT*/);
+            Module1.glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B02 /*GL_FILL */);
+            Module1.glShadeModel(0x1D01 /*GL_FLAT*/);
 
             colorPB = ((Model)m_ParentModelRef).PickColor;
-            OpenTKNativeMethods.Native_glColor3ub(colorPB[0], colorPB[1], colorPB[2]);
+            Module1.glColor3ub(colorPB[0], colorPB[1], colorPB[2]);
 
-            OpenTKNativeMethods.Native_glPushMatrix();
-            OpenTKNativeMethods.Native_glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
-            OpenTKNativeMethods.Native_glPopMatrix();
+            Module1.glPushMatrix();
+            Module1.glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+            Module1.glPopMatrix();
         }
         if ((renderMode & 0x8000 /*RenderModeTypes.ALLYFRIEND*/) != 0)
         {
-            OpenTKNativeMethods.Native_glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B02 /*GL_FILL */);
-            OpenTKNativeMethods.Native_glShadeModel(0x1D01 /*GL_FLAT*/);
-            OpenTKNativeMethods.Native_glColor3ub(PickColor[0], PickColor[1], PickColor[2]);
-            OpenTKNativeMethods.Native_glPushMatrix();
-            OpenTKNativeMethods.Native_glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
-            OpenTKNativeMethods.Native_glPopMatrix();
+            Module1.glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B02 /*GL_FILL */);
+            Module1.glShadeModel(0x1D01 /*GL_FLAT*/);
+            Module1.glColor3ub(PickColor[0], PickColor[1], PickColor[2]);
+            Module1.glPushMatrix();
+            Module1.glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+            Module1.glPopMatrix();
         }
         
         if ((renderMode & 0x0004 /*RenderModeTypes.FILLED*/) != 0)
         {
-			OpenTKNativeMethods.Native_glEnable(0x0B57 /*GL_COLOR_MATERIAL */);
-            OpenTKNativeMethods.Native_glPushMatrix();
-            OpenTKNativeMethods.Native_glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B02/*GL_FILL */);
-            OpenTKNativeMethods.Native_glShadeModel(0x1D01 /*GL_FLAT*/);
+			Module1.glEnable(0x0B57 /*GL_COLOR_MATERIAL */);
+            Module1.glPushMatrix();
+            Module1.glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B02/*GL_FILL */);
+            Module1.glShadeModel(0x1D01 /*GL_FLAT*/);
 
             BindGLTexture();
             if (HasAlphaChannel)
             {
-                OpenTKNativeMethods.Native_glColor3f(1.0f, 1.0f, 1.0f);
+                Module1.glColor3f(1.0f, 1.0f, 1.0f);
                 CullModeSortingTrick ();
             }
             else
             {
-                if (OpenTKNativeMethods.Native_glIsEnabled(0x0B71 /*GL_DEPTH_TEST*/) == 0)
-                    OpenTKNativeMethods.Native_glEnable(0x0B71 /*GL_DEPTH_TEST*/);
+                if (Module1.glIsEnabled(0x0B71 /*GL_DEPTH_TEST*/) == 0)
+                    Module1.glEnable(0x0B71 /*GL_DEPTH_TEST*/);
 
-                OpenTKNativeMethods.Native_glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+                Module1.glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
             }
-            OpenTKNativeMethods.Native_glDisable(0x0B57 /*GL_COLOR_MATERIAL */);
+            Module1.glDisable(0x0B57 /*GL_COLOR_MATERIAL */);
 
             UnBindGLTexture();
-            OpenTKNativeMethods.Native_glPopMatrix();
+            Module1.glPopMatrix();
         }
 
         if ((renderMode & 0x2000 /*RenderModeTypes.WIRE_HIGH*/) != 0)
         {
             UnBindGLTexture();
-            OpenTKNativeMethods.Native_glPopMatrix();
+            Module1.glPopMatrix();
         }
     }
     
 	private void CullModeSortingTrick ()
 	{
-		OpenTKNativeMethods.Native_glEnable (0x0BE2 /*GL_BLEND*/);
-		OpenTKNativeMethods.Native_glBlendFunc (0x0302/*SrcAlpha*/, 0x0303 /*InvSrcAlpha */);
-		OpenTKNativeMethods.Native_glDepthMask (0);
-		OpenTKNativeMethods.Native_glCullFace (0x0404 /*GL_FRONT*/);
-		OpenTKNativeMethods.Native_glEnable (0x0B44 /*GL_CULL_FACE*/);
+		Module1.glEnable (0x0BE2 /*GL_BLEND*/);
+		Module1.glBlendFunc (0x0302/*SrcAlpha*/, 0x0303 /*InvSrcAlpha */);
+		Module1.glDepthMask (0);
+		Module1.glCullFace (0x0404 /*GL_FRONT*/);
+		Module1.glEnable (0x0B44 /*GL_CULL_FACE*/);
 		
-		OpenTKNativeMethods.Native_glDrawArrays (0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+		Module1.glDrawArrays (0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
 		
-		OpenTKNativeMethods.Native_glCullFace (0x0405/*GL_BACK*/);
-		OpenTKNativeMethods.Native_glDrawArrays (0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+		Module1.glCullFace (0x0405/*GL_BACK*/);
+		Module1.glDrawArrays (0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
 		
-		OpenTKNativeMethods.Native_glDisable (0x0B44 /*GL_CULL_FACE*/);
-		OpenTKNativeMethods.Native_glDepthMask (1);
+		Module1.glDisable (0x0B44 /*GL_CULL_FACE*/);
+		Module1.glDepthMask (1);
 		
-		OpenTKNativeMethods.Native_glDrawArrays (0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
+		Module1.glDrawArrays (0x0004 /*GL_TRIANGLES*/, 0, m_vertexCnt);
 		
-		OpenTKNativeMethods.Native_glDisable (0x0BE2 /*GL_BLEND*/);
+		Module1.glDisable (0x0BE2 /*GL_BLEND*/);
 	}
 
     private unsafe void DrawWireGLVA()
@@ -1221,7 +1221,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         int t = tcnt * 3;
         int allocsize = (t <= 1073741823) ? (t * 4) : -1;
-        tempArray = (float *)TalleRio.Native_new((uint)allocsize);
+        tempArray = (float *)Module1.@new((uint)allocsize);
         j = 0;
 
         Model m = (Model)m_ParentModelRef;
@@ -1255,25 +1255,25 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
 
         // draw array
-        OpenTKNativeMethods.Native_glEnableClientState(0x8074 /*GL_VERTEX_ARRAY */);
-        OpenTKNativeMethods.Native_glVertexPointer(3, 0x1406 /*GL_FLOAT*/, 0, tempArray);
+        Module1.glEnableClientState(0x8074 /*GL_VERTEX_ARRAY */);
+        Module1.glVertexPointer(3, 0x1406 /*GL_FLOAT*/, 0, tempArray);
 
 
-        OpenTKNativeMethods.Native_glDisable(0x0B50 /*GL_LIGHTING*/);
-        OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+        Module1.glDisable(0x0B50 /*GL_LIGHTING*/);
+        Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
 
-        OpenTKNativeMethods.Native_glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B01 /*GL_LINE */);
-        OpenTKNativeMethods.Native_glShadeModel(0x1D00 /*GL_SMOOTH*/);
-        OpenTKNativeMethods.Native_glColor3f(1.0f, 1.0f, 1.0f);
-        OpenTKNativeMethods.Native_glLineWidth(1);
-        OpenTKNativeMethods.Native_glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, tcnt);
+        Module1.glPolygonMode(0x0408 /*GL_FRONT_AND_BACK*/, 0x1B01 /*GL_LINE */);
+        Module1.glShadeModel(0x1D00 /*GL_SMOOTH*/);
+        Module1.glColor3f(1.0f, 1.0f, 1.0f);
+        Module1.glLineWidth(1);
+        Module1.glDrawArrays(0x0004 /*GL_TRIANGLES*/, 0, tcnt);
 
-        OpenTKNativeMethods.Native_glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
-        OpenTKNativeMethods.Native_glEnable(0x0B50 /*GL_LIGHTING*/);
+        Module1.glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
+        Module1.glEnable(0x0B50 /*GL_LIGHTING*/);
 
-        OpenTKNativeMethods.Native_glDisableClientState(0x8074 /*GL_VERTEX_ARRAY */);
+        Module1.glDisableClientState(0x8074 /*GL_VERTEX_ARRAY */);
 
-        TalleRio.Native_delete(tempArray);
+        Module1.delete(tempArray);
         tempArray = null;
     }
 
@@ -1355,8 +1355,8 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         if (MaterialIndex == -1)
         {
-            OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
-            OpenTKNativeMethods.Native_glColor4f(0.0f, 1.0f, 0.0f, 0.0f);
+            Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glColor4f(0.0f, 1.0f, 0.0f, 0.0f);
             return false;
         }
 
@@ -1364,29 +1364,29 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         if (m.TextureCount <= 0)
         {
-            OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
             diffuse = m.DiffuseColor;
-            OpenTKNativeMethods.Native_glColor3f(diffuse.X, diffuse.Y, diffuse.Z);
+            Module1.glColor3f(diffuse.X, diffuse.Y, diffuse.Z);
             return false;
         }
 
         if (m.CurTextureID <= 0)
         {
-            OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+            Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
             diffuse = m.DiffuseColor;
-            OpenTKNativeMethods.Native_glColor3f(diffuse.X, diffuse.Y, diffuse.Z);
+            Module1.glColor3f(diffuse.X, diffuse.Y, diffuse.Z);
             return false;
         }
 
-        OpenTKNativeMethods.Native_glColor4f(1.0f, 1.0f, 1.0f, 0.0f);
-        OpenTKNativeMethods.Native_glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
-        OpenTKNativeMethods.Native_glBindTexture(0x0DE1 /*GL_TEXTURE_2D */, (uint)m.CurTextureID);
+        Module1.glColor4f(1.0f, 1.0f, 1.0f, 0.0f);
+        Module1.glEnable(0x0DE1 /*GL_TEXTURE_2D */ );
+        Module1.glBindTexture(0x0DE1 /*GL_TEXTURE_2D */, (uint)m.CurTextureID);
         return true;
     }
 
     public bool UnBindGLTexture()
     {
-        OpenTKNativeMethods.Native_glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
+        Module1.glDisable(0x0DE1 /*GL_TEXTURE_2D */ );
         return true;
     }
 
@@ -1396,13 +1396,13 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
         {
             if (HasAlphaChannel)
             {
-                OpenTKNativeMethods.Native_glEnable(0x0BE2 /*GL_BLEND*/);
-                OpenTKNativeMethods.Native_glBlendFunc(0x0302 /*SrcAlpha*/, 0x0303 /*InvSrcAlpha */);
+                Module1.glEnable(0x0BE2 /*GL_BLEND*/);
+                Module1.glBlendFunc(0x0302 /*SrcAlpha*/, 0x0303 /*InvSrcAlpha */);
             }
         }
-        else if (OpenTKNativeMethods.Native_glIsEnabled(0x0BE2 /*GL_BLEND*/) != 0)
+        else if (Module1.glIsEnabled(0x0BE2 /*GL_BLEND*/) != 0)
         {
-            OpenTKNativeMethods.Native_glDisable(0x0BE2 /*GL_BLEND*/);
+            Module1.glDisable(0x0BE2 /*GL_BLEND*/);
         }
     }
 

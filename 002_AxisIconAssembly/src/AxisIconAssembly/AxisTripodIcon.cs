@@ -14,7 +14,7 @@ namespace AxisIconAssembly
 	public partial class AxisTripodIcon
 	{
 		// Constructor
-		public AxisTripodIcon([MarshalAs(UnmanagedType.I4)] int mode, AxisIconAssembly.FileViewerTypes.Vector3 aPos /* aPos = Axis Position) */) {
+		public AxisTripodIcon([MarshalAs(UnmanagedType.I4)] int mode, FileViewerTypes.Vector3 aPos /* aPos = Axis Position) */) {
              // Yellow: FF FF 00
              // Red: FF 00 00
              // Blue:  00 00 FF
@@ -333,8 +333,8 @@ namespace AxisIconAssembly
         /// The label sits at the X tripod point, which SetTripod places at (m_axislen, 0, 0)
         /// whatever m_Position holds.
         /// </summary>
-        public AxisIconAssembly.FileViewerTypes.Vector3 GetLabelPosition() {
-            AxisIconAssembly.FileViewerTypes.Vector3 theLabelPosition = m_axisTripod[1];
+        public FileViewerTypes.Vector3 GetLabelPosition() {
+            FileViewerTypes.Vector3 theLabelPosition = m_axisTripod[1];
             return theLabelPosition;
         }
         
@@ -377,7 +377,7 @@ namespace AxisIconAssembly
 
         // postition
         
-        public AxisIconAssembly.FileViewerTypes.Vector3 Position {
+        public FileViewerTypes.Vector3 Position {
             get { return m_Position; }
             set { m_Position = value;
                   // Setting the position rebuilds the tripod and the derived sizes, although
@@ -786,9 +786,9 @@ namespace AxisIconAssembly
         private int m_XYPlaneID;
         private int m_XZPlaneID;
         private int m_YZPlaneID;
-        private AxisIconAssembly.FileViewerTypes.Vector3 m_Position;
-        private AxisIconAssembly.FileViewerTypes.Vector3 m_WorldPosition;
-        private AxisIconAssembly.FileViewerTypes.Vector3 m_axislinestart;
+        private FileViewerTypes.Vector3 m_Position;
+        private FileViewerTypes.Vector3 m_WorldPosition;
+        private FileViewerTypes.Vector3 m_axislinestart;
         private double m_axislen;
         private double m_linedarrowheadlen;
         private double m_planecornerlen;
@@ -801,32 +801,32 @@ namespace AxisIconAssembly
         /// Static and shared by all instances: index 0 is the origin, and 1 to 3 are the X, Y and Z
         /// endpoints written by SetTripod.
         /// </summary>
-        private static AxisIconAssembly.FileViewerTypes.Vector3[] m_axisTripod = new AxisIconAssembly.FileViewerTypes.Vector3[4];
+        private static FileViewerTypes.Vector3[] m_axisTripod = new FileViewerTypes.Vector3[4];
         /// <summary>
         /// Static and shared: SetColor, SetAxisColor and the constructors of any instance overwrite
         /// these entries for all instances.
         /// </summary>
-        private static AxisIconAssembly.FileViewerTypes.Vector3[] m_tripodColor = new AxisIconAssembly.FileViewerTypes.Vector3[4];
+        private static FileViewerTypes.Vector3[] m_tripodColor = new FileViewerTypes.Vector3[4];
         /// <summary>
         /// Six entries, one for each corner ID from 7 to 12 in DrawCornerColor, and likewise shared
         /// by all instances.
         /// </summary>
-        private static AxisIconAssembly.FileViewerTypes.Vector3[] m_PlaneCornerColor = new AxisIconAssembly.FileViewerTypes.Vector3[6];
+        private static FileViewerTypes.Vector3[] m_PlaneCornerColor = new FileViewerTypes.Vector3[6];
 
         /// <summary>
         /// Highlight colour for picked axes and plane corners; DrawAxisColor gives the picked X
         /// arrow the same yellow through literal components.
         /// </summary>
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_AXIS_COLOR = new AxisIconAssembly.FileViewerTypes.Vector3(1.0f, 1.0f, 0.0f);
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_XTRIPOD_COLOR = new AxisIconAssembly.FileViewerTypes.Vector3(1.0f,0.0f,0.0f);
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_YTRIPOD_COLOR = new AxisIconAssembly.FileViewerTypes.Vector3(0.0f,1.0f,0.0f);
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_ZTRIPOD_COLOR = new AxisIconAssembly.FileViewerTypes.Vector3(0.0f,0.0f,1.0f);
+        private static FileViewerTypes.Vector3 GLSELECTED_AXIS_COLOR = new FileViewerTypes.Vector3(1.0f, 1.0f, 0.0f);
+        private static FileViewerTypes.Vector3 GLSELECTED_XTRIPOD_COLOR = new FileViewerTypes.Vector3(1.0f,0.0f,0.0f);
+        private static FileViewerTypes.Vector3 GLSELECTED_YTRIPOD_COLOR = new FileViewerTypes.Vector3(0.0f,1.0f,0.0f);
+        private static FileViewerTypes.Vector3 GLSELECTED_ZTRIPOD_COLOR = new FileViewerTypes.Vector3(0.0f,0.0f,1.0f);
 
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_XARROW_SHADOW = new AxisIconAssembly.FileViewerTypes.Vector3(0.8f,0.0f,0.0f);
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_YARROW_SHADOW = new AxisIconAssembly.FileViewerTypes.Vector3(0.0f,0.8f,0.0f);
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLSELECTED_ZARROW_SHADOW = new AxisIconAssembly.FileViewerTypes.Vector3(0.0f,0.0f,0.8f);
+        private static FileViewerTypes.Vector3 GLSELECTED_XARROW_SHADOW = new FileViewerTypes.Vector3(0.8f,0.0f,0.0f);
+        private static FileViewerTypes.Vector3 GLSELECTED_YARROW_SHADOW = new FileViewerTypes.Vector3(0.0f,0.8f,0.0f);
+        private static FileViewerTypes.Vector3 GLSELECTED_ZARROW_SHADOW = new FileViewerTypes.Vector3(0.0f,0.0f,0.8f);
 
-        private static AxisIconAssembly.FileViewerTypes.Vector3 GLUNSELECTED_TRIPOD_COLOR = new AxisIconAssembly.FileViewerTypes.Vector3(0.5f, 0.5f, 0.5f);
+        private static FileViewerTypes.Vector3 GLUNSELECTED_TRIPOD_COLOR = new FileViewerTypes.Vector3(0.5f, 0.5f, 0.5f);
 
         /// <summary>
         /// Every constructor and Init start from this length, and SetFeatures scales all arrow,

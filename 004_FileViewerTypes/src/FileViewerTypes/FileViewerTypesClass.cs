@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 
 namespace FileViewerTypes
 {
@@ -218,6 +219,34 @@ namespace FileViewerTypes
         public List<int> triIndices;
 
         public int m_incident;
+
+        // Native copies of position and normal (x, y, z each) handed to GL as float*; freed with the vertex.
+        private readonly IntPtr m_native = Marshal.AllocHGlobal(6 * sizeof(float));
+
+        ~Vertex()
+        {
+            Marshal.FreeHGlobal(m_native);
+        }
+
+        public unsafe float* PosXYZ
+        {
+            get
+            {
+                float* p = (float*)m_native;
+                p[0] = position.X; p[1] = position.Y; p[2] = position.Z;
+                return p;
+            }
+        }
+
+        public unsafe float* Normal
+        {
+            get
+            {
+                float* p = (float*)m_native + 3;
+                p[0] = normal.X; p[1] = normal.Y; p[2] = normal.Z;
+                return p;
+            }
+        }
 
         public Vertex(float x, float y, float z)
         {

@@ -5,6 +5,7 @@ using FileViewerTypes;
 using glRenderer;
 using AxisIconAssembly;
 using AnimationInterface;
+using TranslationControllerDemo;
 
 namespace GLDemo
 {
@@ -977,7 +978,8 @@ namespace GLDemo
 
         private void Form1_Resize(System.Object sender, EventArgs e)
         {
-            m_OpenglView.ReSize();
+            if (m_OpenglView != null)   // Mono's auto-scaling resizes the form inside InitializeComponent
+                m_OpenglView.ReSize();
         }
 
         public void viewContextMenuStrip1_UpdateCheckedItems(uint renderModeState)

@@ -71,6 +71,16 @@ namespace GeometryInterface
 
         // create IMaterial for the Mesh
         IMaterial CreateMaterial();
+
+        // triangles of the mesh, as indices into the model's vertices
+        int TriangleCount
+        {
+            get;
+        }
+
+        void AddTriangle(int triIndex, int vindexA, int vindexB, int vindexC);
+
+        int[] GetTriangleVIndices(int triIndex);
     }
 
 }

@@ -87,6 +87,11 @@ namespace ImTextureStaticLib
 		//--------------------------
 		//	Create a destination bitmap for use with IMA/GIM
 		//--------------------------
+		public Bitmap Load(string fileName)
+		{
+			throw new NotImplementedException("issue 6: .texture images");
+		}
+
 		public void CreateDestBitmap()
 		{
 			BitmapData bitmapData =null;

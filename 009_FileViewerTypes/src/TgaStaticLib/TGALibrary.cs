@@ -32,6 +32,11 @@ namespace TgaStaticLib
 			}
 		}
 
+		public Bitmap Load(string fileName)
+		{
+			throw new NotImplementedException("issue 7: textured display");
+		}
+
 		unsafe private void* Load(sbyte* fileName){
 			void *v = null;
 

@@ -1,0 +1,33 @@
+using System;
+
+// Model: skeletal animation, attachment points and self rotation.
+public partial class Model
+{
+    private float cGLAnim = 0.0f;       // animation clock, seconds into Skeleton.AnimationTime
+    private int cGLframeIndex = 0;      // key index RenderAnimationFrame is at
+
+    public void SelfRotateQuat()
+    {
+        throw new NotImplementedException("issue 3: Open, show and clear a model");
+    }
+
+    public void AttachSkin()
+    {
+        throw new NotImplementedException("issue 9: skeletal animation");
+    }
+
+    public void UpdateAnimationSkin()
+    {
+        throw new NotImplementedException("issue 9: skeletal animation");
+    }
+
+    public void DrawAnimation()
+    {
+        throw new NotImplementedException("issue 9: skeletal animation");
+    }
+
+    public void DrawAtchPointsGL()
+    {
+        throw new NotImplementedException("issue 9: attachment points");
+    }
+}
