@@ -10,9 +10,14 @@ public partial class Mesh
         set { hittestTextureID = value; }
     }
 
-    public void ApplySelfRotationQuat(Vector3 pivot)
+    // Applies the mesh's rotation quaternion to the current matrix, about pivot.
+    public unsafe void ApplySelfRotationQuat(Vector3 pivot)
     {
-        throw new NotImplementedException("issue 3: Open, show and clear a model");
+        float* m = stackalloc float[16];
+        m_RotationQuat.CreateMatrix(m);
+        Module1.glTranslatef(pivot.X, pivot.Y, pivot.Z);
+        Module1.glMultMatrixf(m);
+        Module1.glTranslatef(-pivot.X, -pivot.Y, -pivot.Z);
     }
 
     public bool LoadGLBuffersServerSide()

@@ -6,9 +6,12 @@ public partial class Model
     private float cGLAnim = 0.0f;       // animation clock, seconds into Skeleton.AnimationTime
     private int cGLframeIndex = 0;      // key index RenderAnimationFrame is at
 
-    public void SelfRotateQuat()
+    // Applies the model's rotation quaternion to the current matrix.
+    public unsafe void SelfRotateQuat()
     {
-        throw new NotImplementedException("issue 3: Open, show and clear a model");
+        float* m = stackalloc float[16];
+        m_RotationQuat.CreateMatrix(m);
+        Module1.glMultMatrixf(m);
     }
 
     public void AttachSkin()
