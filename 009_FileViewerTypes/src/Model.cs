@@ -1540,7 +1540,7 @@ public partial class Model : IModel
     public List<Vector3> UVWTexList;                                                // UV texture list information - if its trinagle it will be used for every vert,                                                                                        // otherwise it is for refercing triangle list and its vertices.
     public List<Mesh> MeshList;                                                     // List of all existing meshes in this given model
     public List<FileViewerTypes.Triangle> TriangleList;                             // List of all existing triangles 
-    public MaterialServices m_MaterialServices;
+    public MaterialServices m_MaterialServices = new MaterialServices();
     public List<Material> MaterialList;                                             // List of all materials in use by Mesh.
     public float[] boundingBox;                                                     // Bounding box array contains min/max extents for X,Y and Z (in that order)
 

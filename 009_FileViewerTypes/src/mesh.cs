@@ -28,7 +28,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 	
     public float[] boundingBox = null;
     public float[] selectionBox = null;
-    public MaterialServices m_MaterialServices = null;
+    public MaterialServices m_MaterialServices = new MaterialServices();
 
     /** Holds triangle indices (pointers) to
     /  the vertex indices from the global
