@@ -45,11 +45,109 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 	public virtual int FileSizeBytes() { return (int)_lLength; }
 	public virtual bool DoImport(string filePath, List<IModel> _IModelList)
 	{
-		throw new NotImplementedException("issue 4: Import .3ds");
+		return false;
 	}
 	public virtual bool DoImport(string filePath, IModel Model)
 	{
-		throw new NotImplementedException("issue 4: Import .3ds");
+		ushort chunkID;
+		int chunkSize;
+		int chunkRemaining;
+		ushort colorChunkID = 0;
+		int vertIndexOffset = 0;
+		float r, g, b;
+		StringBuilder strName = null;
+		IMesh curMesh = null;
+		IMaterial curMaterial = null;
+		ITexture tx = null;
+
+		bSingleHostModel = true;
+		IModelRef = Model;
+		IModelRef.FullFilePath = filePath;
+		_bytesread = 0;
+		_inStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
+		_reader = new BinaryReader(_inStream);
+		_lLength = _inStream.Length;
+
+		while (_bytesread < _lLength)
+		{
+			chunkRemaining = ReadChunkID(_reader, out chunkID, out chunkSize);
+			switch (chunkID)
+			{
+			case 0x4D4D:	// main
+			case 0x3D3D:	// editor
+			case 0x4100:	// triangle mesh
+			case 0xA200:	// texture map
+				break;		// their sub-chunks follow
+			case 0x4000:	// object: its name, then its sub-chunks
+				strName = ReadCString();
+				_bytesread += (strName.Length + 1);
+				curMesh = IModelRef.CreateMesh();
+				IModelRef.AddMesh(curMesh);
+				curMesh.Name = strName.ToString();
+				vertIndexOffset = IModelRef.VertexCount;
+				break;
+			case 0x4110:	// vertex list
+				ReadObjectVertices(chunkRemaining);
+				break;
+			case 0x4120:	// face list, then its sub-chunks
+				ReadObjectFaces(curMesh, vertIndexOffset);
+				break;
+			case 0x4130:	// face material list
+				ReadObjectFaceMaterial(chunkRemaining, curMesh);
+				break;
+			case 0x4140:	// mapping coordinates
+				ReadUVs(chunkRemaining);
+				break;
+			case 0xAFFF:	// material block
+				curMaterial = IModelRef.CreateMaterial();
+				break;
+			case 0xA000:	// material name
+				strName = ReadCString();
+				_bytesread += (strName.Length + 1);
+				curMaterial.Name = strName.ToString();
+				break;
+			case 0xA010:	// ambient, diffuse, specular: a colour sub-chunk follows
+			case 0xA020:
+			case 0xA030:
+				colorChunkID = chunkID;
+				break;
+			case 0x0010:	// colour, floats
+			case 0x0011:	// colour, bytes
+				if (chunkID == 0x0010)
+				{
+					r = _reader.ReadSingle();
+					g = _reader.ReadSingle();
+					b = _reader.ReadSingle();
+				}
+				else
+				{
+					r = _reader.ReadByte() / 255.0f;
+					g = _reader.ReadByte() / 255.0f;
+					b = _reader.ReadByte() / 255.0f;
+				}
+				_bytesread += chunkRemaining;
+				if (colorChunkID == 0xA010)
+					curMaterial.SetAmbientColor(r, g, b);
+				else if (colorChunkID == 0xA020)
+					curMaterial.SetDiffuseColor(r, g, b);
+				else
+					curMaterial.SetSpecularColor(r, g, b);
+				break;
+			case 0xA300:	// texture map file name, beside the model file
+				strName = ReadCString();
+				_bytesread += (strName.Length + 1);
+				tx = curMaterial.CreateTexture();
+				tx.FullFilePath = new FileInfo(filePath).DirectoryName + @"\" + strName.ToString();
+				break;
+			default:
+				Skip(chunkRemaining);
+				break;
+			}
+		}
+		_reader.Close();
+		_reader = null;
+		_inStream = null;
+		return true;
 	}
 	public virtual bool DoExport(string filePath, List<IModel> _IModelList) { return false; }
 	public virtual bool DoExport(string filePath, IModel Model)
@@ -105,6 +203,26 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 			IModelRef.AddTVertex(-1,Vy, -VV, 0);
 		}
 		_bytesread += bytesToRead;
+	}
+	private void ReadObjectFaces(IMesh aMesh, int vertIndexOffset)
+	{
+		int i;
+		int index1, index2, index3;
+		ushort nrFaces = _reader.ReadUInt16();
+		_bytesread += 2;
+		for (i = 0; i < nrFaces; i++)
+		{
+			index1 = _reader.ReadUInt16() + vertIndexOffset;
+			index2 = _reader.ReadUInt16() + vertIndexOffset;
+			index3 = _reader.ReadUInt16() + vertIndexOffset;
+			_reader.ReadUInt16();	// face flags
+			IModelRef.SetDuplicateVert(index1, IModelRef.TriangleCount);
+			IModelRef.SetDuplicateVert(index2, IModelRef.TriangleCount);
+			IModelRef.SetDuplicateVert(index3, IModelRef.TriangleCount);
+			aMesh.AddTriangle(0, index1, index2, index3);
+			IModelRef.AddTriangle(index1, index2, index3);
+		}
+		_bytesread += nrFaces * 8;
 	}
 	private int ReadObjectFaceMaterial(int bytesToRead, IMesh aMesh)
 	{

@@ -20,6 +20,7 @@ namespace GeometryInterface
         void SetDuplicateVert(int i, int triIndex);
         IMesh SpawnSubMatMesh(IMesh mesh, string matName, List<int> meshTriIndexList, bool purgeParent);
         IMaterial GetMaterial(string matName, ref int matIndex);
+        IMaterial CreateMaterial();
         void AddAttatchmentPoint(string name, float[] af9orientation, float[] af3position);
         AnimationInterface.ISkeleton CreateSkeleton();
     }
