@@ -95,6 +95,10 @@ public class Skeleton : AnimationInterface.ISkeleton
     }
     public unsafe virtual void AddBoneRotMatrix(int aBoneIndex, float* rotMatrix)
     {
+        float[] rot = new float[9];
+        for (int i = 0; i < 9; i++)
+            rot[i] = rotMatrix[i];
+        this.m_boneList[aBoneIndex].m_RotationMatrix = rot;
         this.m_boneList[aBoneIndex].startRotIsMatrix = true;
     }
     public unsafe virtual void AddBonePos(int aBoneIndex, float* pos)
