@@ -60,7 +60,7 @@ public partial class Mesh
             glBufferDataARB = GetGLProc<BufferDataProc>("glBufferDataARB");
             glDeleteBuffersARB = GetGLProc<DeleteBuffersProc>("glDeleteBuffersARB");
         }
-        if (glGenBuffersARB == null || glBindBufferARB == null || glBufferDataARB == null || glDeleteBuffersARB == null)
+        if (glGenBuffersARB == null)
             return false;
 
         m_nVBOVertexBytesAllocated = m_vertexCnt * 3 * sizeof(float);
