@@ -1,5 +1,4 @@
 using System.IO;
-using GLDemo;
 using Xunit;
 
 namespace GLDemo.Tests
@@ -49,6 +48,7 @@ namespace GLDemo.Tests
             Assert.Equal(1, model.MeshCount);
             Mesh mesh = (Mesh)model.GetMesh("Quads");
             Assert.Equal(6, model.VertexCount);
+            // the reader's (x, -z, y) and the model's swap back give the file's own coordinates
             Assert.Equal(new float[] { 1.0f, 2.0f, 3.0f }, model.GetVertex(1));
             Assert.Equal(4, model.TriangleCount);
             Assert.Equal(4, mesh.TriangleCount);
