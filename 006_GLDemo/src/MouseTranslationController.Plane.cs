@@ -1,10 +1,9 @@
-using System;
-
 public partial class MouseTranslationController
 {
-    // The plane for the chosen constraint through the picked point.
+    // The plane for the chosen constraint through the picked point (Initialize has set its position).
     protected void InitializePlane(uint theTranslationConstraint)
     {
-        throw new NotImplementedException("issue 8: select and move in the viewport");
+        TranslationConstraint = theTranslationConstraint;
+        SetPlaneOrientation(theTranslationConstraint);
     }
 }
