@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using FileViewerTypes;
 using GeometryInterface;
@@ -51,9 +52,31 @@ namespace GLDemo.Tests
             Gui.Call(form, "Process" + what, new MouseEventArgs(button, 1, x, y, 0));
         }
 
+        // A click on a menu item raises the strip's ItemClicked, then CheckOnClick flips its check
+        // (Mono's PerformClick does only the latter for a context menu that is not shown).
+        static void ClickMenu(Form1 form, ToolStripMenuItem item)
+        {
+            Gui.Call(form, "viewContextMenuStrip1_ItemClicked", item.Owner, new ToolStripItemClickedEventArgs(item));
+            if (item.CheckOnClick)
+                item.Checked = !item.Checked;
+        }
+
         static void Toggle(Form1 form, string button, bool on)
         {
             Gui.Field<ToolStripButton>(form, button).CheckState = on ? CheckState.Checked : CheckState.Unchecked;
+        }
+
+        // Draws a frame and reads it back (Mesa keeps the back buffer across the swap; the front reads black).
+        static unsafe byte[] Frame(Form1 form)
+        {
+            Gui.Call(form, "DrawView");
+            int[] vp = new int[4];
+            Module1.glGetIntegerv(0x0BA2 /* GL_VIEWPORT */, vp);
+            byte[] pixels = new byte[vp[2] * vp[3] * 4];
+            Module1.glReadBuffer(0x0405 /* GL_BACK */);
+            fixed (byte* p = pixels)
+                Module1.glReadPixels(0, 0, vp[2], vp[3], 0x1908 /* GL_RGBA */, 0x1401 /* GL_UNSIGNED_BYTE */, p);
+            return pixels;
         }
 
         [Theory]
@@ -148,6 +171,154 @@ namespace GLDemo.Tests
                         Toggle(form, "toolStripMoveButton", false);
                         Gui.Field<ToolStripMenuItem>(form, "ToolStripXYMenuItem").PerformClick();
                     }
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData("smoothHighlightsToolStripMenuItem", 4u)]
+        [InlineData("wireframeToolStripMenuItem", 65536u)]
+        [InlineData("vertexPointsToolStripMenuItem", 1u)]
+        [InlineData("pickingColorCodeToolStripMenuItem", 16384u)]
+        [InlineData("showGridToolStripMenuItem", 64u)]
+        [InlineData("showPlaneToolStripMenuItem", 0u)]
+        public void RenderModeMenuItemTogglesWhatIsDrawnAndItsCheckMark(string item, uint mode)
+        {
+            Gui.Run(() =>
+            {
+                using (Form1 form = Gui.OpenForm())
+                {
+                    LoadSquare(form);
+                    OpenglViewport view = View(form);
+                    ToolStripMenuItem menuItem = Gui.Field<ToolStripMenuItem>(form, item);
+                    int[] at = ScreenOf(form, new Vector3(0.2f, 0.2f, 0));
+                    if (mode == 0)   // the plane shows while a selection is being moved in the XY plane
+                    {
+                        Toggle(form, "toolStripMoveButton", true);
+                        Mouse(form, "MouseDown", MouseButtons.Left, at[0], at[1]);
+                    }
+                    try
+                    {
+                        uint before = view.RenderMode;
+                        byte[] image = Frame(form);
+                        Func<bool> on = () => mode == 0 ? Gui.Field<bool>(typeof(Form1), "ShowPlane") : (view.RenderMode & mode) != 0;
+                        bool wasOn = on();
+
+                        Mouse(form, "MouseDown", MouseButtons.Right, 5, 5);
+                        ClickMenu(form, menuItem);
+                        Assert.NotEqual(wasOn, on());
+                        Gui.Call(form, "viewContextMenuStrip1_UpdateCheckedItems", view.RenderMode);
+                        Assert.Equal(on(), menuItem.Checked);
+                        Assert.NotEqual(image, Frame(form));
+
+                        Mouse(form, "MouseDown", MouseButtons.Right, 5, 5);
+                        ClickMenu(form, menuItem);
+                        Assert.Equal(before, view.RenderMode);
+                        Assert.Equal(wasOn, on());
+                        Assert.Equal(image, Frame(form));
+                    }
+                    finally
+                    {
+                        Mouse(form, "MouseUp", MouseButtons.Left, at[0], at[1]);
+                        Toggle(form, "toolStripMoveButton", false);
+                    }
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData(null, "frontToolStripMenuItem", 0f, 0f, ViewportProjection.Orthographic)]
+        [InlineData(null, "backToolStripMenuItem", 0f, 180f, ViewportProjection.Orthographic)]
+        [InlineData(null, "leftToolStripMenuItem", 0f, -90f, ViewportProjection.Orthographic)]
+        [InlineData(null, "rightToolStripMenuItem", 0f, 90f, ViewportProjection.Orthographic)]
+        [InlineData(null, "topToolStripMenuItem", 90f, 0f, ViewportProjection.Orthographic)]
+        [InlineData(null, "bottomToolStripMenuItem", -90f, 0f, ViewportProjection.Orthographic)]
+        [InlineData("frontToolStripMenuItem", "perspectiveToolStripMenuItem", 3f, 0f, ViewportProjection.Perspective)]
+        [InlineData("topToolStripMenuItem", "userToolStripMenuItem", 90f, 0f, ViewportProjection.Orthographic)]
+        public void ViewsMenuSetsTheCameraAndItsCheckMark(string from, string item, float xrot, float yrot, ViewportProjection projection)
+        {
+            Gui.Run(() =>
+            {
+                using (Form1 form = Gui.OpenForm())
+                {
+                    LoadSquare(form);
+                    OpenglViewport view = View(form);
+                    if (from != null)
+                        Gui.Field<ToolStripMenuItem>(form, from).PerformClick();
+                    byte[] image = Frame(form);
+
+                    ToolStripMenuItem menuItem = Gui.Field<ToolStripMenuItem>(form, item);
+                    menuItem.PerformClick();
+
+                    Assert.Equal(xrot, view.CameraOrientation.X);
+                    Assert.Equal(yrot, view.CameraOrientation.Y);
+                    Assert.Equal(projection, view.Projection);
+                    Assert.True(menuItem.Checked);
+                    Assert.Single(Gui.Field<ToolStripMenuItem>(form, "viewsToolStripMenuItem").DropDownItems.Cast<ToolStripMenuItem>(), i => i.Checked);
+                    if (item != "userToolStripMenuItem")
+                        Assert.NotEqual(image, Frame(form));
+                }
+            });
+        }
+
+        [Fact]
+        public void ResizedWindowResizesTheViewportAndTheCameraAspect()
+        {
+            Gui.Run(() =>
+            {
+                using (Form1 form = Gui.OpenForm())
+                {
+                    LoadSquare(form);
+                    OpenglViewport view = View(form);
+                    System.Drawing.Size size = view.Size;
+                    form.Size = new System.Drawing.Size(form.Width + 200, form.Height + 40);
+                    Application.DoEvents();
+
+                    Assert.Equal(size.Width + 200, view.Width);
+                    Assert.Equal(size.Height + 40, view.Height);
+                    int[] a = ScreenOf(form, new Vector3(-1, -1, 0)), b = ScreenOf(form, new Vector3(1, 1, 0));
+                    int[] vp = new int[4];
+                    Module1.glGetIntegerv(0x0BA2 /* GL_VIEWPORT */, vp);
+                    Assert.Equal(new[] { 0, 0, view.Width, view.Height }, vp);
+                    Assert.InRange(b[0] - a[0] - (a[1] - b[1]), -1, 1);   // the square stays square
+                }
+            });
+        }
+
+        [Theory]
+        [InlineData(0f, 2)]     // parallel, in the plane
+        [InlineData(1f, 0)]     // parallel, beside it
+        public void RayParallelToAPlaneLiesInItOrMissesIt(float z, int expected)
+        {
+            Plane plane = new Plane(new Vector3(0, 0, 1), Vector3.Zero(), Plane.AXES_XYZ);
+            Vector3 hit = new Vector3(7, 7, 7);
+            Ray ray = new Ray(new Vector3(-1, 2, z), new Vector3(3, 2, z));
+            Assert.Equal(expected, ray.Intersects(plane, hit));
+            Assert.Equal(7f, hit.X);
+        }
+
+        [Theory]
+        [InlineData(0u, "X")]
+        [InlineData(1u, "Y")]
+        [InlineData(2u, "Z")]
+        [InlineData(3u, "XY")]
+        [InlineData(4u, "XZ")]
+        [InlineData(5u, "YZ")]
+        public void TranslationConstraintKeepsTheDragToItsAxes(uint constraint, string free)
+        {
+            Gui.Run(() =>
+            {
+                using (Form1 form = Gui.OpenForm())
+                {
+                    View(form).CameraOrientation = new Vector3(30, 30, 0);   // no constraint plane seen edge on
+                    int[] at = ScreenOf(form, Vector3.Zero());
+                    MouseTranslationController controller = new MouseTranslationController();
+                    controller.Initialize(at[0], at[1], constraint, Vector3.Zero());
+                    controller.Update(at[0] + 15, at[1] + 15);
+                    Vector3 d = controller.Displacement;
+                    float[] moved = { d.X, d.Y, d.Z };
+                    for (int i = 0; i < 3; i++)
+                        Assert.True(free.Contains("XYZ"[i].ToString()) == Math.Abs(moved[i]) > 1e-3f, free + ": " + d.X + " " + d.Y + " " + d.Z);
                 }
             });
         }

@@ -65,7 +65,7 @@ namespace glRenderer
             Location = new Point(x, y);
             Size = new Size(w, h);
             Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            base.AutoSize = true;
+            base.AutoSize = false;           // Mono's layout does not stretch an AutoSize control by its anchors
             BackColor = SystemColors.InactiveCaptionText;
             BorderStyle = BorderStyle.FixedSingle;
             TabIndex = 0;
