@@ -36,11 +36,7 @@ namespace GLDemo
         {
             byte[] pixel = new byte[3];
             float depth = 0.0f;
-            double x, y, z;
-            double[] model = new double[16], proj = new double[16];
             int[] view = new int[4];
-            Module1.glGetDoublev(0x0BA6 /* GL_MODELVIEW_MATRIX */, model);
-            Module1.glGetDoublev(0x0BA7 /* GL_PROJECTION_MATRIX */, proj);
             Module1.glGetIntegerv(0x0BA2 /* GL_VIEWPORT */, view);
             int winY = view[3] - y2D - 1;   // window y runs up from the bottom
 
@@ -50,11 +46,7 @@ namespace GLDemo
                 Module1.glReadPixels(x2D, winY, 1, 1, 0x1907 /* GL_RGB */, 0x1401 /* GL_UNSIGNED_BYTE */, p);
             }
             Module1.glReadPixels(x2D, winY, 1, 1, 0x1902 /* GL_DEPTH_COMPONENT */, 0x1406 /* GL_FLOAT */, &depth);
-
-            Module1.gluUnProject(x2D, winY, depth, model, proj, view, out x, out y, out z);
-            pick3DPos.X = (float)x;
-            pick3DPos.Y = (float)y;
-            pick3DPos.Z = (float)z;
+            Ray.UnProject(x2D, y2D, depth, pick3DPos);
             return pixel;
         }
     }
