@@ -9,7 +9,7 @@ public partial class Ray
         UnProject(x2D, y2D, 1.0, p1);
     }
 
-    // The world point at a screen point and window depth (0 near, 1 far), from the current matrices and viewport.
+    // The scene point at a screen point and window depth (0 near, 1 far), from the current matrices and viewport.
     public static void UnProject(int x2D, int y2D, double winZ, Vector3 pos)
     {
         double x, y, z;
@@ -19,8 +19,8 @@ public partial class Ray
         Module1.glGetDoublev(0x0BA7 /* GL_PROJECTION_MATRIX */, proj);
         Module1.glGetIntegerv(0x0BA2 /* GL_VIEWPORT */, view);
         Module1.gluUnProject(x2D, view[3] - y2D - 1, winZ, model, proj, view, out x, out y, out z);   // window y runs up from the bottom
-        pos.X = (float)x;
-        pos.Y = (float)y;
-        pos.Z = (float)z;
+        pos.X = (float)x;   // in the scene's Z-up axes (Scene.cs): GL's y is their z
+        pos.Y = (float)z;
+        pos.Z = (float)y;
     }
 }

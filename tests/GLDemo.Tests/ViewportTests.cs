@@ -47,11 +47,11 @@ namespace GLDemo.Tests
         }
 
         // The point, in the viewport's mouse coordinates, that the world point is drawn at.
-        static int[] ScreenOf(Form1 form, float x, float y)
+        static int[] ScreenOf(Form1 form, float x, float y, float z = 0)
         {
             Gui.Call(form, "DrawView");
             double sx = 0, sy = 0, sz = 0;
-            Gui.Field<OpenglViewport>(form, "m_OpenglView").Get2DPositionGL(ref sx, ref sy, ref sz, new Vector3(x, y, 0));
+            Gui.Field<OpenglViewport>(form, "m_OpenglView").Get2DPositionGL(ref sx, ref sy, ref sz, new Vector3(x, y, z));
             return new[] { (int)sx, Viewport()[3] - 1 - (int)sy };
         }
 
@@ -131,8 +131,8 @@ namespace GLDemo.Tests
                 Assert.Same(model, scene.PickedModel);
                 Assert.True(model.Selected);
                 Assert.Equal(1, scene.SelectionSetSize);
-                Vector3 pick = Gui.Field<Vector3>(form, "m_Mouse3DPickPos");
-                Assert.Equal(new[] { 0.5, 0.3, 0.0 }, new double[] { pick.X, pick.Y, pick.Z }.Select(c => Math.Round(c, 1)));
+                Vector3 pick = Gui.Field<Vector3>(form, "m_Mouse3DPickPos");   // in the scene's Z-up axes
+                Assert.Equal(new[] { 0.5, 0.0, 0.3 }, new double[] { pick.X, pick.Y, pick.Z }.Select(c => Math.Round(c, 1)));
 
                 Mouse(form, "MouseDown", MouseButtons.Left, 5, 5);
                 Assert.Null(scene.PickedModel);
@@ -141,23 +141,27 @@ namespace GLDemo.Tests
             });
         }
 
-        [Fact]
-        public void MoveInXDragMovesTheModelAlongXAndShowsTheDisplacement()
+        [Theory]
+        [InlineData("ToolStripXMenuItem", 40, 0, "YZ")]
+        [InlineData("ToolStripXYMenuItem", 0, 20, "Y")]   // the scene's XY plane is GL's ground plane
+        public void MoveDragCarriesTheModelUnderTheMouseInItsConstraintAndShowsTheDisplacement(string axes, int dx, int dy, string fixedGL)
         {
             WithSquare((form, view, model) =>
             {
                 int[] at = ScreenOf(form, 0.2f, 0.2f);
                 Toggle(form, "toolStripMoveButton", true);
-                Gui.Field<ToolStripMenuItem>(form, "ToolStripXMenuItem").PerformClick();
+                Gui.Field<ToolStripMenuItem>(form, axes).PerformClick();
                 Mouse(form, "MouseDown", MouseButtons.Left, at[0], at[1]);
-                Mouse(form, "MouseMove", MouseButtons.Left, at[0] + 40, at[1] + 25);
-                Gui.Call(form, "DrawView");
+                Mouse(form, "MouseMove", MouseButtons.Left, at[0] + dx, at[1] + dy);
+                Vector3 w = model.WorldPosition;
+                int[] now = ScreenOf(form, 0.2f + w.X, 0.2f + w.Y, w.Z);
 
-                Assert.True(model.WorldPosition.X > 0.3f);
-                Assert.Equal(0.0f, model.WorldPosition.Y);
-                Assert.Equal(0.0f, model.WorldPosition.Z);
-                Assert.Equal("X: " + model.WorldPosition.X, Gui.Field<ToolStripStatusLabel>(form, "toolStripStatusXLabel").Text);
-                Assert.Equal("Y: 0", Gui.Field<ToolStripStatusLabel>(form, "toolStripStatusYLabel").Text);
+                Assert.True(Math.Abs(w.X) + Math.Abs(w.Z) > 0.1f);
+                Assert.InRange(now[0], at[0] + dx - 2, at[0] + dx + 2);
+                Assert.InRange(now[1], at[1] + dy - 2, at[1] + dy + 2);
+                Assert.Equal(fixedGL, string.Concat(new[] { w.X, w.Y, w.Z }.Select((c, k) => c == 0 ? "XYZ"[k].ToString() : "")));
+                Assert.Equal(new[] { "X: " + w.X, "Y: " + w.Z, "Z: " + w.Y },
+                             new[] { "X", "Y", "Z" }.Select(a => Gui.Field<ToolStripStatusLabel>(form, "toolStripStatus" + a + "Label").Text));
             });
         }
 
