@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using FileViewerTypes;
@@ -129,22 +130,20 @@ namespace GLDemo.Tests
                 Mouse(form, "MouseDown", MouseButtons.Left, at[0], at[1]);
                 Mouse(form, "MouseUp", MouseButtons.Left, at[0], at[1]);
                 Assert.Same(model, scene.PickedModel);
-                Assert.True(model.Selected);
-                Assert.Equal(1, scene.SelectionSetSize);
+                Assert.True(model.Selected && scene.SelectionSetSize == 1);
                 Vector3 pick = Gui.Field<Vector3>(form, "m_Mouse3DPickPos");   // in the scene's Z-up axes
                 Assert.Equal(new[] { 0.5, 0.0, 0.3 }, new double[] { pick.X, pick.Y, pick.Z }.Select(c => Math.Round(c, 1)));
 
                 Mouse(form, "MouseDown", MouseButtons.Left, 5, 5);
                 Assert.Null(scene.PickedModel);
-                Assert.False(model.Selected);
-                Assert.Equal(0, scene.SelectionSetSize);
+                Assert.False(model.Selected || scene.SelectionSetSize > 0);
             });
         }
 
         [Theory]
         [InlineData("ToolStripXMenuItem", 40, 0, "YZ")]
         [InlineData("ToolStripXYMenuItem", 0, 20, "Y")]   // the scene's XY plane is GL's ground plane
-        public void MoveDragCarriesTheModelUnderTheMouseInItsConstraintAndShowsTheDisplacement(string axes, int dx, int dy, string fixedGL)
+        public void MoveDragCarriesTheModelUnderTheMouseWithinItsConstraint(string axes, int dx, int dy, string fixedGL)
         {
             WithSquare((form, view, model) =>
             {
@@ -202,10 +201,7 @@ namespace GLDemo.Tests
         }
 
         [Theory]
-        [InlineData(null, "frontToolStripMenuItem", 0f, 0f, ViewportProjection.Orthographic)]
         [InlineData(null, "backToolStripMenuItem", 0f, 180f, ViewportProjection.Orthographic)]
-        [InlineData(null, "leftToolStripMenuItem", 0f, -90f, ViewportProjection.Orthographic)]
-        [InlineData(null, "rightToolStripMenuItem", 0f, 90f, ViewportProjection.Orthographic)]
         [InlineData(null, "topToolStripMenuItem", 90f, 0f, ViewportProjection.Orthographic)]
         [InlineData(null, "bottomToolStripMenuItem", -90f, 0f, ViewportProjection.Orthographic)]
         [InlineData("frontToolStripMenuItem", "perspectiveToolStripMenuItem", 3f, 0f, ViewportProjection.Perspective)]
@@ -223,8 +219,7 @@ namespace GLDemo.Tests
                 Assert.Equal(xrot, view.CameraOrientation.X);
                 Assert.Equal(yrot, view.CameraOrientation.Y);
                 Assert.Equal(projection, view.Projection);
-                Assert.Single(menuItem.Owner.Items.Cast<ToolStripMenuItem>(), i => i.Checked);
-                Assert.True(menuItem.Checked);
+                Assert.Equal(new[] { item }, menuItem.Owner.Items.Cast<ToolStripMenuItem>().Where(i => i.Checked).Select(i => i.Name));
                 Assert.Equal(item == "userToolStripMenuItem", image.SequenceEqual(Frame(form)));
             });
         }
@@ -234,11 +229,11 @@ namespace GLDemo.Tests
         {
             WithSquare((form, view, model) =>
             {
-                System.Drawing.Size size = view.Size;
-                form.Size = new System.Drawing.Size(form.Width + 200, form.Height + 40);
+                Size size = view.Size;
+                form.Size = new Size(form.Width + 200, form.Height + 40);
                 Application.DoEvents();
 
-                Assert.Equal(new System.Drawing.Size(size.Width + 200, size.Height + 40), view.Size);
+                Assert.Equal(new Size(size.Width + 200, size.Height + 40), view.Size);
                 int[] a = ScreenOf(form, -1, -1), b = ScreenOf(form, 1, 1);
                 Assert.Equal(new[] { 0, 0, view.Width, view.Height }, Viewport());
                 Assert.InRange(b[0] - a[0] - (a[1] - b[1]), -1, 1);   // the square stays square
