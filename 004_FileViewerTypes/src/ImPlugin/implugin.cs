@@ -1,3 +1,23 @@
+// The .im / .pm file (Auran Jet indexed mesh), as DoImport reads it. Little-endian, as BinaryWriter writes:
+// uint/int and float are 4 bytes, ushort 2; a string is its size (uint) then that many ASCII bytes (NULs dropped).
+// Every chunk is a 4-char ID, an int32 size of what follows, then that many bytes; a chunk the reader does not
+// know is skipped by its size, and what a chunk holds beyond what is read of it is skipped too.
+//   "JIRF" size "IDXM"   (FILE_Header: the size counts "IDXM" and all chunks after it)
+//   "INFO" size  uint version, float[3] position, float[4] rotation, uint chunkCount,
+//                uint maxInflPerVertex, uint maxInflPerChunk                        (INFO_Header)
+//   chunkCount x "CHNK" size  uint version, uint neighbourID (CHNK_Header), then its chunks, one mesh each:
+//       "MATL" size  uint version, name, uint numProperties, numProperties x (name, value),
+//                    uint twoSided, float opacity, float[3] ambient, diffuse, specular, emissive,
+//                    float shininess, uint numTextures, numTextures x (uint type, fileName, float amount)
+//       "GEOM" size  uint version, uint flags, float area, uint vertexCount, uint primitiveCount,
+//                    uint indexCount, uint faceNormalCount, uint maxInfluence, boneName,
+//                    vertexCount x (float[3] position, float[3] normal, float[2] uv),
+//                    indexCount x ushort (primitiveCount triangles of 3 indices into this chunk's vertices),
+//                    faceNormalCount x float[3]
+//       "NINF" size  uint version, primitiveCount x (ushort[3] primitiveIndex, ushort[3] blockIndex) (Neighbour)
+//       "INFL" size  vertexCount x maxInfluence x (uint bone index, float weight); skipped by its size:
+//                    meshes are bound to bones by the GEOM bone name
+//   "ATCH" size  int nrPoints, int count, count x (name, float[9] orientation, float[3] offset as x, z, y)
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -85,17 +85,73 @@ namespace ImTextureStaticLib
 		}
 
 		//--------------------------
-		//	Create a destination bitmap for use with IMA/GIM
+		//	Read a .texture file into a 32-bit bitmap.
+		//	The .texture file: "JIRF" int32 size "MMTF" (the size counts "MMTF" and the chunks after it), then
+		//	"INFO" int32 size: uint version, uint width, uint height, uint bytes per pixel (3, or 4 with alpha);
+		//	"CHNK" int32 size: the pixels, rows from the top, each B, G, R (, A). Other chunks are skipped by size.
 		//--------------------------
-		public Bitmap Load(string fileName)
+		public unsafe Bitmap Load(string fileName)
 		{
-			throw new NotImplementedException("issue 6: .texture images");
+			int blockSize = 0;
+			int chunkSize = 0;
+			int i, j;
+			string chunkID = null;
+			byte[] pixels = null;
+
+			_inStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+			_reader = new BinaryReader(_inStream);
+			_lLength = _inStream.Length;
+			_bytesread = 0;
+			m_bmpDest32 = null;
+
+			if (ReadChunkID(_reader, true, &blockSize) != JIRF || ReadChunkID(_reader, false, &blockSize) != MMTF)
+				blockSize = 0;
+
+			while (blockSize > 0)
+			{
+				chunkID = ReadChunkID(_reader, true, &chunkSize);
+				blockSize -= 8 + chunkSize;
+
+				if (chunkID == INFO)
+				{
+					_version = _reader.ReadInt32();
+					m_width = _reader.ReadUInt32();
+					m_height = _reader.ReadUInt32();
+					m_BytesPerPixel = _reader.ReadUInt32();
+					BlendAlphaChannel = (m_BytesPerPixel == 4);
+					chunkSize -= 16;
+				}
+				else if (chunkID == CHNK)
+				{
+					CreateDestBitmap();
+					pixels = new byte[m_width * m_height * 4];
+					for (i = 0; i < pixels.Length; i += 4)
+					{
+						for (j = 0; j < m_BytesPerPixel; j++)
+							pixels[i + j] = _reader.ReadByte();
+						if (!BlendAlphaChannel)
+							pixels[i + 3] = 255;
+					}
+					Marshal.Copy(pixels, 0, bitmapData.Scan0, pixels.Length);
+					m_bmpDest32.UnlockBits(bitmapData);
+					chunkSize -= (int)(m_width * m_height * m_BytesPerPixel);
+				}
+				_reader.ReadBytes(chunkSize);
+				_bytesread += chunkSize;
+			}
+
+			_reader.Close();
+			return m_bmpDest32;
 		}
 
+		// the bits of m_bmpDest32 that CreateDestBitmap locks for writing
+		private BitmapData bitmapData = null;
+
+		//--------------------------
+		//	Create a destination bitmap for use with IMA/GIM
+		//--------------------------
 		public void CreateDestBitmap()
 		{
-			BitmapData bitmapData =null;
-
 			PixelFormat destformat = PixelFormat.Format32bppArgb;
 			m_bmpDest32 = new Bitmap((int)m_width, (int)m_height,destformat);
 
