@@ -101,6 +101,7 @@ public partial class Module1 {
 	[DllImport("opengl32")] public extern static void glGetDoublev(uint pname, double[] param);
 	[DllImport("opengl32")] public extern static void glGetIntegerv(uint pname, int[] param);
 	[DllImport("opengl32")] public extern static unsafe void glTexImage2D(uint target, int level, int internalformat, int width, int height, int border, uint format, uint type, void* pixels);
+	[DllImport("opengl32")] public extern static unsafe void glGetTexImage(uint target, int level, uint format, uint type, void* pixels);
 	[DllImport("opengl32")] public extern static void glTexEnvi(uint target, uint pname, int param);
 	[DllImport("opengl32")] public extern static void glPixelStorei(uint pname, int param);
 	[DllImport("opengl32")] public extern static uint glGenLists(int range);

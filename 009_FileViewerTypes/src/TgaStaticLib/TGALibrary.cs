@@ -32,9 +32,50 @@ namespace TgaStaticLib
 			}
 		}
 
-		public Bitmap Load(string fileName)
+		//--------------------------
+		//	Load a Targa file into a 32 bit bitmap, or null when it cannot be decoded
+		//--------------------------
+		public unsafe Bitmap Load(string fileName)
 		{
-			throw new NotImplementedException("issue 7: textured display");
+			tagTARGAINFOHEADER targa_info_header;
+			int status;
+
+			m_fname = fileName;
+			m_bmpDest32 = null;
+			_inStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+			_reader = new BinaryReader(_inStream);
+			_lLength = _inStream.Length;
+
+			ReadTargaFileHeader(&targa_info_header);
+
+			switch (targa_info_header.datatypecode)
+			{
+				case 1:		// uncompressed colour mapped
+					status = ReadUncompressedColorMappedImage(&targa_info_header, 1.0f);
+				break;
+
+				case 2:		// uncompressed true colour
+					status = ReadUncompressedTrueColorImage(&targa_info_header, 1.0f);
+				break;
+
+				case 10:	// Rle true colour
+					status = ReadRleTrueColorImage(&targa_info_header, 1.0f);
+				break;
+
+				default:
+					status = -1;
+				break;
+			}
+
+			_reader.Close();
+			_inStream.Close();
+
+			if (status == -1)
+			{
+				return null;
+			}
+			FlipImage(targa_info_header.descriptor);
+			return m_bmpDest32;
 		}
 
 		unsafe private void* Load(sbyte* fileName){
@@ -661,7 +702,7 @@ namespace TgaStaticLib
 		//--------------------------
 		// This is in place to rotate 
 		//
-		// This is not working at the moment
+		// by the descriptor's bits 4 and 5 (the corner of the first pixel)
 		//--------------------------
 		private void FlipImage(int ImageDesc)
 		{
@@ -669,11 +710,11 @@ namespace TgaStaticLib
 			{
 				m_bmpDest32.RotateFlip(RotateFlipType.Rotate180FlipX);
 			} 
-			else if ((ImageDesc & 0x10) != 0) 
+			else if ((ImageDesc & 0x30) == 0x10) 
 			{
 				m_bmpDest32.RotateFlip(RotateFlipType.Rotate180FlipNone);
 			}
-			else if ((ImageDesc & 0x20) != 0) 
+			else if ((ImageDesc & 0x30) == 0x20) 
 			{
 				// leave as is
 			} 
