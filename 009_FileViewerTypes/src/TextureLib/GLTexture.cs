@@ -199,7 +199,8 @@ namespace TextureLib
 				bool unsupported = false;
 				try 
 				{
-					m_Bitmap = new Bitmap(fileName);
+					// System.Drawing opens the file itself: give it this system's separators (the plug-ins join with a backslash)
+					m_Bitmap = new Bitmap(fileName.Replace('\\', Path.DirectorySeparatorChar));
 				}
 				catch (Exception ex1)
 				{
