@@ -40,11 +40,8 @@ namespace TgaStaticLib
 			tagTARGAINFOHEADER targa_info_header;
 			int status;
 
-			m_fname = fileName;
-			m_bmpDest32 = null;
 			_inStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 			_reader = new BinaryReader(_inStream);
-			_lLength = _inStream.Length;
 
 			ReadTargaFileHeader(&targa_info_header);
 
