@@ -59,6 +59,19 @@ namespace GLDemo.Tests
             return form;
         }
 
+        // Draws a frame of the form and reads it back (Mesa keeps the back buffer across the swap; the front reads black).
+        public static unsafe byte[] Frame(Form1 form)
+        {
+            Call(form, "DrawView");
+            int[] vp = new int[4];
+            Module1.glGetIntegerv(0x0BA2 /* GL_VIEWPORT */, vp);
+            byte[] pixels = new byte[vp[2] * vp[3] * 4];
+            Module1.glReadBuffer(0x0405 /* GL_BACK */);
+            fixed (byte* p = pixels)
+                Module1.glReadPixels(0, 0, vp[2], vp[3], 0x1908 /* GL_RGBA */, 0x1401 /* GL_UNSIGNED_BYTE */, p);
+            return pixels;
+        }
+
         public static T Field<T>(object o, string name)
         {
             Type t = o as Type ?? o.GetType();

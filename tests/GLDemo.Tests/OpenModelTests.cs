@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.Windows.Forms;
 using FileViewerTypes;
 using GeometryInterface;
@@ -54,21 +52,6 @@ namespace GLDemo.Tests
             return Gui.Field<List<IModel>>(Gui.Field<Scene>(form, "m_scene"), "drawableObjects");
         }
 
-        // DrawView, then the viewport as shown on the screen.
-        static byte[] Frame(Form1 form)
-        {
-            Gui.Call(form, "DrawView");
-            OpenglViewport view = Gui.Field<OpenglViewport>(form, "m_OpenglView");
-            using (Bitmap shot = new Bitmap(view.Width, view.Height))
-            using (MemoryStream png = new MemoryStream())
-            {
-                using (Graphics g = Graphics.FromImage(shot))
-                    g.CopyFromScreen(view.PointToScreen(Point.Empty), Point.Empty, view.Size);
-                shot.Save(png, ImageFormat.Bmp);
-                return png.ToArray();
-            }
-        }
-
         [Theory]
         [InlineData(true)]      // vertex buffer objects, as Mesa gives
         [InlineData(false)]     // client-side arrays
@@ -82,7 +65,7 @@ namespace GLDemo.Tests
                     try
                     {
                         Module1.IS_VERTEX_BUFFER_SUPPORTED = vbo;
-                        byte[] empty = Frame(form);
+                        byte[] empty = Gui.Frame(form);
                         Gui.Call(form, "LoadFile", Write(TwoGroups));
 
                         Model model = (Model)SceneModels(form).Single();
@@ -91,7 +74,7 @@ namespace GLDemo.Tests
                         Assert.Equal(new float[] { 0, 1, 0, 1, 0, 1 }, model.BoundingBox);
                         Vector3 n = model.VertexList[3].normal;   // only in the front face, which looks at the camera
                         Assert.Equal(new float[] { 0, 0, 1 }, new[] { n.X, n.Y, n.Z });
-                        Assert.NotEqual(empty, Frame(form));
+                        Assert.NotEqual(empty, Gui.Frame(form));
                     }
                     finally { Module1.IS_VERTEX_BUFFER_SUPPORTED = true; }
                 }
@@ -105,7 +88,7 @@ namespace GLDemo.Tests
             {
                 using (Form1 form = Gui.OpenForm())
                 {
-                    byte[] empty = Frame(form);
+                    byte[] empty = Gui.Frame(form);
                     Gui.Call(form, "LoadFile", Write(TwoGroups));
                     Mesh mesh = ((Model)SceneModels(form).Single()).MeshList[0];
                     Assert.True(mesh.GLVBO);
@@ -114,7 +97,7 @@ namespace GLDemo.Tests
                     Assert.Empty(SceneModels(form));
                     Assert.False(mesh.GLVBO);
                     Assert.Equal(0u, Gui.Field<uint>(mesh, "m_nVBOVertices"));
-                    Assert.Equal(empty, Frame(form));
+                    Assert.Equal(empty, Gui.Frame(form));
                 }
             });
         }

@@ -83,18 +83,6 @@ namespace GLDemo.Tests
                 item.Checked = !item.Checked;
         }
 
-        // Draws a frame and reads it back (Mesa keeps the back buffer across the swap; the front reads black).
-        static unsafe byte[] Frame(Form1 form)
-        {
-            Gui.Call(form, "DrawView");
-            int[] vp = Viewport();
-            byte[] pixels = new byte[vp[2] * vp[3] * 4];
-            Module1.glReadBuffer(0x0405 /* GL_BACK */);
-            fixed (byte* p = pixels)
-                Module1.glReadPixels(0, 0, vp[2], vp[3], 0x1908 /* GL_RGBA */, 0x1401 /* GL_UNSIGNED_BYTE */, p);
-            return pixels;
-        }
-
         [Theory]
         [InlineData("toolStripCamZoomButton", 2)]
         [InlineData("toolStripCamRotateButton", 4)]
@@ -185,18 +173,18 @@ namespace GLDemo.Tests
                 Func<bool> on = () => mode == 0 ? Gui.Field<bool>(typeof(Form1), "ShowPlane") : (view.RenderMode & mode) != 0;
                 uint before = view.RenderMode;
                 bool wasOn = on();
-                byte[] image = Frame(form);
+                byte[] image = Gui.Frame(form);
 
                 ClickMenu(form, menuItem);
                 Assert.NotEqual(wasOn, on());
                 Gui.Call(form, "viewContextMenuStrip1_UpdateCheckedItems", view.RenderMode);
                 Assert.Equal(on(), menuItem.Checked);
-                Assert.NotEqual(image, Frame(form));
+                Assert.NotEqual(image, Gui.Frame(form));
 
                 ClickMenu(form, menuItem);
                 Assert.Equal(before, view.RenderMode);
                 Assert.Equal(wasOn, on());
-                Assert.Equal(image, Frame(form));
+                Assert.Equal(image, Gui.Frame(form));
             });
         }
 
@@ -212,7 +200,7 @@ namespace GLDemo.Tests
             {
                 if (from != null)
                     Gui.Field<ToolStripMenuItem>(form, from).PerformClick();
-                byte[] image = Frame(form);
+                byte[] image = Gui.Frame(form);
                 ToolStripMenuItem menuItem = Gui.Field<ToolStripMenuItem>(form, item);
                 menuItem.PerformClick();
 
@@ -220,7 +208,7 @@ namespace GLDemo.Tests
                 Assert.Equal(yrot, view.CameraOrientation.Y);
                 Assert.Equal(projection, view.Projection);
                 Assert.Equal(new[] { item }, menuItem.Owner.Items.Cast<ToolStripMenuItem>().Where(i => i.Checked).Select(i => i.Name));
-                Assert.Equal(item == "userToolStripMenuItem", image.SequenceEqual(Frame(form)));
+                Assert.Equal(item == "userToolStripMenuItem", image.SequenceEqual(Gui.Frame(form)));
             });
         }
 
