@@ -59,16 +59,18 @@ namespace GLDemo.Tests
         [Theory]
         [InlineData("tex32.tga", true)]
         [InlineData("tex24.bmp", false)]
+        [InlineData("tex32.png", false)]    // alpha through System.Drawing: the mesh is not told, the texel keeps it
         public unsafe void MaterialTextureBecomesLiveGLTexture(string file, bool alpha)
         {
             string path = Path.Combine(dir, file);
+            bool png = file.EndsWith(".png");
             if (alpha)
                 WriteTga(file, 2, 32, 0x28, 2, 2, pixels.SelectMany(p => Bgr(p, true)).ToArray());
             else
-                using (Bitmap bmp = new Bitmap(4, 4, PixelFormat.Format24bppRgb))
+                using (Bitmap bmp = new Bitmap(4, 4, png ? PixelFormat.Format32bppArgb : PixelFormat.Format24bppRgb))
                 {
-                    bmp.SetPixel(0, 0, Color.FromArgb(pixels[0][0], pixels[0][1], pixels[0][2]));
-                    bmp.Save(path, ImageFormat.Bmp);
+                    bmp.SetPixel(0, 0, Color.FromArgb(png ? pixels[0][3] : 255, pixels[0][0], pixels[0][1], pixels[0][2]));
+                    bmp.Save(path, png ? ImageFormat.Png : ImageFormat.Bmp);
                 }
 
             Gui.Run(() =>
@@ -85,7 +87,7 @@ namespace GLDemo.Tests
                     Module1.glBindTexture(0x0DE1 /*GL_TEXTURE_2D*/, id);
                     fixed (byte* p = texel)
                         Module1.glGetTexImage(0x0DE1, 0, 0x1908 /*GL_RGBA*/, 0x1401 /*GL_UNSIGNED_BYTE*/, p);
-                    Assert.Equal(alpha ? pixels[0] : pixels[0].Take(3).Concat(new byte[] { 255 }), texel.Take(4));
+                    Assert.Equal(alpha || png ? pixels[0] : pixels[0].Take(3).Concat(new byte[] { 255 }), texel.Take(4));
 
                     model.RemoveTextures();
                     Assert.Equal(0, Module1.glIsTexture(id));

@@ -16,6 +16,8 @@ namespace TextureLib
 			{
 				ConvertTo32Bpp();
 			}
+			// a 32 bpp image System.Drawing decoded (a .png with alpha) keeps its bytes as B, G, R, A
+			uint format = m_Bitmap.RawFormat.Equals(ImageFormat.MemoryBmp) ? 0x1908u /*GL_RGBA*/ : 0x80E1u /*GL_BGRA*/;
 			Rectangle rect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
 			m_bitmapData = m_Bitmap.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 			m_data = m_bitmapData.Scan0.ToPointer();
@@ -24,7 +26,7 @@ namespace TextureLib
 			Module1.glBindTexture(0x0DE1 /*GL_TEXTURE_2D*/, textureID);
 			Module1.glTexParameteri(0x0DE1 /*GL_TEXTURE_2D*/, 0x2801 /*GL_TEXTURE_MIN_FILTER*/, 0x2703 /*GL_LINEAR_MIPMAP_LINEAR*/);
 			Module1.glTexParameteri(0x0DE1 /*GL_TEXTURE_2D*/, 0x2800 /*GL_TEXTURE_MAG_FILTER*/, 0x2601 /*GL_LINEAR*/);
-			Module1.gluBuild2DMipmaps(0x0DE1 /*GL_TEXTURE_2D*/, 4, m_Bitmap.Width, m_Bitmap.Height, 0x1908 /*GL_RGBA*/, 0x1401 /*GL_UNSIGNED_BYTE*/, m_data);
+			Module1.gluBuild2DMipmaps(0x0DE1 /*GL_TEXTURE_2D*/, 4, m_Bitmap.Width, m_Bitmap.Height, format, 0x1401 /*GL_UNSIGNED_BYTE*/, m_data);
 
 			m_Bitmap.UnlockBits(m_bitmapData);
 			GLTextureID = textureID;
