@@ -102,16 +102,9 @@ public partial class Module1 {
 	[DllImport("opengl32")] public extern static void glGetIntegerv(uint pname, int[] param);
 	[DllImport("opengl32")] public extern static unsafe void glTexImage2D(uint target, int level, int internalformat, int width, int height, int border, uint format, uint type, void* pixels);
 	[DllImport("opengl32")] public extern static unsafe void glGetTexImage(uint target, int level, uint format, uint type, void* pixels);
-	[DllImport("opengl32")] public extern static void glTexEnvi(uint target, uint pname, int param);
-	[DllImport("opengl32")] public extern static void glPixelStorei(uint pname, int param);
 	[DllImport("opengl32")] public extern static uint glGenLists(int range);
 	[DllImport("opengl32")] public extern static void glNewList(uint list, uint mode);
 	[DllImport("opengl32")] public extern static void glEndList();
-	[DllImport("opengl32")] public extern static void glDeleteLists(uint list, int range);
-	[DllImport("opengl32")] public extern static void glListBase(uint listBase);
-	[DllImport("opengl32")] public extern static void glCallLists(int n, uint type, byte[] lists);
-	[DllImport("opengl32")] public extern static void glVertex2f(float x, float y);
-	[DllImport("opengl32")] public extern static void glNormal3f(float x, float y, float z);
 	[DllImport("glu32")] public extern static int gluProject(double objX, double objY, double objZ, double[] model, double[] proj, int[] view, out double winX, out double winY, out double winZ);
 	[DllImport("glu32")] public extern static int gluUnProject(double winX, double winY, double winZ, double[] model, double[] proj, int[] view, out double objX, out double objY, out double objZ);
 }

@@ -88,7 +88,8 @@ namespace ImTextureStaticLib
 		//	Read a .texture file into a 32-bit bitmap.
 		//	The .texture file: "JIRF" int32 size "MMTF" (the size counts "MMTF" and the chunks after it), then
 		//	"INFO" int32 size: uint version, uint width, uint height, uint bytes per pixel (3, or 4 with alpha);
-		//	"CHNK" int32 size: the pixels, rows from the top, each B, G, R (, A). Other chunks are skipped by size.
+		//	"CHNK" int32 size: the pixels, rows from the top, each R, G, B (, A) as GL takes them (the bitmap keeps
+		//	the bytes as they are, as the Targa decoders do). Other chunks are skipped by size.
 		//--------------------------
 		public unsafe Bitmap Load(string fileName)
 		{
