@@ -18,7 +18,7 @@ public partial class MouseTranslationController
     Vector3 position;
     uint translationConstraint;
     Vector3 displacement;
-    static Vector3 lastposition;
+    Vector3 lastposition;
 
     
   // Constructors
@@ -182,7 +182,8 @@ public partial class MouseTranslationController
         intersectPos = Vector3.Zero();
         //Generate the 3D ray from 2D mouse screen coordinates
         ray.Generate3DRay(x2D, y2D);
-        ray.Intersects(plane, intersectPos);
+        if (ray.Intersects(plane, intersectPos) != 1)
+            intersectPos = Position;    // the ray misses the plane: no move
         ApplyTranslationConstraint(intersectPos);
         PlanePosition = Position;
         Displacement = Position - LastPosition;

@@ -187,6 +187,7 @@ public class Scene
             RemoveMeshes();
         }
         selectionSet.Clear();
+        m_PickedModel = null;
     }
     public void DrawSceneMeshes(uint curRenderMode)
     {

@@ -34,7 +34,7 @@ public class PluginServices : IPluginHost
                 s = arf[i];
 
                 f = new FileInfo(s);
-                if (f.Extension.Equals(".dll"))
+                if (f.Extension.Equals(".dll", StringComparison.OrdinalIgnoreCase))
                     AddPlugin(s);
             }
             if (colAvailablePlugins.Count < 1)
@@ -94,6 +94,6 @@ public class PluginServices : IPluginHost
                 asm = null;
             }
         }
-        finally { }
+        catch (Exception) { }   // not a .NET assembly: no plug-in in it
     }
 }

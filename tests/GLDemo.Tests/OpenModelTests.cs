@@ -90,11 +90,16 @@ namespace GLDemo.Tests
                 {
                     byte[] empty = Gui.Frame(form);
                     Gui.Call(form, "LoadFile", Write(TwoGroups));
-                    Mesh mesh = ((Model)SceneModels(form).Single()).MeshList[0];
+                    Model model = (Model)SceneModels(form).Single();
+                    Mesh mesh = model.MeshList[0];
                     Assert.True(mesh.GLVBO);
+                    Scene scene = Gui.Field<Scene>(form, "m_scene");
+                    scene.SelectPickedModelByColor(model.PickColor, Gui.Field<OpenglViewport>(form, "m_OpenglView").TranformGadget);
+                    Assert.Same(model, scene.PickedModel);
 
                     Gui.Call(form, "newToolStripMenuItem_Click", null, EventArgs.Empty);
                     Assert.Empty(SceneModels(form));
+                    Assert.Null(scene.PickedModel);   // nor is its gadget drawn
                     Assert.False(mesh.GLVBO);
                     Assert.Equal(0u, Gui.Field<uint>(mesh, "m_nVBOVertices"));
                     Assert.Equal(empty, Gui.Frame(form));

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows.Forms;
 using glRenderer;
 using Xunit;
@@ -24,6 +25,21 @@ namespace GLDemo.Tests
                         Assert.Contains(ext, filter);
                 }
             });
+        }
+
+        [Fact]
+        public void PluginsLoadPastADllThatIsNoAssembly()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "gldemo-plugins");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "a native.dll"), "MZ");
+            string plugins = Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "Plugins");
+            foreach (string f in Directory.GetFiles(plugins))
+                File.Copy(f, Path.Combine(dir, Path.GetFileName(f)), true);
+
+            PluginServices services = new PluginServices();
+            Assert.Equal(1, services.LoadPlugins(dir));
+            Assert.Equal(4, services.AvailablePlugins.Count);
         }
     }
 }

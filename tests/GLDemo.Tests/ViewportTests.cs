@@ -239,6 +239,20 @@ namespace GLDemo.Tests
             Assert.Equal(7f, hit.X);
         }
 
+        [Fact]
+        public void MoveDragPastTheHorizonLeavesTheModel()
+        {
+            WithSquare((form, view, model) =>
+            {
+                int[] at = ScreenOf(form, 0.5f, 0.5f);
+                MouseTranslationController controller = new MouseTranslationController();
+                controller.Initialize(at[0], at[1], 3u, new Vector3(0.5f, 0.5f, 0));
+                controller.Update(at[0], 0);   // the ray from the top edge passes over the ground plane
+                Vector3 d = controller.Displacement;
+                Assert.Equal(new float[] { 0, 0, 0 }, new[] { d.X, d.Y, d.Z });
+            });
+        }
+
         [Theory]
         [InlineData(0u, "X")]
         [InlineData(1u, "Y")]

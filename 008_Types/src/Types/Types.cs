@@ -45,7 +45,7 @@ namespace Types
             AvailablePlugin FindByExtSupport = null;
             IEnumerator En = List.GetEnumerator();
             FindByExtSupport = null;
-            while (En.MoveNext())
+            while (FindByExtSupport == null && En.MoveNext())
             {
                 p = (AvailablePlugin)En.Current;
                 for (i = 1; i <= p.Instance.ExtensionCount(); i++)
