@@ -6,6 +6,7 @@ using GeometryInterface;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Text;
+using System.Globalization;
 
 namespace xplugin
 {
@@ -96,26 +97,34 @@ namespace xplugin
 
             _reader = new StreamReader(filePath);
 
-            if (!ReadXFileHeader())
-                MessageBox.Show("\n Aborting Operation! Due to x file header not conforming to format specification.", "Corrupt FileHeader XFILE Import MESSAGE",
-                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
-
-            if (!m_bIsBinFile)
+            try
             {
-                ReadTextXFile();
-                _reader.Close();
+                if (!ReadXFileHeader())
+                {
+                    MessageBox.Show("\n Aborting Operation! Due to x file header not conforming to format specification.", "Corrupt FileHeader XFILE Import MESSAGE",
+                        MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return false;
+                }
+
+                if (!m_bIsBinFile)
+                {
+                    ReadTextXFile();
+                    _reader.Close();
+                }
+                else
+                {
+                    MessageBox.Show("\n Binary X File not fully supported Yet.", "XFILE Import MESSAGE",
+                        MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    _reader.Close();
+                }
             }
-            else
+            finally
             {
-                MessageBox.Show("\n Binary X File not fully supported Yet.", "XFILE Import MESSAGE",
-                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                _reader.Close();
+                if (_reader != null) _reader.Dispose();
+                _reader = null;
             }
 
-            if (_reader != null) _reader.Dispose();
-            _reader = null;
-
-            bRVal = true;
+            bRVal = (m_MeshCnt > 0);
 
             return bRVal;
         }
@@ -408,13 +417,10 @@ namespace xplugin
 
             headXLine = _reader.ReadLine();
 
-            if (headXLine[0] != 'x' || headXLine[1] != 'o' || headXLine[2] != 'f' || headXLine[3] != ' ')
+            if (headXLine == null || headXLine.Length < 16 || headXLine[0] != 'x' || headXLine[1] != 'o' || headXLine[2] != 'f' || headXLine[3] != ' ')
             {
                 return false;
             }
-
-            char[] tmpCharBuf = new char[4];
-            _reader.Read(tmpCharBuf, 0, 4);
 
             if (headXLine[8] == 't' && headXLine[9] == 'x' && headXLine[10] == 't' && headXLine[11] == ' ')
             {
@@ -656,9 +662,9 @@ namespace xplugin
                 v1 = ReadLineTokens();      //..read vertices
 
                 float v0, v1f, v2f;
-                v0 = (float)(double.Parse(v1[0]));
-                v1f = (float)(double.Parse(v1[1]));
-                v2f = (float)(double.Parse(v1[2]));
+                v0 = (float)(double.Parse(v1[0], CultureInfo.InvariantCulture));
+                v1f = (float)(double.Parse(v1[1], CultureInfo.InvariantCulture));
+                v2f = (float)(double.Parse(v1[2], CultureInfo.InvariantCulture));
 
                 //..vertex expected in x y then z
 
@@ -723,14 +729,14 @@ namespace xplugin
 
                 v1 = ReadLineTokens();      //..read tex-coords
 
-                v0 = (float)double.Parse(v1[0]);  //..convert dbl to float
-                v1f = (float)(1.0 - (float)double.Parse(v1[1]));  //..must convert dbl in x file to float
+                v0 = (float)double.Parse(v1[0], CultureInfo.InvariantCulture);  //..convert dbl to float
+                v1f = (float)(1.0 - (float)double.Parse(v1[1], CultureInfo.InvariantCulture));  //..must convert dbl in x file to float
 
                 if (m_Cur4x4Matrix != null)
                 {
                     if (m_Cur4x4Matrix[14] > (-50) && m_Cur4x4Matrix[14] < (-49))  //. mirror transform
                     {
-                        v1f = (float)double.Parse(v1[1]);
+                        v1f = (float)double.Parse(v1[1], CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -761,7 +767,7 @@ namespace xplugin
                         v2 = ReadLineTokens();
                         for (k = 0; k < v2.Length; k++)
                         {
-                            m_Cur4x4Matrix[i] = (float)(double.Parse(v2[k]));
+                            m_Cur4x4Matrix[i] = (float)(double.Parse(v2[k], CultureInfo.InvariantCulture));
                             ++i;
                         }
                     }
@@ -777,7 +783,7 @@ namespace xplugin
 
                         for (j = 0; j < v3.Length; j++)
                         {
-                            m_Cur4x4Matrix[i] = (float)double.Parse(v3[j]);   //converting to float
+                            m_Cur4x4Matrix[i] = (float)double.Parse(v3[j], CultureInfo.InvariantCulture);   //converting to float
                             ++i;
                         }
                     }
@@ -880,10 +886,10 @@ namespace xplugin
             v3 = ReadLineTokens();
             v4 = ReadLineTokens();
 
-            podMaterial.SetAmbientColor((float)(double.Parse(v1[0])), (float)(double.Parse(v1[1])), (float)(double.Parse(v1[2])));
-            podMaterial.SetDiffuseColor((float)(double.Parse(v1[0])), (float)(double.Parse(v1[1])), (float)(double.Parse(v1[2])));
-            podMaterial.SetSpecularColor((float)(double.Parse(v3[0])), (float)(double.Parse(v3[1])), (float)(double.Parse(v3[2])));
-            podMaterial.SetEmissiveColor((float)(double.Parse(v4[0])), (float)(double.Parse(v4[1])), (float)(double.Parse(v4[2])));
+            podMaterial.SetAmbientColor((float)(double.Parse(v1[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetDiffuseColor((float)(double.Parse(v1[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetSpecularColor((float)(double.Parse(v3[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v3[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v3[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetEmissiveColor((float)(double.Parse(v4[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v4[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v4[2], CultureInfo.InvariantCulture)));
 
             v0 = ReadLineTokens();
 
@@ -938,7 +944,7 @@ namespace xplugin
             while (string.IsNullOrEmpty(readline))
             {
                 readline = _reader.ReadLine();
-                if (_reader.EndOfStream)
+                if (readline == null)
                 {
                     return null;
                 }

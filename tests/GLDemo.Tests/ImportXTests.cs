@@ -1,4 +1,8 @@
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace GLDemo.Tests
@@ -87,6 +91,57 @@ namespace GLDemo.Tests
             Assert.StartsWith("NoMatName", mat.Name);
             Assert.Equal(0.5f, mat.DiffuseColor.Y);
             Assert.Equal(1, mat.TextureCount);
+        }
+
+        // The header line is read whole: a Mesh on the very next line is not cut short.
+        [Fact]
+        public void AMeshRightAfterTheHeaderIsRead()
+        {
+            string path;
+            Model model = Import("xof 0303txt 0032\nMesh Tri {\n 3;\n 0.0;0.0;0.0;,\n 1.0;0.0;0.0;,\n 0.0;1.0;0.0;;\n 1;\n 3;0,1,2;;\n}\n", out path);
+            Assert.Equal(1, model.MeshCount);
+            Assert.Equal(1, model.GetMesh("Tri").TriangleCount);
+        }
+
+        // The file's dot decimals read the same where the culture writes a decimal comma.
+        [Fact]
+        public void DotDecimalsUnderACommaCulture()
+        {
+            Gui.Run(() =>
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                try
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    string path;
+                    Model model = Import(XFile("FrameTransformMatrix {", "-49.5", "Mesh Quads {", "Material Red {"), out path);
+                    Assert.Equal(new float[] { 1.0f, 2.0f, 3.0f }, model.GetVertex(1));
+                    Assert.Equal(0.5f, model.UVWTexList[4].X);
+                    Assert.Equal(-0.25f, model.UVWTexList[0].Y);
+                    Assert.Equal(0.25f, ((Material)model.GetMesh(0).MeshMaterial).DiffuseColor.Z);
+                }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
+            });
+        }
+
+        // A header out of format (float size 0016) stops the import after its message: nothing read, false.
+        [Fact]
+        public void AHeaderOutOfFormatAbortsTheImport()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "ImportXTests", "badheader.x");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "xof 0303txt 0016" + XFile("FrameTransformMatrix {", "0.0", "Mesh Quads {", "Material Red {").Substring(16));
+            Gui.Run(() =>
+            {
+                Model model = new Model();
+                using (System.Windows.Forms.Timer ok = new System.Windows.Forms.Timer { Interval = 100 })
+                {
+                    ok.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
+                    ok.Start();
+                    Assert.False(XPlugin().DoImport(path, model));
+                }
+                Assert.Equal(0, model.MeshCount);
+            });
         }
 
         // A binary .x is told apart by its header, before the reader says it is not supported.
