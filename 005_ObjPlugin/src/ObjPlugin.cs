@@ -228,92 +228,97 @@ namespace ObjPlugin
             int numTotalLines = 0;
             int numElseExec   = 0;
             int numIgnoreLine = 0;
-            while (_reader.Peek() >= 0)
+            try
             {
-                curLine = _reader.ReadLine();
-
-                if (string.IsNullOrEmpty(curLine)) // either null or empty
+                while (_reader.Peek() >= 0)
                 {
-                    numIgnoreLine++;
-                }
-                else
-                {
-                    char theChar = curLine[0];
+                    curLine = _reader.ReadLine();
 
-                    if (theChar == 'f')
+                    if (string.IsNullOrEmpty(curLine)) // either null or empty
                     {
-                        if (ReadState(3))       // we're coming from vertices...
-                            SetReadingState(2);
-                        m_FaceCnt += 1;
-
-                        if (curIMeshRef == null)
-                        {
-                            meshName = "default00";
-                            curMesh = IModelRef.GetMesh(meshName);
-                            if (curMesh == null)
-                            {
-                                curMesh = IModelRef.CreateMesh();
-                                IModelRef.AddMesh(curMesh);
-                                curMesh.Name = meshName;
-                                m_MeshCnt += 1;
-                            }
-                            curIMeshRef = curMesh;
-                        }
-
-                        if (!ReadFaceInfo(curLine, m_bObjectHasUV, m_bObjectHasNormal))
-                            return false;
-                    }
-                    else if (theChar == 'g')
-                    {
-                        nextMesh = ReadGroupName(curLine);
-                        if (nextMesh != null)
-                        {
-                            activeMesh = IModelRef.GetMesh(nextMesh);
-                            if (activeMesh == null)
-                            {
-                                activeMesh = IModelRef.CreateMesh();
-                                IModelRef.AddMesh(activeMesh);
-                                activeMesh.Name = nextMesh;
-                                m_MeshCnt += 1;
-                            }
-                            curIMeshRef = activeMesh;
-
-                            if (ReadState(1) || ReadState(4))
-                                SetReadingState(3);
-                            else if (ReadState(2))
-                                SetReadingState(3);
-                        }
-                    }
-                    else if (theChar == 'm')
-                    {
-                        MessageBox.Show(curLine, "OBJ Import MESSAGE", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    }
-                    else if (theChar == 's')
-                    {
-                        numTotalLines++;
-                    }
-                    else if (theChar == 'v') // world coordinates
-                    {
-                        ReadVertexInfo(curLine);
-                        SetReadingState(1);   // Totally Unknown Yet
-                        m_VertexCnt += 1;
+                        numIgnoreLine++;
                     }
                     else
                     {
-                        numElseExec++;
-                    }
-                }
-                m_curLineCnt += 1;
-            }
-            int numTotal = m_VertexCnt + m_FaceCnt + m_MeshCnt + numTotalLines + numElseExec;
+                        char theChar = curLine[0];
 
-            _reader.Close();
-            IDisposable idis = (this._reader as IDisposable);
-            if (idis != null)
-            {
-                idis.Dispose();
+                        if (theChar == 'f')
+                        {
+                            if (ReadState(3))       // we're coming from vertices...
+                                SetReadingState(2);
+                            m_FaceCnt += 1;
+
+                            if (curIMeshRef == null)
+                            {
+                                meshName = "default00";
+                                curMesh = IModelRef.GetMesh(meshName);
+                                if (curMesh == null)
+                                {
+                                    curMesh = IModelRef.CreateMesh();
+                                    IModelRef.AddMesh(curMesh);
+                                    curMesh.Name = meshName;
+                                    m_MeshCnt += 1;
+                                }
+                                curIMeshRef = curMesh;
+                            }
+
+                            if (!ReadFaceInfo(curLine, m_bObjectHasUV, m_bObjectHasNormal))
+                                return false;
+                        }
+                        else if (theChar == 'g')
+                        {
+                            nextMesh = ReadGroupName(curLine);
+                            if (nextMesh != null)
+                            {
+                                activeMesh = IModelRef.GetMesh(nextMesh);
+                                if (activeMesh == null)
+                                {
+                                    activeMesh = IModelRef.CreateMesh();
+                                    IModelRef.AddMesh(activeMesh);
+                                    activeMesh.Name = nextMesh;
+                                    m_MeshCnt += 1;
+                                }
+                                curIMeshRef = activeMesh;
+
+                                if (ReadState(1) || ReadState(4))
+                                    SetReadingState(3);
+                                else if (ReadState(2))
+                                    SetReadingState(3);
+                            }
+                        }
+                        else if (theChar == 'm' && !curLine.StartsWith("mtllib"))
+                        {
+                            MessageBox.Show(curLine, "OBJ Import MESSAGE", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        }
+                        else if (theChar == 's')
+                        {
+                            numTotalLines++;
+                        }
+                        else if (theChar == 'v') // world coordinates
+                        {
+                            ReadVertexInfo(curLine);
+                            SetReadingState(1);   // Totally Unknown Yet
+                            m_VertexCnt += 1;
+                        }
+                        else
+                        {
+                            numElseExec++;
+                        }
+                    }
+                    m_curLineCnt += 1;
+                }
+                int numTotal = m_VertexCnt + m_FaceCnt + m_MeshCnt + numTotalLines + numElseExec;
             }
-            this._reader = null;
+            finally
+            {
+                _reader.Close();
+                IDisposable idis = (this._reader as IDisposable);
+                if (idis != null)
+                {
+                    idis.Dispose();
+                }
+                this._reader = null;
+            }
             return bSuccess;
         }
 
@@ -348,11 +353,11 @@ namespace ObjPlugin
                     stringOut = new StringBuilder("v ");
                     float[] curVertex = curModel.GetVertex(iv);
                     stringOut.Append(" ");
-                    stringOut.Append(curVertex[0]);
+                    stringOut.Append(curVertex[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
                     stringOut.Append(" ");
-                    stringOut.Append(curVertex[1]);
+                    stringOut.Append(curVertex[1].ToString(System.Globalization.CultureInfo.InvariantCulture));
                     stringOut.Append(" ");
-                    stringOut.Append(curVertex[2]);
+                    stringOut.Append(curVertex[2].ToString(System.Globalization.CultureInfo.InvariantCulture));
                     _writer.WriteLine(stringOut.ToString());
                 }
             }
@@ -453,11 +458,11 @@ namespace ObjPlugin
                 stringOut = new StringBuilder("v ");
                 float[] curVertex = Model.GetVertex(iv);
                 stringOut.Append(" ");
-                stringOut.Append( curVertex[0] );
+                stringOut.Append( curVertex[0].ToString(System.Globalization.CultureInfo.InvariantCulture) );
                 stringOut.Append(" ");
-                stringOut.Append( curVertex[1] );
+                stringOut.Append( curVertex[1].ToString(System.Globalization.CultureInfo.InvariantCulture) );
                 stringOut.Append(" ");
-                stringOut.Append( curVertex[2] );
+                stringOut.Append( curVertex[2].ToString(System.Globalization.CultureInfo.InvariantCulture) );
                 _writer.WriteLine(stringOut.ToString());
             }
             _writer.WriteLine(" ");
@@ -589,7 +594,7 @@ namespace ObjPlugin
 				        faceIndices.Add(face1);
                     }
 
-                    if (!string.IsNullOrEmpty(individualIndices[2]))
+                    if (individualIndices.Length > 2 && !string.IsNullOrEmpty(individualIndices[2]))
                     {
                         int normal = int.Parse(individualIndices[2]) - 1;
                         normalIndices.Add(normal);

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using FileViewerTypes;
 using GeometryInterface;
@@ -117,6 +119,7 @@ namespace GLDemo.Tests
         [InlineData("", "f 3 1 2")]
         [InlineData("vt 0 0\nvt 1 0\nvt 1 1\n", "f 3/1 1/2 2/3")]
         [InlineData("vn 0 0 1\n", "f 3//1 1//1 2//1")]
+        [InlineData("vn 0 0 1\n", "f 3//1 1//1 2//1 ")]
         [InlineData("vt 0 0\nvt 1 0\nvt 1 1\nvn 0 0 1\n", "f 3/1/1 1/2/1 2/3/1")]
         public void EachFaceFormGivesItsVertexIndices(string lines, string face)
         {
@@ -159,6 +162,28 @@ namespace GLDemo.Tests
             Assert.Equal(new[] { "front", "side" }, back.MeshList.Select(m => m.Name));
             Assert.Equal(Triangles(model.GetMesh(0)), Triangles(back.GetMesh(0)));
             Assert.Equal(Triangles(model.GetMesh(1)), Triangles(back.GetMesh(1)));
+        }
+
+        // OBJ's dot decimals are written where the culture writes a decimal comma.
+        [Fact]
+        public void ExportWritesDotDecimalsUnderACommaCulture()
+        {
+            Model model = Import(Write("v 0.5 0 0.25\nv 1 0 0\nv 1 1 0\nf 1 2 3\n"));
+            string one = Write(""), two = Write("");
+            Gui.Run(() =>
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                try
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    PluginInterface.IPlugin obj = Plugins().FindByExtSupport(".obj").Instance;
+                    Assert.True(obj.DoExport(one, model));
+                    Assert.True(obj.DoExport(two, new List<IModel> { model, model }));
+                }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
+            });
+            Assert.Equal(model.GetVertex(0), Import(one).GetVertex(0));
+            Assert.Equal(model.GetVertex(0), Import(two).GetVertex(3));
         }
 
         [Fact]
