@@ -283,6 +283,7 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 		int stringLength = _str.EnsureCapacity(55);
 		_tmpChar = _reader.ReadChar();
 		_str.Replace('O', _tmpChar);
+		if (_tmpChar == '\0') _str.Length = 0;
 		stringLength = 1;
 		while (_tmpChar != '\0')
 		{
