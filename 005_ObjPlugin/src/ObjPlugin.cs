@@ -230,94 +230,94 @@ namespace ObjPlugin
             int numIgnoreLine = 0;
             try
             {
-                while (_reader.Peek() >= 0)
-                {
-                    curLine = _reader.ReadLine();
+            while (_reader.Peek() >= 0)
+            {
+                curLine = _reader.ReadLine();
 
-                    if (string.IsNullOrEmpty(curLine)) // either null or empty
+                if (string.IsNullOrEmpty(curLine)) // either null or empty
+                {
+                    numIgnoreLine++;
+                }
+                else
+                {
+                    char theChar = curLine[0];
+
+                    if (theChar == 'f')
                     {
-                        numIgnoreLine++;
+                        if (ReadState(3))       // we're coming from vertices...
+                            SetReadingState(2);
+                        m_FaceCnt += 1;
+
+                        if (curIMeshRef == null)
+                        {
+                            meshName = "default00";
+                            curMesh = IModelRef.GetMesh(meshName);
+                            if (curMesh == null)
+                            {
+                                curMesh = IModelRef.CreateMesh();
+                                IModelRef.AddMesh(curMesh);
+                                curMesh.Name = meshName;
+                                m_MeshCnt += 1;
+                            }
+                            curIMeshRef = curMesh;
+                        }
+
+                        if (!ReadFaceInfo(curLine, m_bObjectHasUV, m_bObjectHasNormal))
+                            return false;
+                    }
+                    else if (theChar == 'g')
+                    {
+                        nextMesh = ReadGroupName(curLine);
+                        if (nextMesh != null)
+                        {
+                            activeMesh = IModelRef.GetMesh(nextMesh);
+                            if (activeMesh == null)
+                            {
+                                activeMesh = IModelRef.CreateMesh();
+                                IModelRef.AddMesh(activeMesh);
+                                activeMesh.Name = nextMesh;
+                                m_MeshCnt += 1;
+                            }
+                            curIMeshRef = activeMesh;
+
+                            if (ReadState(1) || ReadState(4))
+                                SetReadingState(3);
+                            else if (ReadState(2))
+                                SetReadingState(3);
+                        }
+                    }
+                    else if (theChar == 'm' && !curLine.StartsWith("mtllib"))
+                    {
+                        MessageBox.Show(curLine, "OBJ Import MESSAGE", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+                    else if (theChar == 's')
+                    {
+                        numTotalLines++;
+                    }
+                    else if (theChar == 'v') // world coordinates
+                    {
+                        ReadVertexInfo(curLine);
+                        SetReadingState(1);   // Totally Unknown Yet
+                        m_VertexCnt += 1;
                     }
                     else
                     {
-                        char theChar = curLine[0];
-
-                        if (theChar == 'f')
-                        {
-                            if (ReadState(3))       // we're coming from vertices...
-                                SetReadingState(2);
-                            m_FaceCnt += 1;
-
-                            if (curIMeshRef == null)
-                            {
-                                meshName = "default00";
-                                curMesh = IModelRef.GetMesh(meshName);
-                                if (curMesh == null)
-                                {
-                                    curMesh = IModelRef.CreateMesh();
-                                    IModelRef.AddMesh(curMesh);
-                                    curMesh.Name = meshName;
-                                    m_MeshCnt += 1;
-                                }
-                                curIMeshRef = curMesh;
-                            }
-
-                            if (!ReadFaceInfo(curLine, m_bObjectHasUV, m_bObjectHasNormal))
-                                return false;
-                        }
-                        else if (theChar == 'g')
-                        {
-                            nextMesh = ReadGroupName(curLine);
-                            if (nextMesh != null)
-                            {
-                                activeMesh = IModelRef.GetMesh(nextMesh);
-                                if (activeMesh == null)
-                                {
-                                    activeMesh = IModelRef.CreateMesh();
-                                    IModelRef.AddMesh(activeMesh);
-                                    activeMesh.Name = nextMesh;
-                                    m_MeshCnt += 1;
-                                }
-                                curIMeshRef = activeMesh;
-
-                                if (ReadState(1) || ReadState(4))
-                                    SetReadingState(3);
-                                else if (ReadState(2))
-                                    SetReadingState(3);
-                            }
-                        }
-                        else if (theChar == 'm' && !curLine.StartsWith("mtllib"))
-                        {
-                            MessageBox.Show(curLine, "OBJ Import MESSAGE", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        }
-                        else if (theChar == 's')
-                        {
-                            numTotalLines++;
-                        }
-                        else if (theChar == 'v') // world coordinates
-                        {
-                            ReadVertexInfo(curLine);
-                            SetReadingState(1);   // Totally Unknown Yet
-                            m_VertexCnt += 1;
-                        }
-                        else
-                        {
-                            numElseExec++;
-                        }
+                        numElseExec++;
                     }
-                    m_curLineCnt += 1;
                 }
-                int numTotal = m_VertexCnt + m_FaceCnt + m_MeshCnt + numTotalLines + numElseExec;
+                m_curLineCnt += 1;
+            }
+            int numTotal = m_VertexCnt + m_FaceCnt + m_MeshCnt + numTotalLines + numElseExec;
             }
             finally
             {
-                _reader.Close();
-                IDisposable idis = (this._reader as IDisposable);
-                if (idis != null)
-                {
-                    idis.Dispose();
-                }
-                this._reader = null;
+            _reader.Close();
+            IDisposable idis = (this._reader as IDisposable);
+            if (idis != null)
+            {
+                idis.Dispose();
+            }
+            this._reader = null;
             }
             return bSuccess;
         }

@@ -99,29 +99,29 @@ namespace xplugin
 
             try
             {
-                if (!ReadXFileHeader())
-                {
-                    MessageBox.Show("\n Aborting Operation! Due to x file header not conforming to format specification.", "Corrupt FileHeader XFILE Import MESSAGE",
-                        MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    return false;
-                }
+            if (!ReadXFileHeader())
+            {
+                MessageBox.Show("\n Aborting Operation! Due to x file header not conforming to format specification.", "Corrupt FileHeader XFILE Import MESSAGE",
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return false;
+            }
 
-                if (!m_bIsBinFile)
-                {
-                    ReadTextXFile();
-                    _reader.Close();
-                }
-                else
-                {
-                    MessageBox.Show("\n Binary X File not fully supported Yet.", "XFILE Import MESSAGE",
-                        MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    _reader.Close();
-                }
+            if (!m_bIsBinFile)
+            {
+                ReadTextXFile();
+                _reader.Close();
+            }
+            else
+            {
+                MessageBox.Show("\n Binary X File not fully supported Yet.", "XFILE Import MESSAGE",
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                _reader.Close();
+            }
             }
             finally
             {
-                if (_reader != null) _reader.Dispose();
-                _reader = null;
+            if (_reader != null) _reader.Dispose();
+            _reader = null;
             }
 
             bRVal = (m_MeshCnt > 0);
