@@ -5,7 +5,7 @@
  * Draw, DrawGL or DrawGLIcon with the marker's position. Each draw call stores the position and
  * pick names, turns off depth, texture and lighting, and draws each axis inside its own push/pop,
  * rotated about that position. It then adds the plane corner marks and turns those three states
- * back on. The tip and colour arrays are static, so every instance shares them.
+ * back on. Each instance keeps its own tip and colour arrays.
  */
 using System.Windows.Forms;
 using FileViewerTypes;
@@ -104,13 +104,13 @@ namespace AxisIconAssembly
         Vector3 m_Position;
         Vector3 m_WorldPosition;
         /// <summary>
-        /// Static, so shared by every instance. Tip slot 0 is the origin and slots 1 to 3 are the
-        /// X, Y and negative-Z tips. Colour slot 1 is X, 2 the Z colour and 3 the Y colour. The six
-        /// corner colours form pairs for the X-Z, X-Y and Y-Z marks.
+        /// Tip slot 0 is the origin and slots 1 to 3 are the X, Y and negative-Z tips. Colour slot
+        /// 1 is X, 2 the Z colour and 3 the Y colour. The six corner colours form pairs for the
+        /// X-Z, X-Y and Y-Z marks.
         /// </summary>
-        static Vector3[] m_axisTripod = new Vector3[4];
-        static Vector3[] m_tripodColor = new Vector3[4];
-        static Vector3[] m_PlaneCornerColor = new Vector3[6];
+        Vector3[] m_axisTripod = new Vector3[4];
+        Vector3[] m_tripodColor = new Vector3[4];
+        Vector3[] m_PlaneCornerColor = new Vector3[6];
         /// <summary>
         /// SetTripod puts the line start 0.5 along X from the origin, while Draw and DrawGL
         /// overwrite it with the draw position.
@@ -129,7 +129,7 @@ namespace AxisIconAssembly
         float m_hitgeomsize;
 
         /// <summary>
-        /// Sets up the shared arrays, the style from mode, every part visible, pick names at -1 and
+        /// Sets up the arrays, the style from mode, every part visible, pick names at -1 and
         /// default sizes.
         /// </summary>
         public AxisTripod(int mode,Vector3 aPos)
@@ -166,7 +166,7 @@ namespace AxisIconAssembly
             m_XZPlaneID = -1;
             m_YZPlaneID = -1;
             m_WorldPosition = Vector3.Zero();
-            m_Position = Vector3.Zero();
+            m_Position = aPos;
             m_axislinestart = Vector3.Zero();
             m_axislen = DEFAULT_AXIS_LENGTH;
             SetFeatures();
@@ -174,8 +174,7 @@ namespace AxisIconAssembly
         }
 
         /// <summary>
-        /// Does the same setup without a position; because the arrays are static, constructing any
-        /// instance also resets the colours every existing instance draws with.
+        /// Does the same setup without a position.
         /// </summary>
         public AxisTripod(int mode)
         {
@@ -228,7 +227,7 @@ namespace AxisIconAssembly
         /// <summary>
         /// Mode 0 fills every axis and corner slot with grey. Mode 1 keeps slot 0 grey and makes
         /// slot 1 red, 2 blue and 3 green, with corner pairs red-blue, red-green and green-blue.
-        /// Any other mode updates m_mode only and leaves the shared colours unchanged.
+        /// Any other mode updates m_mode only and leaves the colours unchanged.
         /// </summary>
         public void SetColor(int mode)
         {

@@ -4,8 +4,8 @@
  * grey mode 0 or coloured mode 1. SetFeatures derives arrow, cone and corner sizes from the axis
  * length, and SetAxisColor recolours the parts after a pick. Each Draw variant stores the position
  * and, when hit testing, hands out six consecutive pick names; it then draws X unrotated and Z and
- * Y rotated about the position, each inside its own matrix push. The tripod and colour arrays are
- * static, so every instance reads and writes the same entries.
+ * Y rotated about the position, each inside its own matrix push. Each instance keeps its own tripod
+ * and colour arrays.
  */
 using System.Runtime.InteropServices;
 
@@ -24,8 +24,7 @@ namespace AxisIconAssembly
             // SetFeatures at the end of the constructor reads m_axislen, so the length has to be
             // in place before that call.
             m_axislen = DEFAULT_AXIS_LENGTH;			
-            // These arrays are static, so constructing any instance resets the tripod points and
-            // colours seen by every other instance as well.
+            // Each instance has its own tripod and colour arrays; they start from zero here.
             m_axisTripod[0] = new FileViewerTypes.Vector3(0,0,0);
             m_axisTripod[1] = new FileViewerTypes.Vector3(0,0,0);
             m_axisTripod[2] = new FileViewerTypes.Vector3(0,0,0);
@@ -65,10 +64,10 @@ namespace AxisIconAssembly
             m_XZPlaneID = -1;
             m_YZPlaneID = -1;
 
-             // Each Draw variant overwrites m_Position with its own argument, so this origin only
+             // Each Draw variant overwrites m_Position with its own argument, so this position only
              // lasts until the first draw.
              m_WorldPosition = FileViewerTypes.Vector3.Zero();
-             m_Position = FileViewerTypes.Vector3.Zero();
+             m_Position = aPos;
              m_axislinestart = FileViewerTypes.Vector3.Zero();
 
             m_axislen = DEFAULT_AXIS_LENGTH;
@@ -139,7 +138,7 @@ namespace AxisIconAssembly
         /// <summary>
         /// Mode 0 paints every axis and corner entry grey. Mode 1 sets index 1 red, 2 blue and 3
         /// green, and gives the six corners the colours of their axes. Any other value only stores
-        /// the mode and leaves the shared arrays untouched, while drawing still takes the coloured
+        /// the mode and leaves the arrays untouched, while drawing still takes the coloured
         /// branches because m_mode is not 0.
         /// </summary>
         public void SetColor([MarshalAs(UnmanagedType.I4)] int mode) {
@@ -798,20 +797,17 @@ namespace AxisIconAssembly
         private float m_hitgeomsize;
 
         /// <summary>
-        /// Static and shared by all instances: index 0 is the origin, and 1 to 3 are the X, Y and Z
-        /// endpoints written by SetTripod.
+        /// Index 0 is the origin, and 1 to 3 are the X, Y and Z endpoints written by SetTripod.
         /// </summary>
-        private static FileViewerTypes.Vector3[] m_axisTripod = new FileViewerTypes.Vector3[4];
+        private FileViewerTypes.Vector3[] m_axisTripod = new FileViewerTypes.Vector3[4];
         /// <summary>
-        /// Static and shared: SetColor, SetAxisColor and the constructors of any instance overwrite
-        /// these entries for all instances.
+        /// SetColor, SetAxisColor and the constructors write these entries.
         /// </summary>
-        private static FileViewerTypes.Vector3[] m_tripodColor = new FileViewerTypes.Vector3[4];
+        private FileViewerTypes.Vector3[] m_tripodColor = new FileViewerTypes.Vector3[4];
         /// <summary>
-        /// Six entries, one for each corner ID from 7 to 12 in DrawCornerColor, and likewise shared
-        /// by all instances.
+        /// Six entries, one for each corner ID from 7 to 12 in DrawCornerColor.
         /// </summary>
-        private static FileViewerTypes.Vector3[] m_PlaneCornerColor = new FileViewerTypes.Vector3[6];
+        private FileViewerTypes.Vector3[] m_PlaneCornerColor = new FileViewerTypes.Vector3[6];
 
         /// <summary>
         /// Highlight colour for picked axes and plane corners; DrawAxisColor gives the picked X
