@@ -84,9 +84,10 @@ namespace AxisIconAssembly
             }
 
             // Maps the viewport one-to-one onto pixels with the origin at the bottom-left, and
-            // keeps a depth range of -10 to 10 so the tripod is not clipped.
-            Module1.glOrtho(0, ViewportWidth, 0, ViewportHeight, -10,
-                             10);
+            // keeps a depth range of twice the axis length either side so the tripod is not
+            // clipped however it is turned.
+            Module1.glOrtho(0, ViewportWidth, 0, ViewportHeight, -2 * m_axisTripod.AxisLength,
+                             2 * m_axisTripod.AxisLength);
             Module1.glMatrixMode(Module1.GL_MODELVIEW);
             // Turning off depth testing and lighting lets the icon draw over the scene in flat
             // colours.
