@@ -114,8 +114,8 @@ public class Grid
         ValueType gridcol;
 
         System.Drawing.Color gridcolor = System.Drawing.Color.FromArgb(
-                                (int)m_GridColor.X, (int)m_GridColor.Y,
-                                (int)m_GridColor.Z);
+                                (int)(m_GridColor.X * 255), (int)(m_GridColor.Y * 255),
+                                (int)(m_GridColor.Z * 255));
 
         gridcol = gridcolor as ValueType;
 

@@ -784,7 +784,7 @@ public class GLCamera : Camera
         s = (float)Math.Sin(theta * 3.14159265 / 180.0);
         if (magnitude > 0.0f)
         {
-            magnitude = (float)(1.0 / magnitude);
+            magnitude = (float)(1.0 / Math.Sqrt(magnitude));
             x = (float)(x * magnitude);
             y = (float)(y * magnitude);
             z = (float)(z * magnitude);

@@ -259,5 +259,32 @@ namespace GLDemo.Tests
                 Assert.Equal(free, string.Concat(new[] { d.X, d.Y, d.Z }.Select((c, i) => Math.Abs(c) > 1e-3f ? "XYZ"[i].ToString() : "")));
             });
         }
+
+        [Fact]
+        public void GridColorIsTheGridsColourScaledToBytes()
+        {
+            WithSquare((form, view, model) =>
+                Assert.Equal(Color.FromArgb((int)view.m_Grid.GetGridColorArgb()), (Color)view.m_Grid.GetGridColor()));
+        }
+
+        [Fact]
+        public unsafe void CameraRotationMatrixIsGLsForAnAxisOfAnyLength()
+        {
+            WithSquare((form, view, model) =>
+            {
+                float[] m = new float[16];
+                fixed (float* p = m)
+                    view.m_camera.buildRot(30, 1, 2, 2, p);
+                double[] gl = new double[16];
+                Gui.Call(form, "DrawView");
+                Module1.glMatrixMode(0x1700 /* GL_MODELVIEW */);
+                Module1.glPushMatrix();
+                Module1.glLoadIdentity();
+                Module1.glRotatef(30, 1, 2, 2);
+                Module1.glGetDoublev(0x0BA6 /* GL_MODELVIEW_MATRIX */, gl);
+                Module1.glPopMatrix();
+                Assert.Equal(gl.Select(v => Math.Round(v, 4)), m.Select(v => Math.Round((double)v, 4)));
+            });
+        }
     }
 }
