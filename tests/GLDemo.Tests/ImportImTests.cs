@@ -173,5 +173,21 @@ namespace GLDemo.Tests
             int b = 10 * bytesPerPixel + 10;
             Assert.Equal(Color.FromArgb(alpha ? b + 30 : 255, b + 20, b + 10, b), bmp.GetPixel(1, 0));
         }
+
+        // A vertex turned by a 4 x 4 matrix laid out as the skeleton's (column-major, translation in 12-14).
+        [Fact]
+        public unsafe void VertexRotateTakesRotationAndTranslationFromTheSkeletonMatrix()
+        {
+            SMatrix m = new SMatrix();
+            m.setRotationRadians(0, 0, (float)Math.PI / 2);
+            m.setTranslation(1, 2, 3);
+            Vec v = new Vec { x = 1, y = 2, z = 3, w = 1 };
+            v.transform(m);
+            FileViewerTypes.Vector3 p = new FileViewerTypes.Vector3(1, 2, 3);
+            fixed (double* d = Array.ConvertAll(m.getMatrix(), f => (double)f))
+                p.Rotate(d);
+            Assert.Equal(new[] { Math.Round(v.x, 4), Math.Round(v.y, 4), Math.Round(v.z, 4) },
+                         new[] { Math.Round(p.X, 4), Math.Round(p.Y, 4), Math.Round(p.Z, 4) });
+        }
     }
 }

@@ -7,9 +7,9 @@ namespace FileViewerTypes
 {
     public class Vector2
     {
-        private float X;
+        public float X;
 
-        private float Y;
+        public float Y;
 
         public int x;
 
@@ -158,9 +158,9 @@ namespace FileViewerTypes
             double num = 0.0;
             double num2 = 0.0;
             double num3 = 0.0;
-            num = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 3);
-            num2 = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 7);
-            num3 = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 11);
+            num = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 12);
+            num2 = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 13);
+            num3 = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 14);
             X = (float)num;
             Y = (float)num2;
             Z = (float)num3;
