@@ -19,8 +19,9 @@ namespace AxisIconAssembly
 
         public void DrawArrowHeadConeGL(int aAxis)
         {
-            TripodParts.ArrowHeadCone(m_axisTripod[1], m_coneheadheight, m_coneheadwidth, m_tripodColor[aAxis],
-                TripodParts.ShadowOf(aAxis, GLSELECTED_XARROW_SHADOW, GLSELECTED_ZARROW_SHADOW, GLSELECTED_YARROW_SHADOW));
+            int slot = TripodParts.ColorSlotOf(aAxis);
+            TripodParts.ArrowHeadCone(m_axisTripod[1], m_coneheadheight, m_coneheadwidth, m_tripodColor[slot],
+                TripodParts.ShadowOf(slot, GLSELECTED_XARROW_SHADOW, GLSELECTED_ZARROW_SHADOW, GLSELECTED_YARROW_SHADOW));
         }
 
         public void DrawPlaneCorner(int cornerA, int cornerB)

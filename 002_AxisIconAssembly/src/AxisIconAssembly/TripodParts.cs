@@ -63,9 +63,15 @@ namespace AxisIconAssembly
             Module1.glEnd();
         }
 
-        public static Vector3 ShadowOf(int aAxis, Vector3 x, Vector3 z, Vector3 y)
+        // The colour slot DrawAxisColor gives an axis: axis 2 is drawn onto the scene's Y (slot 3), axis 3 onto its Z (slot 2).
+        public static int ColorSlotOf(int aAxis)
         {
-            return aAxis == 1 ? x : (aAxis == 2 ? z : y);
+            return aAxis == 1 ? 1 : 5 - aAxis;
+        }
+
+        public static Vector3 ShadowOf(int slot, Vector3 x, Vector3 z, Vector3 y)
+        {
+            return slot == 1 ? x : (slot == 2 ? z : y);
         }
     }
 }
