@@ -45,8 +45,8 @@ public partial class Material : IMaterial
 			GLTexture temp = null;
 			temp = new GLTexture();
 			result = temp;
+			this.TextureList.Add(result);
 		}
-		this.TextureList.Add(result);
 		this.TextureCount = this.TextureList.Count;
 		return result;
 	}
@@ -343,6 +343,7 @@ public partial class Material : IMaterial
 				if (bResult == false)
 				{
 					RemoveTexture(TextureList[i]);
+					i--;
 				}
 			}
 		}
@@ -361,7 +362,8 @@ public partial class Material : IMaterial
 
 	public virtual void RemoveTexture(ITexture a)
 	{
-		this.ClearTextures();
+		this.TextureList.Remove(a);
+		this.TextureCount = this.TextureList.Count;
 		return;
 	}
 
