@@ -190,7 +190,7 @@ public class Skeleton : AnimationInterface.ISkeleton
 
                 for (int j = 0; j < m_boneList.Count; j++)
                 {
-                    if (m_boneList[j].Name.Equals(m_boneList[i].ParentName))
+                    if (!String.IsNullOrEmpty(m_boneList[j].Name) && m_boneList[j].Name.Equals(m_boneList[i].ParentName))
                     {
                         m_boneList[i].Parent = m_boneList[j];
                         break;
