@@ -148,7 +148,7 @@ public partial class Bone : AnimationInterface.IBone
         set
         {
             if (RotationKeyFrames.Count < value)
-                CreateRotationKeyFrames(value);
+                RotationKeyFrames.Capacity = value;
         }
     }
 
@@ -162,7 +162,7 @@ public partial class Bone : AnimationInterface.IBone
         set
         {
             if (PositionKeyFrames.Count< value)
-                CreatePositionKeyFrames(value);
+                PositionKeyFrames.Capacity = value;
         }
 
     }
