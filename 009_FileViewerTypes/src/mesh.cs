@@ -1183,6 +1183,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         if ((renderMode & 0x2000 /*RenderModeTypes.WIRE_HIGH*/) != 0)
         {
+            Module1.glPushMatrix();
             UnBindGLTexture();
             Module1.glPopMatrix();
         }
@@ -1419,6 +1420,8 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
     {
         if (GLVBO)
             ReleaseGLBuffersAll();
+        else
+            ReleaseGLBuffersClientside();
     }
 
     public MaterialMesh GetMatMesh(string matMeshName)
