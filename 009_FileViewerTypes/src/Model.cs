@@ -726,7 +726,7 @@ public partial class Model : IModel
     {
         if (i < VertexList.Count)
         {
-            if (oldTriIndex < VertexList[i].triIndices.Count && VertexList[i].triIndices.Contains(oldTriIndex))
+            if (VertexList[i].triIndices.Contains(oldTriIndex))
             {
                 int vi = VertexList[i].triIndices.IndexOf(oldTriIndex);
                 VertexList[i].triIndices[vi] = newTriIndex;
@@ -920,7 +920,7 @@ public partial class Model : IModel
         Vector3 v = null;
 
         CalcGeomCentre();
-        v = new Vector3((float)(boundingBox[1] - m_Position.X), (float)(boundingBox[3] - m_Position.Y), (float)(boundingBox[5] - m_Position.Z));
+        v = new Vector3((float)(boundingBox[1] - m_Position.X), (float)(boundingBox[3] - m_Position.Y), (float)(-boundingBox[4] - m_Position.Z));
         m_radius = (float)(v.Magnitude());
     }
 
@@ -957,9 +957,13 @@ public partial class Model : IModel
         Module1.glPopMatrix();
 
         Module1.glPopMatrix();
+        gluDeleteQuadric(quadric);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
     }
+
+    [DllImport("glu32", CallingConvention = CallingConvention.StdCall, EntryPoint = "gluDeleteQuadric", SetLastError = true)]
+    private extern static unsafe void gluDeleteQuadric(GLUquadric* p0);
 
     // method to calculate largest bb let us use then in dx
     // not used in gl, because of the model info in gl is held using different rules.
@@ -1322,6 +1326,8 @@ public partial class Model : IModel
         Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         int c = MeshList.Count;
+        Module1.glPushMatrix();
+        Module1.glPointSize(3.0f);
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_POINTS);
         // draw vertices 
         for (k = 0; k < c; k++)
@@ -1334,15 +1340,13 @@ public partial class Model : IModel
                 for (j = 0; j < 3; j++)
                 {
                     int index = tri.VertexIndices[j];
-                    Module1.glPushMatrix();
-                    Module1.glPointSize(3.0f);
                     Module1.glColor3f(0.0f, 0.0f, 1.0f);
                     Module1.glVertex3fv(VertexList[index].PosXYZ);
-                    Module1.glPopMatrix();
                 }
             }
         }
         Module1.glEnd();
+        Module1.glPopMatrix();
         Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
     }
@@ -1489,28 +1493,28 @@ public partial class Model : IModel
         Module1.glLineWidth(1.0f);
         Module1.glColor3f(1.0f, 0.0f, 0.0f);
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
-        Module1.glVertex3f(x1, y1, -z1);
-        Module1.glVertex3f(x2, y1, -z1);
-        Module1.glVertex3f(x2, y2, -z1);
-        Module1.glVertex3f(x1, y2, -z1);
+        Module1.glVertex3f(x1, y1, z1);
+        Module1.glVertex3f(x2, y1, z1);
+        Module1.glVertex3f(x2, y2, z1);
+        Module1.glVertex3f(x1, y2, z1);
         Module1.glEnd();
 
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
-        Module1.glVertex3f(x1, y1, -z2);
-        Module1.glVertex3f(x2, y1, -z2);
-        Module1.glVertex3f(x2, y2, -z2);
-        Module1.glVertex3f(x1, y2, -z2);
+        Module1.glVertex3f(x1, y1, z2);
+        Module1.glVertex3f(x2, y1, z2);
+        Module1.glVertex3f(x2, y2, z2);
+        Module1.glVertex3f(x1, y2, z2);
         Module1.glEnd();
 
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINES);
-        Module1.glVertex3f(x1, y1, -z1);
-        Module1.glVertex3f(x1, y1, -z2);
-        Module1.glVertex3f(x1, y2, -z1);
-        Module1.glVertex3f(x1, y2, -z2);
-        Module1.glVertex3f(x2, y1, -z1);
-        Module1.glVertex3f(x2, y1, -z2);
-        Module1.glVertex3f(x2, y2, -z1);
-        Module1.glVertex3f(x2, y2, -z2);
+        Module1.glVertex3f(x1, y1, z1);
+        Module1.glVertex3f(x1, y1, z2);
+        Module1.glVertex3f(x1, y2, z1);
+        Module1.glVertex3f(x1, y2, z2);
+        Module1.glVertex3f(x2, y1, z1);
+        Module1.glVertex3f(x2, y1, z2);
+        Module1.glVertex3f(x2, y2, z1);
+        Module1.glVertex3f(x2, y2, z2);
         Module1.glEnd();
         Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
