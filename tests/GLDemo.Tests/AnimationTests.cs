@@ -130,6 +130,26 @@ namespace GLDemo.Tests
             });
         }
 
+        // A bone without a name beside a named one: linking by parent name passes over it.
+        [Fact]
+        public unsafe void SetUpSkeletonTakesABoneWithoutAName()
+        {
+            Model model = new Model();
+            ISkeleton skeleton = model.CreateSkeleton();
+            skeleton.CreateBone().AddName("root");
+            skeleton.CreateBone();
+            float* pos = stackalloc float[] { 0, 0, 0, 0, 3, 0 };
+            for (int b = 0; b < 2; b++)
+            {
+                skeleton.AddBonePos(b, pos + 3 * b);
+                skeleton.AddBoneRotAngles(b, pos);
+            }
+            model.SetUpSkeleton();
+
+            Assert.Null(((Bone)skeleton.GetBone(0)).Parent);
+            Assert.Equal(3f, Translation(model, 1)[1]);
+        }
+
         // A parent turned a quarter about z, given as angles or as a matrix (column by column), carries its child's
         // offset (1,0,0) round to (0,1,0): the child's final matrix is the parent's times its own.
         [Theory]

@@ -2,11 +2,13 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using BitmapFontStaticLib;
+using GeometryInterface;
 using OpenTK.Graphics.OpenGL;
 using Xunit;
 
@@ -105,6 +107,136 @@ namespace GLDemo.Tests
                 return lib != null ? lib.IsOpenGLExtensionSupported(e, (sbyte*)t)
                                    : ((gldemoengine)engine).IsOpenGLExtensionSupported(e, (sbyte*)t);
             }
+        }
+
+        // Of three textures the middle one's file is missing: only it is dropped, the others are loaded.
+        [Fact]
+        public void LoadTexturesDropsOnlyTheTextureThatFailsToLoad()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".bmp");
+            using (Bitmap b = new Bitmap(2, 2))
+                b.Save(file, ImageFormat.Bmp);
+            Gui.Run(() =>
+            {
+                using (Gui.OpenForm())
+                {
+                    Material material = new Material();
+                    foreach (string path in new[] { file, file + ".none", file })
+                        material.CreateTexture().FullFilePath = path;
+                    material.LoadTextures();
+
+                    Assert.Equal(2, material.TextureCount);
+                    Assert.All(material.TextureList, t => Assert.NotEqual(0, Module1.glIsTexture(((TextureLib.GLTexture)t).GLTextureID)));
+                }
+            });
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void CreateTextureListsNoTextureWhileMaterialsMakeNone()
+        {
+            glRenderer.Glb.BlendAlphaChannel = true;
+            try
+            {
+                Material material = new Material();
+                Assert.Null(material.CreateTexture());
+                Assert.Equal(0, material.TextureCount);
+                Assert.Equal(-1, material.CurTextureID);
+            }
+            finally
+            {
+                glRenderer.Glb.BlendAlphaChannel = false;
+            }
+        }
+
+        [Fact]
+        public void MeshDrawnWireHighLeavesTheMatrixStackAsItWas()
+        {
+            Gui.Run(() =>
+            {
+                using (Gui.OpenForm())
+                {
+                    Model model = new Model();
+                    IMesh mesh = Triangle(model, 0);
+                    model.CalcBoundingVolumes();
+                    model.CreateMeshBuffersGL(false);
+                    int[] depth = new int[1];
+                    Module1.glMatrixMode(Module1.GL_MODELVIEW);
+                    Module1.glPushMatrix();
+                    Module1.glGetIntegerv(0x0BA3 /* GL_MODELVIEW_STACK_DEPTH */, depth);
+                    ((Mesh)mesh).Draw(0x0002 /* WIRE */ | 0x2000 /* WIRE_HIGH */);
+                    int[] after = new int[1];
+                    Module1.glGetIntegerv(0x0BA3, after);
+                    Module1.glPopMatrix();
+                    Assert.Equal(depth[0], after[0]);
+                }
+            });
+        }
+
+        // A triangle from (0,0,z) over x and y 0..1 and z to z+2.
+        static IMesh Triangle(Model model, float z)
+        {
+            model.VertexList.Add(new FileViewerTypes.Vertex(0, 0, z));
+            model.VertexList.Add(new FileViewerTypes.Vertex(1, 0, z + 2));
+            model.VertexList.Add(new FileViewerTypes.Vertex(0, 1, z + 2));
+            IMesh mesh = model.CreateMesh();
+            model.AddMesh(mesh);
+            mesh.AddTriangle(-1, 0, 1, 2);
+            return mesh;
+        }
+
+        // A model at z 1..3: the sphere is round its centre, and the box is drawn where the geometry is
+        // (seen along x, turned a quarter about y: z to the right, so the box on the right half only).
+        [Fact]
+        public unsafe void BoundingVolumesOfAModelOffTheOriginAlongZ()
+        {
+            Gui.Run(() =>
+            {
+                using (Gui.OpenForm())
+                {
+                    Model model = new Model();
+                    Triangle(model, 1);
+                    model.CalcBoundingVolumes();
+                    Assert.Equal(2f, model.Position.Z);
+                    Assert.Equal(Math.Sqrt(1.5), model.BoundingSphereRadius, 5);
+
+                    Module1.glMatrixMode(Module1.GL_PROJECTION);
+                    Module1.glLoadIdentity();
+                    Module1.glMatrixMode(Module1.GL_MODELVIEW);
+                    Module1.glLoadIdentity();
+                    Module1.glRotatef(90, 0, 1, 0);
+                    Module1.glScalef(0.25f, 0.25f, 0.25f);
+                    Module1.glClearColor(0, 0, 0, 1);
+                    Module1.glClear(Module1.GL_COLOR_BUFFER_BIT | Module1.GL_DEPTH_BUFFER_BIT);
+                    model.Draw((uint)Module1.GLModelTypes.GLM_BoundingBox);
+
+                    int[] vp = new int[4];
+                    Module1.glGetIntegerv(0x0BA2 /* GL_VIEWPORT */, vp);
+                    byte[] rgba = new byte[vp[2] * vp[3] * 4];
+                    fixed (byte* p = rgba)
+                        Module1.glReadPixels(vp[0], vp[1], vp[2], vp[3], 0x1908 /* GL_RGBA */, 0x1401 /* GL_UNSIGNED_BYTE */, p);
+                    int[] columns = Enumerable.Range(0, vp[2] * vp[3]).Where(i => rgba[4 * i] > 128).Select(i => i % vp[2]).ToArray();
+                    Assert.NotEmpty(columns);
+                    Assert.True(columns.Min() > vp[2] / 2);
+                }
+            });
+        }
+
+        [Fact]
+        public void SpawnSubMeshRenumbersTheTrianglesOfItsVertices()
+        {
+            Model model = new Model();
+            IMesh mesh = Triangle(model, 0);
+            for (int i = 0; i < 2; i++)
+                model.VertexList.Add(new FileViewerTypes.Vertex(i, 2, 0));
+            mesh.AddTriangle(-1, 2, 3, 4);
+            for (int t = 0; t < 2; t++)
+                ((Mesh)mesh).SetDuplicateVert(-1, t);
+
+            model.SpawnSubMesh(mesh, "sub", new System.Collections.Generic.List<int> { 1 }, true);
+
+            Assert.Equal(new[] { 0, 0 }, model.VertexList[2].triIndices);
+            Assert.Equal(new[] { 0 }, model.VertexList[3].triIndices);
         }
 
         // The bitmap is searched as named, then under Data/, then under ../../../Data/; each case
