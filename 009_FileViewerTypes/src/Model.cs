@@ -957,13 +957,10 @@ public partial class Model : IModel
         Module1.glPopMatrix();
 
         Module1.glPopMatrix();
-        gluDeleteQuadric(quadric);
+        Module1.gluDeleteQuadric(quadric);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
     }
-
-    [DllImport("glu32", CallingConvention = CallingConvention.StdCall, EntryPoint = "gluDeleteQuadric", SetLastError = true)]
-    private extern static unsafe void gluDeleteQuadric(GLUquadric* p0);
 
     // method to calculate largest bb let us use then in dx
     // not used in gl, because of the model info in gl is held using different rules.
@@ -986,8 +983,8 @@ public partial class Model : IModel
         boundingBox[2] = ((float)(m_Position.Y - (l * 0.5)));
         boundingBox[3] = ((float)(m_Position.Y + (l * 0.5)));
 
-        boundingBox[4] = ((float)(m_Position.Z - (l * 0.5)));
-        boundingBox[5] = ((float)(m_Position.Z + (l * 0.5)));
+        boundingBox[4] = ((float)(-m_Position.Z - (l * 0.5)));   // Z held negated, as CalcBoundingBox holds it
+        boundingBox[5] = ((float)(-m_Position.Z + (l * 0.5)));
     }
 
     public void AttachedMeshMaterialstest()
@@ -1493,28 +1490,28 @@ public partial class Model : IModel
         Module1.glLineWidth(1.0f);
         Module1.glColor3f(1.0f, 0.0f, 0.0f);
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
-        Module1.glVertex3f(x1, y1, z1);
-        Module1.glVertex3f(x2, y1, z1);
-        Module1.glVertex3f(x2, y2, z1);
-        Module1.glVertex3f(x1, y2, z1);
+        Module1.glVertex3f(x1, y1, -z1);
+        Module1.glVertex3f(x2, y1, -z1);
+        Module1.glVertex3f(x2, y2, -z1);
+        Module1.glVertex3f(x1, y2, -z1);
         Module1.glEnd();
 
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINE_LOOP);
-        Module1.glVertex3f(x1, y1, z2);
-        Module1.glVertex3f(x2, y1, z2);
-        Module1.glVertex3f(x2, y2, z2);
-        Module1.glVertex3f(x1, y2, z2);
+        Module1.glVertex3f(x1, y1, -z2);
+        Module1.glVertex3f(x2, y1, -z2);
+        Module1.glVertex3f(x2, y2, -z2);
+        Module1.glVertex3f(x1, y2, -z2);
         Module1.glEnd();
 
         Module1.glBegin((UInt32)Module1.PrimitiveType.GL_LINES);
-        Module1.glVertex3f(x1, y1, z1);
-        Module1.glVertex3f(x1, y1, z2);
-        Module1.glVertex3f(x1, y2, z1);
-        Module1.glVertex3f(x1, y2, z2);
-        Module1.glVertex3f(x2, y1, z1);
-        Module1.glVertex3f(x2, y1, z2);
-        Module1.glVertex3f(x2, y2, z1);
-        Module1.glVertex3f(x2, y2, z2);
+        Module1.glVertex3f(x1, y1, -z1);
+        Module1.glVertex3f(x1, y1, -z2);
+        Module1.glVertex3f(x1, y2, -z1);
+        Module1.glVertex3f(x1, y2, -z2);
+        Module1.glVertex3f(x2, y1, -z1);
+        Module1.glVertex3f(x2, y1, -z2);
+        Module1.glVertex3f(x2, y2, -z1);
+        Module1.glVertex3f(x2, y2, -z2);
         Module1.glEnd();
         Module1.glEnable((UInt32)Module1.EnableCap.GL_TEXTURE_2D);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);

@@ -106,5 +106,6 @@ public partial class Module1 {
 	[DllImport("opengl32")] public extern static void glNewList(uint list, uint mode);
 	[DllImport("opengl32")] public extern static void glEndList();
 	[DllImport("glu32")] public extern static int gluProject(double objX, double objY, double objZ, double[] model, double[] proj, int[] view, out double winX, out double winY, out double winZ);
+	[DllImport("glu32")] public extern static unsafe void gluDeleteQuadric(GLUquadric* quad);
 	[DllImport("glu32")] public extern static int gluUnProject(double winX, double winY, double winZ, double[] model, double[] proj, int[] view, out double objX, out double objY, out double objZ);
 }

@@ -73,7 +73,7 @@ namespace GLDemo.Tests
                         Model model = (Model)SceneModels(form).Single();
                         Assert.Equal(new[] { "front", "side" }, model.MeshList.Select(m => m.Name));
                         Assert.All(model.MeshList, m => Assert.Equal(vbo, m.GLVBO));
-                        Assert.Equal(new float[] { 0, 1, 0, 1, 0, 1 }, model.BoundingBox);
+                        Assert.Equal(new float[] { 0, 1, 0, 1, -1, 0 }, model.BoundingBox);
                         Vector3 n = model.VertexList[3].normal;   // only in the front face, which looks at the camera
                         Assert.Equal(new float[] { 0, 0, 1 }, new[] { n.X, n.Y, n.Z });
                         Assert.NotEqual(empty, Gui.Frame(form));
