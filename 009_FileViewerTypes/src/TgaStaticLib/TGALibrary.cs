@@ -191,6 +191,7 @@ namespace TgaStaticLib
 				// returned in Scan0 since we passed in 8.8.8.8 format.
 				IntPtr destMB = bitmapData.Scan0;
 					
+				try
 				{
 					pixelCount = m_bmpDest32.Width*m_bmpDest32.Height*(int)m_BytesPerPixel;
 
@@ -290,6 +291,9 @@ namespace TgaStaticLib
 					// copy our temporary image to the unmanaged memory location as 
 					// specified by the destMB.
 					System.Runtime.InteropServices.Marshal.Copy(pTempImagg32,0,destMB,pixelCount );
+				}
+				finally
+				{
 					m_bmpDest32.UnlockBits(bitmapData);
 				}
 
@@ -367,7 +371,7 @@ namespace TgaStaticLib
 					bitsPerClrMapEntry = 8;
 
 			
-				N =  bitsPerClrMapEntry * 3; //  minimum packing = 1 byte per colour
+				N =  targa_info_header->colormapdepth + 7; //  whole bytes: 2 for 15 and 16 bit entries, 3 for 24, 4 for 32
 				bytesPerClrMapEntry = (byte) (N>>3);  // divide by 8
 				int length =  targa_info_header->colourmaplength * bytesPerClrMapEntry;
 						
@@ -381,6 +385,7 @@ namespace TgaStaticLib
 				clrMapPtr = new byte[length];
 				if (clrMapPtr == null || _reader.Read(clrMapPtr, 0, length) != length) 
 				{
+					m_bmpDest32.UnlockBits(bitmapData);
 					status = -1;
 					return status;
 				}
@@ -395,19 +400,28 @@ namespace TgaStaticLib
 				{
 
 					indexOffset = _reader.ReadByte();
-					indexOffset += targa_info_header->colourmaporigin ;
+					indexOffset -= targa_info_header->colourmaporigin ;
 
 					int entryOffset = indexOffset*bytesPerClrMapEntry;
-					if (indexOffset < 0 || entryOffset + 2 >= length)
+					if (indexOffset < 0 || entryOffset + bytesPerClrMapEntry > length)
 					{
 						m_bmpDest32.UnlockBits(bitmapData);
 						status = -1;
 						return status;
 					}
 
-					tgaData[clrMapOffset + 2] = clrMapPtr[entryOffset];
-					tgaData[clrMapOffset + 1] = clrMapPtr[entryOffset + 1];
-					tgaData[clrMapOffset] = clrMapPtr[entryOffset + 2];
+					if (bitsPerClrMapEntry < 8)	// 15 or 16 bit entry: ARRRRRGG GGGBBBBB, low byte first
+					{
+						tgaData[clrMapOffset] = (byte)((clrMapPtr[entryOffset + 1] & 0x7c) << 1);
+						tgaData[clrMapOffset + 1] = (byte)((clrMapPtr[entryOffset + 1] & 0x03) << 6 | (clrMapPtr[entryOffset] & 0xE0) >> 2);
+						tgaData[clrMapOffset + 2] = (byte)((clrMapPtr[entryOffset] & 0x1F) << 3);
+					}
+					else
+					{
+						tgaData[clrMapOffset + 2] = clrMapPtr[entryOffset];
+						tgaData[clrMapOffset + 1] = clrMapPtr[entryOffset + 1];
+						tgaData[clrMapOffset] = clrMapPtr[entryOffset + 2];
+					}
 					tgaData[clrMapOffset + 3] = alpha;
 
 				
