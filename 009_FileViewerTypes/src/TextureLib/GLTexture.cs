@@ -250,6 +250,7 @@ namespace TextureLib
 					}
 					// Cleanup the data
 					m_bitmapData = null;
+					m_Bitmap.Dispose();
 					m_Bitmap = null;
 					m_data = null;
 					result2 = result;
@@ -322,9 +323,10 @@ namespace TextureLib
 			srcData = m_Bitmap.LockBits(rect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
 			ptr = srcData.Scan0;
 			texDataSize = m_Bitmap.Width * m_Bitmap.Height;
-			// Copy srcData from bitmap into a byte array
+			// Copy srcData from bitmap into a byte array, row by row (the bitmap's rows are padded to 4 bytes)
 			data = new byte[texDataSize];
-			Marshal.Copy(ptr, data, 0, texDataSize);
+			for (int y = 0; y < m_Bitmap.Height; y++)
+				Marshal.Copy(ptr + y * srcData.Stride, data, y * m_Bitmap.Width, m_Bitmap.Width);
 			// Allocate enough memory to hold new array
 			iData2Size = texture.Width * texture.Height * 3;
 			data2 = new byte[iData2Size];
@@ -342,12 +344,16 @@ namespace TextureLib
 				data2[iPixel + 2] = color.R;
 			}
 
-			// Copy back srcData to tex intptr
-			Marshal.Copy(data2, 0, ptr2, iData2Size);
+			// Copy back srcData to tex intptr, row by row
+			for (int y = 0; y < texture.Height; y++)
+				Marshal.Copy(data2, y * texture.Width * 3, ptr2 + y * texData.Stride, texture.Width * 3);
 
 			// Clean up reference to the source so  that new  bitmap object is active
+			m_Bitmap.UnlockBits(srcData);
+			m_Bitmap.Dispose();
 			m_Bitmap = texture;
 			m_bitmapData = texData;
+			m_Bitmap.UnlockBits(m_bitmapData);
 			return;
 		}
 
@@ -393,9 +399,10 @@ namespace TextureLib
 			srcData = m_Bitmap.LockBits(rect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
 			ptr = srcData.Scan0;
 			texDataSize = m_Bitmap.Width * m_Bitmap.Height;
-			// Copy srcData from bitmap into a byte array
+			// Copy srcData from bitmap into a byte array, row by row (the bitmap's rows are padded to 4 bytes)
 			data = new byte[texDataSize];
-			Marshal.Copy(ptr, data, 0, texDataSize);
+			for (int y = 0; y < m_Bitmap.Height; y++)
+				Marshal.Copy(ptr + y * srcData.Stride, data, y * m_Bitmap.Width, m_Bitmap.Width);
 			// Allocate enough memory to hold new array
 			iData2Size = texture.Width * texture.Height * 4;
 			data2 = new byte[iData2Size];
@@ -418,6 +425,8 @@ namespace TextureLib
 			Marshal.Copy(data2, 0, ptr2, iData2Size);
 
 			// Clean up reference to the source so  that new  bitmap object is active
+			m_Bitmap.UnlockBits(srcData);
+			m_Bitmap.Dispose();
 			m_Bitmap = null;
 			m_Bitmap = texture;
 			m_bitmapData = texData;
@@ -460,7 +469,9 @@ namespace TextureLib
 			srcRect = srcRect2;
 			srcData = m_Bitmap.LockBits(srcRect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
 			ptr = srcData.Scan0;
-			Marshal.Copy(ptr, srcData2, 0, texDataSize);
+			// row by row: the bitmap's rows are padded to 4 bytes
+			for (int y = 0; y < m_Bitmap.Height; y++)
+				Marshal.Copy(ptr + y * srcData.Stride, srcData2, y * m_Bitmap.Width * bytesPerPixel, m_Bitmap.Width * bytesPerPixel);
 			// Lock the bitmap
 			PixelFormat texFormat = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
 			texture = new Bitmap(m_Bitmap.Width, m_Bitmap.Height, texFormat);
@@ -507,6 +518,8 @@ namespace TextureLib
 			// Copy back srcData to tex intptr
 			Marshal.Copy(data2, 0, ptr2, texDataSize2);
 			// Clean up reference to the source so  that new  bitmap object is active
+			m_Bitmap.UnlockBits(srcData);
+			m_Bitmap.Dispose();
 			m_Bitmap = null;
 			m_Bitmap = texture;
 			m_bitmapData = texData;
