@@ -18,9 +18,9 @@ namespace GLDemo.Tests
         static readonly byte[][] pixels = { new byte[] { 200, 100, 50, 128 }, new byte[] { 200, 100, 50, 128 }, new byte[] { 1, 2, 3, 64 }, new byte[] { 9, 8, 7, 32 } };
 
         // A Targa file: 18-byte header, a 2-byte image ID, then the colour map and image data given.
-        static string WriteTga(string name, byte type, byte bits, byte descriptor, int w, int h, byte[] data, int mapLength = 0)
+        static string WriteTga(string name, byte type, byte bits, byte descriptor, int w, int h, byte[] data, int mapLength = 0, byte mapDepth = 24, byte mapOrigin = 0)
         {
-            byte[] header = { 2, (byte)(mapLength > 0 ? 1 : 0), type, 0, 0, (byte)mapLength, 0, (byte)(mapLength > 0 ? 24 : 0),
+            byte[] header = { 2, (byte)(mapLength > 0 ? 1 : 0), type, mapOrigin, 0, (byte)mapLength, 0, (byte)(mapLength > 0 ? mapDepth : 0),
                               0, 0, 0, 0, (byte)w, 0, (byte)h, 0, bits, descriptor, (byte)'I', (byte)'D' };
             string path = Path.Combine(dir, name);
             File.WriteAllBytes(path, header.Concat(data).ToArray());
@@ -128,6 +128,52 @@ namespace GLDemo.Tests
 
             Assert.Equal(pixels.SelectMany(p => alpha ? p : p.Take(3).Concat(new byte[] { 255 })), Bytes(bmp));
             Assert.Equal(alpha, tga.BlendAlphaChannel);
+        }
+
+        // A colour map of 16, 24 or 32 bit entries whose first entry is number 2: the pixels index from there.
+        [Theory]
+        [InlineData(16)]
+        [InlineData(24)]
+        [InlineData(32)]
+        public void TargaColourMapEntriesOfEachDepth(byte depth)
+        {
+            byte[][] map = { new byte[] { 200, 96, 48 }, new byte[] { 8, 16, 24 }, new byte[] { 248, 0, 128 } };
+            Func<byte[], byte[]> entry = c => depth == 16 ? BitConverter.GetBytes((ushort)(0x8000 | c[0] >> 3 << 10 | c[1] >> 3 << 5 | c[2] >> 3))
+                                                          : Bgr(c.Concat(new byte[] { 77 }).ToArray(), depth == 32);
+            string path = WriteTga("map" + depth + ".tga", 1, 8, 0x20, 2, 2, map.SelectMany(entry).Concat(new byte[] { 2, 2, 3, 4 }).ToArray(), 3, depth, 2);
+
+            Assert.Equal(new[] { 0, 0, 1, 2 }.SelectMany(i => map[i].Concat(new byte[] { 255 })), Bytes(new TgaLibrary().Load(path)));
+        }
+
+        // Rows of a width that is not a multiple of four are padded in the bitmap: each conversion keeps them apart.
+        // (The colours have R = B, since the 32 bpp results keep their bytes in GL's R, G, B, A order.)
+        [Theory]
+        [InlineData("ConvertTo32Bpp", PixelFormat.Format24bppRgb)]
+        [InlineData("ConvertTo32Bpp", PixelFormat.Format8bppIndexed)]
+        [InlineData("Convert8To32Bpp", PixelFormat.Format8bppIndexed)]
+        [InlineData("Convert8To24bpp", PixelFormat.Format8bppIndexed)]
+        public void ConversionKeepsPaddedRows(string conversion, PixelFormat format)
+        {
+            Color[] colours = Enumerable.Range(0, 6).Select(k => Color.FromArgb(40 * k + 10, 5 * k, 40 * k + 10)).ToArray();
+            Bitmap bmp = new Bitmap(3, 2, format);
+            if (format == PixelFormat.Format24bppRgb)
+                for (int k = 0; k < 6; k++)
+                    bmp.SetPixel(k % 3, k / 3, colours[k]);
+            else
+            {
+                ColorPalette palette = bmp.Palette;
+                colours.CopyTo(palette.Entries, 0);
+                bmp.Palette = palette;
+                BitmapData data = bmp.LockBits(new Rectangle(0, 0, 3, 2), ImageLockMode.WriteOnly, format);
+                for (int k = 0; k < 6; k++)
+                    Marshal.WriteByte(data.Scan0, k / 3 * data.Stride + k % 3, (byte)k);
+                bmp.UnlockBits(data);
+            }
+            TextureLib.GLTexture texture = new TextureLib.GLTexture { TextureBitmap = bmp };
+
+            Gui.Call(texture, conversion);
+
+            Assert.Equal(colours, Enumerable.Range(0, 6).Select(k => texture.TextureBitmap.GetPixel(k % 3, k / 3)));
         }
 
         // The descriptor's bits 4 and 5 tell where the first pixel of the file lies.
