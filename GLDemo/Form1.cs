@@ -248,15 +248,7 @@ namespace GLDemo
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.showGridToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.showPlaneToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            ToolStripItem[] __mcTemp__1 = new ToolStripItem[] {this.fileToolStripMenuItem};
-            ToolStripItem[] __mcTemp__2 = new ToolStripItem[] {this.openToolStripMenuItem, this.newToolStripMenuItem};
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
-            ToolStripItem[] __mcTemp__3 = new ToolStripItem[] {this.toolStripCameraLabel, this.toolStripCamZoomButton, this.toolStripCamRotateButton, this.toolStripCamPanButton};
-            ToolStripItem[] __mcTemp__4 = new ToolStripItem[] {this.toolStripLabel1, this.toolStripSelectButton, this.toolStripMoveButton, this.toolStripRotateButton, this.toolStripAxisSelectButton};
-            ToolStripItem[] __mcTemp__5 = new ToolStripItem[] {this.ToolStripXMenuItem, this.ToolStripYMenuItem, this.ToolStripZMenuItem, this.ToolStripXYMenuItem, this.toolStripZXMenuItem, this.toolStripYZMenuItem};
-            ToolStripItem[] __mcTemp__6 = new ToolStripItem[] {this.toolStripStatusLabel1, this.toolStripStatusXLabel, this.toolStripStatusYLabel, this.toolStripStatusZLabel};
-            ToolStripItem[] __mcTemp__7 = new ToolStripItem[] {this.smoothHighlightsToolStripMenuItem, this.wireframeToolStripMenuItem, this.vertexPointsToolStripMenuItem, this.pickingColorCodeToolStripMenuItem, this.toolStripSeparator1, this.viewsToolStripMenuItem, this.toolStripSeparator2, this.showGridToolStripMenuItem, this.showPlaneToolStripMenuItem};
-            ToolStripItem[] __mcTemp__8 = new ToolStripItem[] {this.frontToolStripMenuItem, this.backToolStripMenuItem, this.leftToolStripMenuItem, this.rightToolStripMenuItem, this.topToolStripMenuItem, this.bottomToolStripMenuItem, this.perspectiveToolStripMenuItem, this.userToolStripMenuItem};
             this.menuStrip1.SuspendLayout();
             this.toolStripCamera.SuspendLayout();
             this.toolStrip1.SuspendLayout();
@@ -270,7 +262,7 @@ namespace GLDemo
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             
             // menuStrip1
-            this.menuStrip1.Items.AddRange(__mcTemp__1);
+            this.menuStrip1.Items.AddRange(new ToolStripItem[] {this.fileToolStripMenuItem});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(704, 24);
@@ -278,7 +270,7 @@ namespace GLDemo
             this.menuStrip1.Text = "menuStrip1";
             
             // fileToolStripMenuItem
-            this.fileToolStripMenuItem.DropDownItems.AddRange(__mcTemp__2);
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {this.openToolStripMenuItem, this.newToolStripMenuItem});
             this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
             this.fileToolStripMenuItem.Size = new System.Drawing.Size(37, 20);
             this.fileToolStripMenuItem.Text = "&File";
@@ -296,7 +288,7 @@ namespace GLDemo
             this.newToolStripMenuItem.Click += new System.EventHandler(this.newToolStripMenuItem_Click);
             
             // toolStripCamera
-            this.toolStripCamera.Items.AddRange(__mcTemp__3);
+            this.toolStripCamera.Items.AddRange(new ToolStripItem[] {this.toolStripCameraLabel, this.toolStripCamZoomButton, this.toolStripCamRotateButton, this.toolStripCamPanButton});
             this.toolStripCamera.Location = new System.Drawing.Point(0, 24);
             this.toolStripCamera.Name = "toolStripCamera";
             this.toolStripCamera.Size = new System.Drawing.Size(704, 25);
@@ -342,7 +334,7 @@ namespace GLDemo
             this.toolStrip1.ImageScalingSize = new System.Drawing.Size(20, 20);
             
             // toolStrip1
-            this.toolStrip1.Items.AddRange(__mcTemp__4);
+            this.toolStrip1.Items.AddRange(new ToolStripItem[] {this.toolStripLabel1, this.toolStripSelectButton, this.toolStripMoveButton, this.toolStripRotateButton, this.toolStripAxisSelectButton});
             this.toolStrip1.Location = new System.Drawing.Point(0, 49);
             this.toolStrip1.Name = "toolStrip1";
             this.toolStrip1.Size = new System.Drawing.Size(704, 27);
@@ -388,7 +380,7 @@ namespace GLDemo
             this.toolStripRotateButton.CheckedChanged += new System.EventHandler(this.toolStripRotateButton_CheckedChanged);  
             
             // toolStripAxisSelectButton
-            this.toolStripAxisSelectButton.DropDownItems.AddRange(__mcTemp__5);
+            this.toolStripAxisSelectButton.DropDownItems.AddRange(new ToolStripItem[] {this.ToolStripXMenuItem, this.ToolStripYMenuItem, this.ToolStripZMenuItem, this.ToolStripXYMenuItem, this.toolStripZXMenuItem, this.toolStripYZMenuItem});
             this.toolStripAxisSelectButton.Image = ((System.Drawing.Image)(resources.GetObject("toolStripAxisSelectButton.Image")));
             this.toolStripAxisSelectButton.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolStripAxisSelectButton.Name = "toolStripAxisSelectButton";
@@ -433,7 +425,7 @@ namespace GLDemo
             this.toolStripYZMenuItem.Text = "Transform in YZ Plane";
 
             // statusStrip1
-            this.statusStrip1.Items.AddRange(__mcTemp__6);
+            this.statusStrip1.Items.AddRange(new ToolStripItem[] {this.toolStripStatusLabel1, this.toolStripStatusXLabel, this.toolStripStatusYLabel, this.toolStripStatusZLabel});
             this.statusStrip1.Location = new System.Drawing.Point(0, 562);
             this.statusStrip1.Name = "statusStrip1";
             this.statusStrip1.Size = new System.Drawing.Size(704, 22);
@@ -461,7 +453,7 @@ namespace GLDemo
             this.toolStripStatusZLabel.Text = "Z:    0.0";
             
             // viewContextMenuStrip1
-            this.viewContextMenuStrip1.Items.AddRange(__mcTemp__7);
+            this.viewContextMenuStrip1.Items.AddRange(new ToolStripItem[] {this.smoothHighlightsToolStripMenuItem, this.wireframeToolStripMenuItem, this.vertexPointsToolStripMenuItem, this.pickingColorCodeToolStripMenuItem, this.toolStripSeparator1, this.viewsToolStripMenuItem, this.toolStripSeparator2, this.showGridToolStripMenuItem, this.showPlaneToolStripMenuItem});
             this.viewContextMenuStrip1.Name = "contextMenuStrip1";
             this.viewContextMenuStrip1.ShowCheckMargin = true;
             this.viewContextMenuStrip1.ShowImageMargin = false;
@@ -497,7 +489,7 @@ namespace GLDemo
             this.toolStripSeparator1.Size = new System.Drawing.Size(182, 6);
             
             // viewsToolStripMenuItem
-            this.viewsToolStripMenuItem.DropDownItems.AddRange(__mcTemp__8);
+            this.viewsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {this.frontToolStripMenuItem, this.backToolStripMenuItem, this.leftToolStripMenuItem, this.rightToolStripMenuItem, this.topToolStripMenuItem, this.bottomToolStripMenuItem, this.perspectiveToolStripMenuItem, this.userToolStripMenuItem});
             this.viewsToolStripMenuItem.Name = "viewsToolStripMenuItem";
             this.viewsToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
             this.viewsToolStripMenuItem.Text = "&Views";
