@@ -100,7 +100,7 @@ namespace GLDemo
                 PickAnObject();
                 InitTranslationController();
                 PickSelection = false;
-                if ((m_OpenglView.RenderMode ^ 16384u) != 0)
+                if ((m_OpenglView.RenderMode ^ (uint)SceneRenderMode.PickGLModel) != 0)
                     return;
             }
 
@@ -985,7 +985,7 @@ namespace GLDemo
                 if (menuItem.Equals(smoothHighlightsToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if ((renderModeState & 4u) != 0)
+                    if ((renderModeState & (uint)SceneRenderMode.Textured) != 0)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -997,7 +997,7 @@ namespace GLDemo
                 else if (menuItem.Equals(wireframeToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if ((renderModeState & 65536u) != 0 || (renderModeState & 2u) != 0)
+                    if ((renderModeState & (uint)SceneRenderMode.WireModel) != 0 || (renderModeState & (uint)SceneRenderMode.WireMesh) != 0)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1009,7 +1009,7 @@ namespace GLDemo
                 else if (menuItem.Equals(vertexPointsToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if ((renderModeState & 1u) != 0)
+                    if ((renderModeState & (uint)SceneRenderMode.Points) != 0)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1021,7 +1021,7 @@ namespace GLDemo
                 else if (menuItem.Equals(showGridToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if ((renderModeState & 64u) != 0)
+                    if ((renderModeState & (uint)SceneRenderMode.ShowGrid) != 0)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1045,7 +1045,7 @@ namespace GLDemo
                 else if (menuItem.Equals(pickingColorCodeToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if ((renderModeState & 16384u) != 0)
+                    if ((renderModeState & (uint)SceneRenderMode.PickGLModel) != 0)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1068,11 +1068,11 @@ namespace GLDemo
                 OldMode = m_OpenglView.RenderMode;
                 if (menuItem.Checked)
                 {
-                    m_OpenglView.RenderMode = OldMode ^ 4u;
+                    m_OpenglView.RenderMode = OldMode ^ (uint)SceneRenderMode.Textured;
                 }
                 else
                 {
-                    m_OpenglView.RenderMode = OldMode | 4u;
+                    m_OpenglView.RenderMode = OldMode | (uint)SceneRenderMode.Textured;
                 }
             }
             else if (item.Equals(wireframeToolStripMenuItem))
@@ -1080,11 +1080,11 @@ namespace GLDemo
                 OldMode = m_OpenglView.RenderMode;
                 if (menuItem.Checked)
                 {
-                    m_OpenglView.RenderMode = OldMode ^ 65536u;
+                    m_OpenglView.RenderMode = OldMode ^ (uint)SceneRenderMode.WireModel;
                 }
                 else
                 {
-                    m_OpenglView.RenderMode = OldMode | 65536u;
+                    m_OpenglView.RenderMode = OldMode | (uint)SceneRenderMode.WireModel;
                 }
             }
             else if (item.Equals(vertexPointsToolStripMenuItem))
@@ -1092,11 +1092,11 @@ namespace GLDemo
                 OldMode = m_OpenglView.RenderMode;
                 if (menuItem.Checked)
                 {
-                    m_OpenglView.RenderMode = OldMode ^ 1u;
+                    m_OpenglView.RenderMode = OldMode ^ (uint)SceneRenderMode.Points;
                 }
                 else
                 {
-                    m_OpenglView.RenderMode = OldMode | 1u;
+                    m_OpenglView.RenderMode = OldMode | (uint)SceneRenderMode.Points;
                 }
             }
             else if (item.Equals(pickingColorCodeToolStripMenuItem))
@@ -1104,11 +1104,11 @@ namespace GLDemo
                 OldMode = m_OpenglView.RenderMode;
                 if (menuItem.Checked)
                 {
-                    m_OpenglView.RenderMode = OldMode ^ 16384u;
+                    m_OpenglView.RenderMode = OldMode ^ (uint)SceneRenderMode.PickGLModel;
                 }
                 else
                 {
-                    m_OpenglView.RenderMode = OldMode | 16384u;
+                    m_OpenglView.RenderMode = OldMode | (uint)SceneRenderMode.PickGLModel;
                 }
             }
             else if (item.Equals(showGridToolStripMenuItem))
@@ -1116,11 +1116,11 @@ namespace GLDemo
                 OldMode = m_OpenglView.RenderMode;
                 if (menuItem.Checked)
                 {
-                    m_OpenglView.RenderMode = OldMode ^ 64u;
+                    m_OpenglView.RenderMode = OldMode ^ (uint)SceneRenderMode.ShowGrid;
                 }
                 else
                 {
-                    m_OpenglView.RenderMode = OldMode | 64u;
+                    m_OpenglView.RenderMode = OldMode | (uint)SceneRenderMode.ShowGrid;
                 }
             }
             else if (item.Equals(showPlaneToolStripMenuItem))
@@ -1147,7 +1147,7 @@ namespace GLDemo
                 if (menuItem.Equals(frontToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 0)
+                    if (viewportPosition == (uint)ViewportPosition.Front)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1159,7 +1159,7 @@ namespace GLDemo
                 if (menuItem.Equals(backToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 1)
+                    if (viewportPosition == (uint)ViewportPosition.Back)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1171,7 +1171,7 @@ namespace GLDemo
                 if (menuItem.Equals(leftToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 2)
+                    if (viewportPosition == (uint)ViewportPosition.Left)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1183,7 +1183,7 @@ namespace GLDemo
                 if (menuItem.Equals(rightToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 4)
+                    if (viewportPosition == (uint)ViewportPosition.Right)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1195,7 +1195,7 @@ namespace GLDemo
                 if (menuItem.Equals(bottomToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if ((viewportPosition & 8) != 0)
+                    if ((viewportPosition & (uint)ViewportPosition.Bottom) != 0)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1207,7 +1207,7 @@ namespace GLDemo
                 if (menuItem.Equals(topToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 16)
+                    if (viewportPosition == (uint)ViewportPosition.Top)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1219,7 +1219,7 @@ namespace GLDemo
                 if (menuItem.Equals(perspectiveToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 32)
+                    if (viewportPosition == (uint)ViewportPosition.Perspective)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
@@ -1231,7 +1231,7 @@ namespace GLDemo
                 if (menuItem.Equals(userToolStripMenuItem))
                 {
                     ToolStripMenuItem menu = (ToolStripMenuItem)menuItem;
-                    if (viewportPosition == 64)
+                    if (viewportPosition == (uint)ViewportPosition.User)
                     {
                         menu.CheckState = CheckState.Checked;
                     }
