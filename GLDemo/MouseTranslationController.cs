@@ -38,7 +38,7 @@ public partial class MouseTranslationController
         Vector3 norm;
         pos = new Vector3(0.0f, 0.0f, 0.0f);
         norm = new Vector3(0, 0, 1.0f);
-        plane = new Plane(norm, pos, (uint)AXES_XYZ);
+        plane = new Plane(norm, pos, AXES_XYZ);
     }
 //  Given (x, y) screen coordinates, create a ray which runs through the 3D model
 // and enters the screen exactly at (x, y) .  
@@ -67,7 +67,7 @@ public partial class MouseTranslationController
         {
             temp2 = Vector3.Zero(); 
             temp2 = ray.p0 - ray.p1;
-            plane.AxesAlignment = (uint) AXES_XYZ;
+            plane.AxesAlignment = AXES_XYZ;
             plane.Normal.X = temp2.X;
             plane.Normal.Y = 0.0f;
             plane.Normal.Z = temp2.Z;
@@ -76,28 +76,28 @@ public partial class MouseTranslationController
         {
             temp3 = Vector3.Zero(); 
             temp3 = ray.p0 - ray.p1;
-            plane.AxesAlignment = (uint) AXES_XZY;
+            plane.AxesAlignment = AXES_XZY;
             plane.Normal.X = temp3.X;
             plane.Normal.Y = temp3.Y;
             plane.Normal.Z = 0.0f;
         }
         else if (theTranslationConstraint ==  MF_XZ)
         {
-           plane.AxesAlignment = (uint) AXES_XZY;
+           plane.AxesAlignment = AXES_XZY;
            plane.Normal.X =  0.0f;
            plane.Normal.Y =  1.0f;
            plane.Normal.Z =  0.0f;
         } 
        else if (theTranslationConstraint ==  MF_YZ)
        {
-          plane.AxesAlignment = (uint) AXES_YZX;
+          plane.AxesAlignment = AXES_YZX;
           plane.Normal.X =  1.0f;
           plane.Normal.Y =  0.0f;
           plane.Normal.Z =  0.0f;
        }
        else
        {
-          plane.AxesAlignment = (uint) AXES_XYZ;
+          plane.AxesAlignment = AXES_XYZ;
           plane.Normal.X =  0.0f;
           plane.Normal.Y =  0.0f;
           plane.Normal.Z =  1.0f;
@@ -162,7 +162,7 @@ public partial class MouseTranslationController
         }
         set
         {
-            translationConstraint = (uint) value;
+            translationConstraint = value;
         }
     }
 

@@ -31,8 +31,8 @@ public partial class Ray
     {
         Vector3 dir = p1 - p0;
         Vector3 diff = p0 - p.Position;
-        float den = (float)(p.Normal.Dot(dir));
-        float num = (float)-(p.Normal.Dot(diff));
+        float den = p.Normal.Dot(dir);
+        float num = -(p.Normal.Dot(diff));
         if (Math.Abs(den) < 2.5e-8)
         {
             if (num == 0.0f)
