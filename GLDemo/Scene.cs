@@ -72,9 +72,9 @@ public class Scene
         fmodel = (Model)model;
         drawableObjects.Add(fmodel);
         Mesh mesh = null;
-        Mesh mesh2 = null;
-        Mesh mesh3 = null;
-        Mesh mesh4 = null;
+        Mesh semiOpaqueMesh = null;
+        Mesh alphaMesh = null;
+        Mesh drawMesh = null;
         int i;
         int j;
         int k;
@@ -82,8 +82,8 @@ public class Scene
         //load draw list
         for (l = 0; l < fmodel.MeshCount; l++)
         {
-            mesh4 = fmodel.MeshList[l];
-            m_MeshList.Add(mesh4);
+            drawMesh = fmodel.MeshList[l];
+            m_MeshList.Add(drawMesh);
         }
         //first load all the meshes that don't have alpha channels
         bool opaque;
@@ -102,10 +102,10 @@ public class Scene
             //Then load all the nonopaque or translucent meshes
             for (j = 0; j < fmodel.MeshCount; j++)
             {
-                mesh2 = fmodel.MeshList[j];
-                if (mesh2.HasAlphaChannel)
+                semiOpaqueMesh = fmodel.MeshList[j];
+                if (semiOpaqueMesh.HasAlphaChannel)
                 {
-                    m_SemiOpaqueMeshList.Add(mesh2);
+                    m_SemiOpaqueMeshList.Add(semiOpaqueMesh);
                 }
             }
         }
@@ -113,10 +113,10 @@ public class Scene
         {
             for (k = 0; k < fmodel.MeshCount; k++)
             {
-                mesh3 = fmodel.MeshList[k];
-                if (mesh3.HasAlphaChannel)
+                alphaMesh = fmodel.MeshList[k];
+                if (alphaMesh.HasAlphaChannel)
                 {
-                    m_AlphaMeshList.Add(mesh3);
+                    m_AlphaMeshList.Add(alphaMesh);
                 }
             }
         }
@@ -165,12 +165,12 @@ public class Scene
     public void UpdateSelSetWorldPos(float xDelta, float yDelta, float zDelta)
     {
         Model model = null;
-        Vector3 newPos = null;
-        newPos = new Vector3(xDelta, yDelta, zDelta);
+        Vector3 deltaPos = null;
+        deltaPos = new Vector3(xDelta, yDelta, zDelta);
         for (int i = 0; i < selectionSet.Count; i++)
         {
             model = (Model)selectionSet[i];
-            model.WorldPosition = model.WorldPosition + newPos;
+            model.WorldPosition = model.WorldPosition + deltaPos;
         }
     }
     public void ClearModels()
