@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Security;
 using GeometryInterface;
@@ -213,15 +212,15 @@ public class Scene
             model.DrawPickModeModel();
         }
     }
-    public void SetEditModeRotateOn([MarshalAs(UnmanagedType.U1)] bool on)
+    public void SetEditModeRotateOn(bool on)
     {
         this.m_bRotateSelSet = on;
     }
-    public void SetEditModeMoveOn([MarshalAs(UnmanagedType.U1)] bool on)
+    public void SetEditModeMoveOn(bool on)
     {
         this.m_bMoveSelSet = on;
     }
-    public void SetEditModeSelectOn([MarshalAs(UnmanagedType.U1)] bool on)
+    public void SetEditModeSelectOn(bool on)
     {
         this.m_bSelect = on;
     }
