@@ -44,58 +44,58 @@ public class Plane
         Module1.glDisable(Module1.GL_TEXTURE_2D);
         Module1.glEnable(Module1.GL_COLOR_MATERIAL);
         Module1.glLineWidth(1.0f);
-        float zoom = 5.0f;
+        float halfSize = 5.0f;
            
-        float yarr;
-        float zarr;
+        float y;
+        float z;
         float x = Position.X;
-        yarr = Position.Z;
-        zarr = Position.Y;
+        y = Position.Z;
+        z = Position.Y;
 
         Module1.glPushMatrix();
 
         if (axesAlignment == AXES_XYZ)
         {
             x = Position.X;
-            yarr = Position.Z;
-            zarr = Position.Y;
+            y = Position.Z;
+            z = Position.Y;
         }
         else if (axesAlignment == AXES_XZY)
         {
             Module1.glRotatef(90.0f, 1.0f, 0.0f, 0.0f);
             x = Position.X;
-            yarr = Position.Y;
-            zarr = -Position.Z;
+            y = Position.Y;
+            z = -Position.Z;
         }
         else if (axesAlignment == AXES_YZX)
         {
             Module1.glRotatef(-90.0f, 0.0f, 0.0f, 1.0f);
             x = -Position.Z;
-            yarr = Position.X;
-            zarr = Position.Y;
+            y = Position.X;
+            z = Position.Y;
         }
               
         Module1.glEnable(Module1.GL_BLEND);
         Module1.glBlendFunc(Module1.GL_SRC_ALPHA, Module1.GL_ONE_MINUS_SRC_ALPHA);
         Module1.glColor4f(1, 0, 1, 0.2f);
         Module1.glBegin(Module1.GL_QUADS);
-        Module1.glVertex3f(x - zoom, yarr, zarr - zoom);
-        Module1.glVertex3f(x - zoom, yarr, zarr + zoom);
-        Module1.glVertex3f(x + zoom, yarr, zarr + zoom);
-        Module1.glVertex3f(x + zoom, yarr, zarr - zoom);
+        Module1.glVertex3f(x - halfSize, y, z - halfSize);
+        Module1.glVertex3f(x - halfSize, y, z + halfSize);
+        Module1.glVertex3f(x + halfSize, y, z + halfSize);
+        Module1.glVertex3f(x + halfSize, y, z - halfSize);
         Module1.glEnd();
         Module1.glDisable(Module1.GL_BLEND);
         Module1.glColor3f(1.0f, 0.0f, 0.0f);
         //# draw lines: boundary of plane 
         Module1.glBegin(Module1.GL_LINES);
-        Module1.glVertex3f(x - zoom, yarr, zarr - zoom);
-        Module1.glVertex3f(x - zoom, yarr, zarr + zoom);
-        Module1.glVertex3f(x + zoom, yarr, zarr - zoom);
-        Module1.glVertex3f(x + zoom, yarr, zarr + zoom);
-        Module1.glVertex3f(x - zoom, yarr, zarr - zoom);
-        Module1.glVertex3f(x + zoom, yarr, zarr - zoom);
-        Module1.glVertex3f(x - zoom, yarr, zarr + zoom);
-        Module1.glVertex3f(x + zoom, yarr, zarr + zoom);
+        Module1.glVertex3f(x - halfSize, y, z - halfSize);
+        Module1.glVertex3f(x - halfSize, y, z + halfSize);
+        Module1.glVertex3f(x + halfSize, y, z - halfSize);
+        Module1.glVertex3f(x + halfSize, y, z + halfSize);
+        Module1.glVertex3f(x - halfSize, y, z - halfSize);
+        Module1.glVertex3f(x + halfSize, y, z - halfSize);
+        Module1.glVertex3f(x - halfSize, y, z + halfSize);
+        Module1.glVertex3f(x + halfSize, y, z + halfSize);
         Module1.glEnd();
         Module1.glPopMatrix();
         Module1.glEnable(Module1.GL_LIGHTING);
