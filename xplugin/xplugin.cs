@@ -286,13 +286,13 @@ namespace xplugin
         private bool ReadMeshBin(String meshName)
         {
             System.Collections.Generic.List<int> vectorIndices = null;
-            int vectorSize = 0, vertCnt = 0;
+            int numTris = 0, vertexListCount = 0;
             GeometryInterface.IMesh meshRef = null;
 
             int index1, index2, index3;
 
-            int numVertices = IModelRef.VertexCount;
-            int numFaces = 0;
+            int vertexOffset = IModelRef.VertexCount;
+            int corner = 0;
             int j, k;
 
             curToken = (short)(_binreader.ReadUInt16());
@@ -312,15 +312,15 @@ namespace xplugin
 
             if (6 == curToken)
             {
-                int num_float_tokens = 0;
+                int numVertices = 0;
 
-                vertCnt = 0;
-                vertCnt = _binreader.ReadInt32();
+                vertexListCount = 0;
+                vertexListCount = _binreader.ReadInt32();
                 m_CurBytePosition = m_CurBytePosition + 4;
 
-                float vreal_0, vreal_1, vreal_2;
+                float z, y, x;
 
-                num_float_tokens = _binreader.ReadInt32();
+                numVertices = _binreader.ReadInt32();
                 m_CurBytePosition = m_CurBytePosition + 4;
 
                 curToken = (short)(_binreader.ReadUInt16());
@@ -328,26 +328,26 @@ namespace xplugin
 
                 if (7 == curToken)
                 {
-                    int num_float_bits = 0;
+                    int floatCount = 0;
 
-                    num_float_bits = _binreader.ReadInt32();
+                    floatCount = _binreader.ReadInt32();
 
                     m_CurBytePosition = m_CurBytePosition + 4;
 
                     // Assuming float data
-                    for (int m = 0; m < num_float_tokens; ++m)
+                    for (int m = 0; m < numVertices; ++m)
                     {
-                        vreal_2 = _binreader.ReadSingle();
+                        x = _binreader.ReadSingle();
                             m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
-                        vreal_1 = _binreader.ReadSingle();
+                        y = _binreader.ReadSingle();
                             m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
-                        vreal_0 = _binreader.ReadSingle();
+                        z = _binreader.ReadSingle();
                             m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                         // convert to left handed coordinates
-                        IModelRef.AddVertex(vreal_2, -vreal_0, vreal_1, 0);
+                        IModelRef.AddVertex(x, -z, y, 0);
                     }
                 }
             }
@@ -360,16 +360,16 @@ namespace xplugin
 
             if (6 == curToken)
             {
-                int numFloatTokens = 0;
-                int numFloats = 0;
+                int numFaces = 0;
+                int faceListCount = 0;
 
-                numFloats = _binreader.ReadInt32();
+                faceListCount = _binreader.ReadInt32();
                 m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
-                numFloatTokens = _binreader.ReadInt32();
+                numFaces = _binreader.ReadInt32();
                 m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
-                for (j = 0; j < numFloatTokens; ++j)
+                for (j = 0; j < numFaces; ++j)
                 {
                     int curNumVertices = _binreader.ReadInt32();
                     m_CurBytePosition = (int)(m_CurBytePosition + 4);
@@ -384,14 +384,14 @@ namespace xplugin
                         vectorIndices.Add(curIndex);
                     }
 
-                    numFaces = 1;
-                    vectorSize = vectorIndices.Count - 2;
+                    corner = 1;
+                    numTris = vectorIndices.Count - 2;
 
-                    for (int n = 0; n < vectorSize; ++n)
+                    for (int n = 0; n < numTris; ++n)
                     {
-                        index1 = vectorIndices[0] + numVertices;
-                        index2 = vectorIndices[numFaces] + numVertices;
-                        index3 = vectorIndices[numFaces + 1] + numVertices;
+                        index1 = vectorIndices[0] + vertexOffset;
+                        index2 = vectorIndices[corner] + vertexOffset;
+                        index3 = vectorIndices[corner + 1] + vertexOffset;
 
                         IModelRef.SetDuplicateVert( index1, IModelRef.TriangleCount );
                         IModelRef.SetDuplicateVert( index2, IModelRef.TriangleCount );
@@ -400,7 +400,7 @@ namespace xplugin
                         curIMeshRef.AddTriangle(0, index1, index2, index3);
                         IModelRef.AddTriangle(index1, index2, index3);
 
-                        ++numFaces;
+                        ++corner;
                     }
                 }
             }
@@ -575,13 +575,13 @@ namespace xplugin
         private bool ReadMesh(String[] line)
         {
             int numVertices = 0;
-            int numVertIndices = 0;
             int numFaces = 0;
+            int numFaceVertices = 0;
 
             int i = 0, j = 0;
 
-            String[] v1 = null;
-            String[] v2 = null;
+            String[] vertexTokens = null;
+            String[] faceTokens = null;
 
             String meshName = null;
             IMesh rPODMesh;
@@ -591,8 +591,8 @@ namespace xplugin
 
             meshName = null;
             rPODMesh = null;
-            v1 = null;  //data lines
-            v2 = null;
+            vertexTokens = null;  //data lines
+            faceTokens = null;
 
             if (line.Length > 3)
             {
@@ -659,16 +659,16 @@ namespace xplugin
 
             for (i = 0; i < numVertices; i++)
             {
-                v1 = ReadLineTokens();      //..read vertices
+                vertexTokens = ReadLineTokens();      //..read vertices
 
-                float v0, v1f, v2f;
-                v0 = (float)(double.Parse(v1[0], CultureInfo.InvariantCulture));
-                v1f = (float)(double.Parse(v1[1], CultureInfo.InvariantCulture));
-                v2f = (float)(double.Parse(v1[2], CultureInfo.InvariantCulture));
+                float x, y, z;
+                x = (float)(double.Parse(vertexTokens[0], CultureInfo.InvariantCulture));
+                y = (float)(double.Parse(vertexTokens[1], CultureInfo.InvariantCulture));
+                z = (float)(double.Parse(vertexTokens[2], CultureInfo.InvariantCulture));
 
                 //..vertex expected in x y then z
 
-                IModelRef.AddVertex(v0, -v2f, v1f, 0);   //..convert to left handed coordinates
+                IModelRef.AddVertex(x, -z, y, 0);   //..convert to left handed coordinates
                 IModelRef.AddTVertex(-1, 0.5f, 0.5f, 0.5f);     //..initial texture color
             }
 
@@ -678,24 +678,24 @@ namespace xplugin
 
             line = ReadLineTokens();        //..read num_face_vertices
 
-            numVertIndices = int.Parse(line[0]);
+            numFaces = int.Parse(line[0]);
 
             // Get faces
             //
-            for (i = 0; i < numVertIndices; i++)
+            for (i = 0; i < numFaces; i++)
             {
-                v2 = ReadLineTokens();      //..read faces
+                faceTokens = ReadLineTokens();      //..read faces
 
-                numFaces = int.Parse(v2[0]);
+                numFaceVertices = int.Parse(faceTokens[0]);
 
-                int numTris = numFaces - 2;
+                int numTris = numFaceVertices - 2;
 
                 j = 2;
-                for (int u0 = 0; u0 < numTris; u0++)
+                for (int tri = 0; tri < numTris; tri++)
                 {
-                    index1 = int.Parse(v2[1]) + vertIndexOffset;  //..vertIndexOffset  = index into vertices array 
-                    index2 = int.Parse(v2[j]) + vertIndexOffset;
-                    index3 = int.Parse(v2[j + 1]) + vertIndexOffset;
+                    index1 = int.Parse(faceTokens[1]) + vertIndexOffset;  //..vertIndexOffset  = index into vertices array 
+                    index2 = int.Parse(faceTokens[j]) + vertIndexOffset;
+                    index3 = int.Parse(faceTokens[j + 1]) + vertIndexOffset;
 
                     IModelRef.SetDuplicateVert(index1, IModelRef.TriangleCount);
                     IModelRef.SetDuplicateVert(index2, IModelRef.TriangleCount);
@@ -714,33 +714,33 @@ namespace xplugin
         {
             int i;
 
-            String[] v1 = null;
+            String[] tokens = null;
             String[] line = null;
 
 
             line = ReadLineTokens();        //..read number of texture coords
             int numTexCoords = int.Parse(line[0]);
 
-            float v0;   //..for xfile vertex floats
-            float v1f;
+            float u;   //..for xfile vertex floats
+            float v;
 
             for (i = 0; i < numTexCoords; i++)
             {
 
-                v1 = ReadLineTokens();      //..read tex-coords
+                tokens = ReadLineTokens();      //..read tex-coords
 
-                v0 = (float)double.Parse(v1[0], CultureInfo.InvariantCulture);  //..convert dbl to float
-                v1f = (float)(1.0 - (float)double.Parse(v1[1], CultureInfo.InvariantCulture));  //..must convert dbl in x file to float
+                u = (float)double.Parse(tokens[0], CultureInfo.InvariantCulture);  //..convert dbl to float
+                v = (float)(1.0 - (float)double.Parse(tokens[1], CultureInfo.InvariantCulture));  //..must convert dbl in x file to float
 
                 if (m_Cur4x4Matrix != null)
                 {
                     if (m_Cur4x4Matrix[14] > (-50) && m_Cur4x4Matrix[14] < (-49))  //. mirror transform
                     {
-                        v1f = (float)double.Parse(v1[1], CultureInfo.InvariantCulture);
+                        v = (float)double.Parse(tokens[1], CultureInfo.InvariantCulture);
                     }
                 }
 
-                IModelRef.AddTVertex(vertIndexOffset + i, v0, -v1f, 0);
+                IModelRef.AddTVertex(vertIndexOffset + i, u, -v, 0);
             }
 
         }
@@ -749,25 +749,25 @@ namespace xplugin
         {
             int j, i, k;
 
-            String[] v1 = null;
-            String[] v2;
-            String[] v3 = null;
+            String[] braceLine = null;
+            String[] rowValues;
+            String[] lineValues = null;
 
             m_Cur4x4Matrix = new float[16];
             i = 0;
 
             if (line.Length == 1)
             {
-                v1 = ReadLineTokens();
+                braceLine = ReadLineTokens();
 
-                if (v1.Length == 1 && v1[0].Equals("{"))
+                if (braceLine.Length == 1 && braceLine[0].Equals("{"))
                 {
                     while (i < 16)       //just read the  4X4 matix
                     {
-                        v2 = ReadLineTokens();
-                        for (k = 0; k < v2.Length; k++)
+                        rowValues = ReadLineTokens();
+                        for (k = 0; k < rowValues.Length; k++)
                         {
-                            m_Cur4x4Matrix[i] = (float)(double.Parse(v2[k], CultureInfo.InvariantCulture));
+                            m_Cur4x4Matrix[i] = (float)(double.Parse(rowValues[k], CultureInfo.InvariantCulture));
                             ++i;
                         }
                     }
@@ -779,11 +779,11 @@ namespace xplugin
                 {
                     while (i < 16)       //just read the  4X4 matix
                     {
-                        v3 = ReadLineTokens();
+                        lineValues = ReadLineTokens();
 
-                        for (j = 0; j < v3.Length; j++)
+                        for (j = 0; j < lineValues.Length; j++)
                         {
-                            m_Cur4x4Matrix[i] = (float)double.Parse(v3[j], CultureInfo.InvariantCulture);   //converting to float
+                            m_Cur4x4Matrix[i] = (float)double.Parse(lineValues[j], CultureInfo.InvariantCulture);   //converting to float
                             ++i;
                         }
                     }
@@ -801,15 +801,15 @@ namespace xplugin
         {
             String matName = null;
             IMaterial podMaterial = null;
-            String[] v0 = null;
+            String[] nextLine = null;
 
-            String[] v1 = null;
-            String[] v2 = null;
-            String[] v3 = null;
-            String[] v4 = null;
+            String[] faceColor = null;
+            String[] power = null;
+            String[] specularColor = null;
+            String[] emissiveColor = null;
 
             String filename = null;
-            String[] filelinetest = null;
+            String[] filenameLine = null;
             String filepath = null;
             System.IO.FileInfo info;
             String podModel;
@@ -820,7 +820,7 @@ namespace xplugin
 
             matName = null;
             podMaterial = null;
-            v0 = null;
+            nextLine = null;
 
             if (curIMeshRef == null)
             {
@@ -845,8 +845,8 @@ namespace xplugin
 
             if (line.Length == 1 && line[0].Equals("Material"))
             {
-                v0 = ReadLineTokens();
-                if (!v0[0].Equals("{"))
+                nextLine = ReadLineTokens();
+                if (!nextLine[0].Equals("{"))
                 {
                     return false;
                 }
@@ -881,27 +881,27 @@ namespace xplugin
             podMaterial = curIMeshRef.CreateMaterial();
             podMaterial.Name = matName;
 
-            v1 = ReadLineTokens();
-            v2 = ReadLineTokens();
-            v3 = ReadLineTokens();
-            v4 = ReadLineTokens();
+            faceColor = ReadLineTokens();
+            power = ReadLineTokens();
+            specularColor = ReadLineTokens();
+            emissiveColor = ReadLineTokens();
 
-            podMaterial.SetAmbientColor((float)(double.Parse(v1[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[2], CultureInfo.InvariantCulture)));
-            podMaterial.SetDiffuseColor((float)(double.Parse(v1[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v1[2], CultureInfo.InvariantCulture)));
-            podMaterial.SetSpecularColor((float)(double.Parse(v3[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v3[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v3[2], CultureInfo.InvariantCulture)));
-            podMaterial.SetEmissiveColor((float)(double.Parse(v4[0], CultureInfo.InvariantCulture)), (float)(double.Parse(v4[1], CultureInfo.InvariantCulture)), (float)(double.Parse(v4[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetAmbientColor((float)(double.Parse(faceColor[0], CultureInfo.InvariantCulture)), (float)(double.Parse(faceColor[1], CultureInfo.InvariantCulture)), (float)(double.Parse(faceColor[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetDiffuseColor((float)(double.Parse(faceColor[0], CultureInfo.InvariantCulture)), (float)(double.Parse(faceColor[1], CultureInfo.InvariantCulture)), (float)(double.Parse(faceColor[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetSpecularColor((float)(double.Parse(specularColor[0], CultureInfo.InvariantCulture)), (float)(double.Parse(specularColor[1], CultureInfo.InvariantCulture)), (float)(double.Parse(specularColor[2], CultureInfo.InvariantCulture)));
+            podMaterial.SetEmissiveColor((float)(double.Parse(emissiveColor[0], CultureInfo.InvariantCulture)), (float)(double.Parse(emissiveColor[1], CultureInfo.InvariantCulture)), (float)(double.Parse(emissiveColor[2], CultureInfo.InvariantCulture)));
 
-            v0 = ReadLineTokens();
+            nextLine = ReadLineTokens();
 
             // Read texture if it exists as well
-            if (v0 != null && v0[0].Equals("TextureFilename"))
+            if (nextLine != null && nextLine[0].Equals("TextureFilename"))
             {
-                if (v0.Length > 2)
-                    filename = v0[2];
-                else if (v0.Length == 2)
+                if (nextLine.Length > 2)
+                    filename = nextLine[2];
+                else if (nextLine.Length == 2)
                 {
-                    filelinetest = ReadLineTokens();
-                    filename = filelinetest[0];
+                    filenameLine = ReadLineTokens();
+                    filename = filenameLine[0];
                 }
 
                 // Combine with model directory to get full path.
@@ -927,18 +927,18 @@ namespace xplugin
         {
             int i = 0;
 
-            System.Collections.Generic.List<String> tmpStr = null;
+            System.Collections.Generic.List<String> tokenList = null;
             String readline = null;
-            String[] v2 = null;
-            String[] v1 = null;
+            String[] parts = null;
+            String[] tokens = null;
 
             char[] delim;
             String delims = null;
 
             readline = null;
-            v2 = null;
-            v1 = null;
-            tmpStr = null;
+            parts = null;
+            tokens = null;
+            tokenList = null;
             readline = null;
 
             while (string.IsNullOrEmpty(readline))
@@ -950,28 +950,28 @@ namespace xplugin
                 }
             }
 
-            v1 = null;
+            tokens = null;
 
             delims = " ,;\t\"";
             delim = delims.ToCharArray();
 
-            v2 = readline.Split(delim);
+            parts = readline.Split(delim);
 
-            tmpStr = new System.Collections.Generic.List<String>();
-            for (i = 0; i < v2.Length; ++i)
+            tokenList = new System.Collections.Generic.List<String>();
+            for (i = 0; i < parts.Length; ++i)
             {
-                if (v2[i] != "")
+                if (parts[i] != "")
                 {
-                    tmpStr.Add(v2[i]);
+                    tokenList.Add(parts[i]);
                 }
             }
 
-            if (tmpStr.Count > 0)
+            if (tokenList.Count > 0)
             {
-                v1 = tmpStr.ToArray();
+                tokens = tokenList.ToArray();
             }
 
-            return v1;
+            return tokens;
         }
 
     }
