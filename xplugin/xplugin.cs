@@ -70,9 +70,7 @@ namespace xplugin
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool DoImport(String filePath, List<GeometryInterface.IModel> _IModelList)
         {
-            bool bRVal = false;
-
-            return bRVal;
+            return false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -133,9 +131,7 @@ namespace xplugin
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool DoExport(String filePath, List<GeometryInterface.IModel> _IModelList)
         {
-            bool bRVal = false;
-
-            return bRVal;
+            return false;
         }
 
 
@@ -144,9 +140,7 @@ namespace xplugin
         {
             MessageBox.Show("DirectX X file exporter not implemented yet ", "xplugin DoExport");
 
-            bool bRVal = true;
-
-            return bRVal;
+            return true;
         }
 
 
@@ -201,7 +195,7 @@ namespace xplugin
 
             nameLength = _binreader.ReadInt32();
 
-            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+            m_CurBytePosition = m_CurBytePosition + 4;
 
             if (nameLength > 255)
             {
@@ -209,22 +203,19 @@ namespace xplugin
             }
 
             bldr = new StringBuilder();
-            int ch = bldr.EnsureCapacity(255 + 1);
+            bldr.EnsureCapacity(255 + 1);
 
             // Read token name
             for (int i = 0; i + 1 < nameLength + 1; ++i)
             {
                 char curChar = _binreader.ReadChar();
 
-                m_CurBytePosition = (int)(m_CurBytePosition + 1);
+                m_CurBytePosition = m_CurBytePosition + 1;
 
-                string dummyStr = curChar.ToString();
-
-                bldr.Append(dummyStr);
+                bldr.Append(curChar.ToString());
             }
                         
-            Char[] strChar = bldr.ToString().ToCharArray();
-            return new string(strChar);
+            return bldr.ToString();
         }
 
 
@@ -338,13 +329,13 @@ namespace xplugin
                     for (int m = 0; m < numVertices; ++m)
                     {
                         x = _binreader.ReadSingle();
-                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                            m_CurBytePosition = m_CurBytePosition + 4;
 
                         y = _binreader.ReadSingle();
-                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                            m_CurBytePosition = m_CurBytePosition + 4;
 
                         z = _binreader.ReadSingle();
-                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                            m_CurBytePosition = m_CurBytePosition + 4;
 
                         // convert to left handed coordinates
                         IModelRef.AddVertex(x, -z, y, 0);
@@ -364,22 +355,22 @@ namespace xplugin
                 int faceListCount = 0;
 
                 faceListCount = _binreader.ReadInt32();
-                m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                m_CurBytePosition = m_CurBytePosition + 4;
 
                 numFaces = _binreader.ReadInt32();
-                m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                m_CurBytePosition = m_CurBytePosition + 4;
 
                 for (j = 0; j < numFaces; ++j)
                 {
                     int curNumVertices = _binreader.ReadInt32();
-                    m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                    m_CurBytePosition = m_CurBytePosition + 4;
 
                     vectorIndices = new System.Collections.Generic.List<int>();
 
                     for (k = 0; k < curNumVertices; ++k)
                     {
                         int curIndex = _binreader.ReadInt32();
-                        m_CurBytePosition = (int)(m_CurBytePosition + 4);
+                        m_CurBytePosition = m_CurBytePosition + 4;
 
                         vectorIndices.Add(curIndex);
                     }
@@ -405,8 +396,7 @@ namespace xplugin
                 }
             }
 
-            bool bOut = true;
-            return bOut;
+            return true;
         }
 
 
@@ -538,7 +528,6 @@ namespace xplugin
         private bool ReadTextXFile()
         {
             String[] line = null;
-            int firstChar;
             String firstStr = null;
 
 
@@ -550,9 +539,7 @@ namespace xplugin
                 {
                     firstStr = line[0];
 
-                    firstChar = (int) firstStr[0];
-
-                    switch ((char)firstChar)
+                    switch (firstStr[0])
                     {
                         case 'F':
                         case 'M':
