@@ -14,35 +14,35 @@ public class PluginServices : IPluginHost
     }
     public int LoadPlugins(string Path)
     {
-        int LoadPlugins = default(int);
+        int result = default(int);
         int i = default(int);
         string s = default(string);
         FileInfo f = default(FileInfo);
-        string[] arf = null;
+        string[] files = null;
         s = null;
         f = null;
         colAvailablePlugins.Clear();
         if (!Directory.Exists(Path))
         {
-            LoadPlugins = -1;
+            result = -1;
         }
         else
         {
-            arf = Directory.GetFiles(Path);
-            for (i = 0; i < arf.Length; i++)
+            files = Directory.GetFiles(Path);
+            for (i = 0; i < files.Length; i++)
             {
-                s = arf[i];
+                s = files[i];
 
                 f = new FileInfo(s);
                 if (f.Extension.Equals(".dll", StringComparison.OrdinalIgnoreCase))
                     AddPlugin(s);
             }
             if (colAvailablePlugins.Count < 1)
-                LoadPlugins = -1;
+                result = -1;
             else
-                LoadPlugins = 1;
+                result = 1;
         }
-        return LoadPlugins;
+        return result;
     }
     private void AddPlugin(string FileName)
     {

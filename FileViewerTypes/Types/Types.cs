@@ -42,22 +42,22 @@ namespace Types
             int i = default(int);
             AvailablePlugin p = default(AvailablePlugin);
             string s = default(string);
-            AvailablePlugin FindByExtSupport = null;
+            AvailablePlugin found = null;
             IEnumerator En = List.GetEnumerator();
-            FindByExtSupport = null;
-            while (FindByExtSupport == null && En.MoveNext())
+            found = null;
+            while (found == null && En.MoveNext())
             {
                 p = (AvailablePlugin)En.Current;
                 for (i = 1; i <= p.Instance.ExtensionCount(); i++)
                 {
                     if ((s = p.Instance.Extension(i)).Equals(FileExt.ToLower()) || s.Equals(FileExt.ToUpper()))
                     {
-                        FindByExtSupport = p;
+                        found = p;
                         break;
                     }
                 }
             }
-            return FindByExtSupport;
+            return found;
         }
     }
 }
