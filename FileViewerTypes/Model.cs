@@ -113,8 +113,8 @@ public partial class Model : IModel
 
                         for (k = 0; k < 3; k++)
                         {
-                            int lo = tri.VertexIndices[k];
-                            VertexList[lo].boneIndex = i;
+                            int vertIndex = tri.VertexIndices[k];
+                            VertexList[vertIndex].boneIndex = i;
                         }
                     }
                 }
@@ -1114,12 +1114,12 @@ public partial class Model : IModel
         Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_DITHER);
-        Module1.GLModelTypes either_purge_raw = Module1.GLModelTypes.GLM_PickModeMesh;
+        Module1.GLModelTypes pickMeshMode = Module1.GLModelTypes.GLM_PickModeMesh;
         int c = MeshList.Count;
         for (i = 0; i < c; i++)
         {
             m = MeshList[i];
-            m.Draw((UInt32)either_purge_raw);
+            m.Draw((UInt32)pickMeshMode);
         }
         Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
@@ -1133,11 +1133,11 @@ public partial class Model : IModel
         Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_DITHER);
-        Module1.GLModelTypes hier = Module1.GLModelTypes.GLM_PickModeModel;
+        Module1.GLModelTypes pickModelMode = Module1.GLModelTypes.GLM_PickModeModel;
         for (int i = 0; i < c; i++)
         {
             Mesh m = MeshList[i];
-            m.Draw((UInt32)hier);
+            m.Draw((UInt32)pickModelMode);
         }
         Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
