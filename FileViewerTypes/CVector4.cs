@@ -12,7 +12,7 @@ internal struct CVector4
 {
     public float x, y, z, w;
     [System.Runtime.CompilerServices.SpecialName]
-    public unsafe static void ko(CVector4* a, CVector4* b)
+    public unsafe static void op_Assign(CVector4* a, CVector4* b)
     {
         Module1.CVector4Assign(a, b);
     }
