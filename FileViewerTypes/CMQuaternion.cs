@@ -38,21 +38,21 @@ public class CMQuaternion
       // matrix[16]
 
       // First row
-      *(pMatrix + 0) = (float)(1.0f - 2.0f * (y * y + z * z));
-      *(pMatrix + 1) = (float)(2.0f * (x * y - z * w));
-      *(pMatrix + 2) = (float)(2.0f * (z * x + y * w));
-      *(pMatrix + 3) = (float)(0.0f);
+      *(pMatrix + 0) = 1.0f - 2.0f * (y * y + z * z);
+      *(pMatrix + 1) = 2.0f * (x * y - z * w);
+      *(pMatrix + 2) = 2.0f * (z * x + y * w);
+      *(pMatrix + 3) = 0.0f;
 
       // Second row
-      *(pMatrix + 4) = (float)(2.0f * (x * y + z * w));
-      *(pMatrix + 5) = (float)(1.0f - 2.0f * (z * z + x * x));
-      *(pMatrix + 6) = (float)(2.0f * (y * z - x * w));
-      *(pMatrix + 7) = (float)(0.0f);
+      *(pMatrix + 4) = 2.0f * (x * y + z * w);
+      *(pMatrix + 5) = 1.0f - 2.0f * (z * z + x * x);
+      *(pMatrix + 6) = 2.0f * (y * z - x * w);
+      *(pMatrix + 7) = 0.0f;
 
       // Third row
-      *(pMatrix + 8) = (float)(2.0f * (z * x - y *w));
-      *(pMatrix + 9) = (float)(2.0f * (y * z + x * w));
-      *(pMatrix + 10) = (float)(1.0f - 2.0f * (y * y + x * x));
+      *(pMatrix + 8) = 2.0f * (z * x - y *w);
+      *(pMatrix + 9) = 2.0f * (y * z + x * w);
+      *(pMatrix + 10) = 1.0f - 2.0f * (y * y + x * x);
       *(pMatrix + 11) = 0.0f;
 
       // fourth row
