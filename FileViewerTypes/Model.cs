@@ -206,7 +206,7 @@ public partial class Model : IModel
         if(m_TransformGadgetRef != null)
         {
             Module1.glPushMatrix();
-            if( (Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == (Module1.GLModelTypes)0 )                                        // Skeletons matrix system is too complicated. don't attempt to draw gadget along side animated model.. yet..
+            if( (Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == 0 )                                        // Skeletons matrix system is too complicated. don't attempt to draw gadget along side animated model.. yet..
             {
                 Module1.glTranslatef(m_Position.X + m_WorldPosition.X, m_Position.Y + m_WorldPosition.Y, m_Position.Z + m_WorldPosition.Z);
                 m_TransformGadgetRef.Draw(Vector3.Zero(), false, -1);
@@ -520,7 +520,7 @@ public partial class Model : IModel
     }
     public void ApplyBaseWorldTranslation()
     {
-        if ((Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == (Module1.GLModelTypes)0)
+        if ((Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == 0)
         {       
             Module1.glTranslatef(m_WorldPosition.X,m_WorldPosition.Y, m_WorldPosition.Z);
         }           // Dont affect skeleton.. FOR NOW!!
@@ -920,7 +920,7 @@ public partial class Model : IModel
         Vector3 v = null;
 
         CalcGeomCentre();
-        v = new Vector3((float)(boundingBox[1] - m_Position.X), (float)(boundingBox[3] - m_Position.Y), (float)(-boundingBox[4] - m_Position.Z));
+        v = new Vector3(boundingBox[1] - m_Position.X, boundingBox[3] - m_Position.Y, -boundingBox[4] - m_Position.Z);
         m_radius = (float)(v.Magnitude());
     }
 
@@ -946,13 +946,13 @@ public partial class Model : IModel
         mygluDisk(m_radius, slices);
         Module1.glPushMatrix();
         Module1.glColor3f(0.0f, 0.0f, 1.0f);
-        Module1.glRotatef((float)(90), 1.0f, 0.0f, 0.0f);
+        Module1.glRotatef(90, 1.0f, 0.0f, 0.0f);
         mygluDisk(m_radius, slices);
         Module1.glPopMatrix();
 
         Module1.glPushMatrix();
         Module1.glColor3f(1.0f, 0.0f, 0.0f);
-        Module1.glRotatef((float)(90), 0.0f, 1.0f, 0.0f);
+        Module1.glRotatef(90, 0.0f, 1.0f, 0.0f);
         mygluDisk(m_radius, slices);
         Module1.glPopMatrix();
 
@@ -968,9 +968,9 @@ public partial class Model : IModel
     {
         float l;
         float d1, d2, d3;                    // distance
-        d1 = (float)Math.Abs(boundingBox[1] - boundingBox[0]);
-        d2 = (float)Math.Abs(boundingBox[3] - boundingBox[2]);
-        d3 = (float)Math.Abs(boundingBox[5] - boundingBox[4]);
+        d1 = Math.Abs(boundingBox[1] - boundingBox[0]);
+        d2 = Math.Abs(boundingBox[3] - boundingBox[2]);
+        d3 = Math.Abs(boundingBox[5] - boundingBox[4]);
 
         // the largest bounding box, should be based upon the center of the geometry as its base/origin
         l = d1;
@@ -1073,7 +1073,7 @@ public partial class Model : IModel
     public virtual GeometryInterface.IMaterial GetMaterial(String matName, ref int matIndex)
     {
         IMaterial result = null;
-        result = (IMaterial)m_MaterialServices.GetMaterial(matName, ref matIndex);
+        result = m_MaterialServices.GetMaterial(matName, ref matIndex);
         IMaterial im = result;
         return im;
     }

@@ -218,7 +218,7 @@ public class Skeleton : AnimationInterface.ISkeleton
         for (i = 0; i < boneCount; i++)
         {
 
-            bone = (Bone)m_boneList[i];
+            bone = m_boneList[i];
             bone.m_relative.setRotationRadians(bone.m_localRotation.X, bone.m_localRotation.Y, bone.m_localRotation.Z);
 
             bone.m_relative.setTranslation(bone.m_localTranslation.X, bone.m_localTranslation.Y, bone.m_localTranslation.Z);

@@ -691,8 +691,8 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
 				if (m.UVWTexList.Count > v)
 				{
-					m_UVArray[uvIndx + 0] = (float)m.UVWTexList[v].X;
-					m_UVArray[uvIndx + 1] = (float)m.UVWTexList[v].Y;
+					m_UVArray[uvIndx + 0] = m.UVWTexList[v].X;
+					m_UVArray[uvIndx + 1] = m.UVWTexList[v].Y;
 				}
 
 				uvIndx += 2;
