@@ -59,8 +59,7 @@ public partial class Model : IModel
     public virtual AnimationInterface.ISkeleton CreateSkeleton()
     {
         m_skeleton = new Skeleton();
-        AnimationInterface.ISkeleton ib = m_skeleton; 
-        return ib;
+        return m_skeleton;
     }
 
     public void DrawSkeleton()
@@ -310,8 +309,6 @@ public partial class Model : IModel
     // by Name
     public virtual GeometryInterface.IMesh GetMesh(string meshName)
     {
-        Mesh ms = null;
-        ms = null;
         int c = MeshList.Count;
         int k;
         for (int i = 0; i < c; i++)
@@ -332,7 +329,7 @@ public partial class Model : IModel
                 }
             }
         }
-        return ms;
+        return null;
     }
     // by Index
     public virtual GeometryInterface.IMesh GetMesh(Int32 meshIndex)
@@ -631,8 +628,7 @@ public partial class Model : IModel
     {
         get 
         { 
-            Int32 r = VertexList.Count; 
-            return r;
+            return VertexList.Count;
         }
     }
 
@@ -640,8 +636,7 @@ public partial class Model : IModel
     {
         get
         {
-            Int32 r = TriangleList.Count;
-            return r;
+            return TriangleList.Count;
         }
     }
 
@@ -649,8 +644,7 @@ public partial class Model : IModel
     {
         get 
         {
-            Int32 r = MeshList.Count;
-            return r;
+            return MeshList.Count;
         }
     }
 
@@ -1049,8 +1043,7 @@ public partial class Model : IModel
         mat = new Material();
         MaterialList.Add(mat);
         m_MaterialServices.Add(mat);
-        GeometryInterface.IMaterial iMat = mat;
-        return iMat;
+        return mat;
     }
 
     public virtual void AddMaterial(GeometryInterface.IMaterial aMat)
@@ -1066,16 +1059,12 @@ public partial class Model : IModel
     /// </summary>
     public virtual GeometryInterface.IMaterial GetMaterialByIndex(int matIndex)
     {
-        GeometryInterface.IMaterial iMat = m_MaterialServices.GetMaterialByIndex(matIndex);
-        return iMat;
+        return m_MaterialServices.GetMaterialByIndex(matIndex);
     }
 
     public virtual GeometryInterface.IMaterial GetMaterial(String matName, ref int matIndex)
     {
-        IMaterial result = null;
-        result = m_MaterialServices.GetMaterial(matName, ref matIndex);
-        IMaterial im = result;
-        return im;
+        return m_MaterialServices.GetMaterial(matName, ref matIndex);
     }
     public virtual int GetNumMaterials()
     {

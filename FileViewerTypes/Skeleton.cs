@@ -81,8 +81,7 @@ public class Skeleton : AnimationInterface.ISkeleton
     {
         Bone tBone = new Bone();
         m_boneList.Add(tBone);
-        AnimationInterface.IBone aIBone = tBone;
-        return aIBone;
+        return tBone;
     }
     public virtual void Initialise(int count)
     {
@@ -135,8 +134,6 @@ public class Skeleton : AnimationInterface.ISkeleton
     {
         int boneCount;
         AnimationInterface.IBone tempBone;
-        AnimationInterface.IBone pNullthing=null;
-        pNullthing = null;
         for(boneCount=0; boneCount < this.m_boneList.Count;boneCount++)
         {
             if (m_boneList[boneCount].Name == aBoneName)
@@ -150,12 +147,11 @@ public class Skeleton : AnimationInterface.ISkeleton
         
         }
 
-        return pNullthing;
+        return null;
     }
     public unsafe virtual void* GetBoneByName(sbyte* boneName)
     {
-        void*p = null;
-        return p;
+        return null;
     }
     public virtual void SetUpBones()
     {
