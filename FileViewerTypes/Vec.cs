@@ -1,5 +1,5 @@
 /// <summary>
-/// Holds six float vertex components and an int bone field, with no behaviour.
+/// Holds six float vertex components and an int bone field; transform multiplies (x, y, z, w) by a matrix.
 /// </summary>
 public class Vec
 {
