@@ -59,8 +59,7 @@ public partial class Model : IModel
     public virtual AnimationInterface.ISkeleton CreateSkeleton()
     {
         m_skeleton = new Skeleton();
-        AnimationInterface.ISkeleton ib = m_skeleton; 
-        return ib;
+        return m_skeleton;
     }
 
     public void DrawSkeleton()
@@ -113,8 +112,8 @@ public partial class Model : IModel
 
                         for (k = 0; k < 3; k++)
                         {
-                            int lo = tri.VertexIndices[k];
-                            VertexList[lo].boneIndex = i;
+                            int vertIndex = tri.VertexIndices[k];
+                            VertexList[vertIndex].boneIndex = i;
                         }
                     }
                 }
@@ -206,7 +205,7 @@ public partial class Model : IModel
         if(m_TransformGadgetRef != null)
         {
             Module1.glPushMatrix();
-            if( (Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == (Module1.GLModelTypes)0 )                                        // Skeletons matrix system is too complicated. don't attempt to draw gadget along side animated model.. yet..
+            if( (Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == 0 )                                        // Skeletons matrix system is too complicated. don't attempt to draw gadget along side animated model.. yet..
             {
                 Module1.glTranslatef(m_Position.X + m_WorldPosition.X, m_Position.Y + m_WorldPosition.Y, m_Position.Z + m_WorldPosition.Z);
                 m_TransformGadgetRef.Draw(Vector3.Zero(), false, -1);
@@ -310,8 +309,6 @@ public partial class Model : IModel
     // by Name
     public virtual GeometryInterface.IMesh GetMesh(string meshName)
     {
-        Mesh ms = null;
-        ms = null;
         int c = MeshList.Count;
         int k;
         for (int i = 0; i < c; i++)
@@ -332,7 +329,7 @@ public partial class Model : IModel
                 }
             }
         }
-        return ms;
+        return null;
     }
     // by Index
     public virtual GeometryInterface.IMesh GetMesh(Int32 meshIndex)
@@ -520,7 +517,7 @@ public partial class Model : IModel
     }
     public void ApplyBaseWorldTranslation()
     {
-        if ((Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == (Module1.GLModelTypes)0)
+        if ((Module1.m_GLDrawMode & Module1.GLModelTypes.GLM_Skeleton) == 0)
         {       
             Module1.glTranslatef(m_WorldPosition.X,m_WorldPosition.Y, m_WorldPosition.Z);
         }           // Dont affect skeleton.. FOR NOW!!
@@ -631,8 +628,7 @@ public partial class Model : IModel
     {
         get 
         { 
-            Int32 r = VertexList.Count; 
-            return r;
+            return VertexList.Count;
         }
     }
 
@@ -640,8 +636,7 @@ public partial class Model : IModel
     {
         get
         {
-            Int32 r = TriangleList.Count;
-            return r;
+            return TriangleList.Count;
         }
     }
 
@@ -649,8 +644,7 @@ public partial class Model : IModel
     {
         get 
         {
-            Int32 r = MeshList.Count;
-            return r;
+            return MeshList.Count;
         }
     }
 
@@ -920,7 +914,7 @@ public partial class Model : IModel
         Vector3 v = null;
 
         CalcGeomCentre();
-        v = new Vector3((float)(boundingBox[1] - m_Position.X), (float)(boundingBox[3] - m_Position.Y), (float)(-boundingBox[4] - m_Position.Z));
+        v = new Vector3(boundingBox[1] - m_Position.X, boundingBox[3] - m_Position.Y, -boundingBox[4] - m_Position.Z);
         m_radius = (float)(v.Magnitude());
     }
 
@@ -946,13 +940,13 @@ public partial class Model : IModel
         mygluDisk(m_radius, slices);
         Module1.glPushMatrix();
         Module1.glColor3f(0.0f, 0.0f, 1.0f);
-        Module1.glRotatef((float)(90), 1.0f, 0.0f, 0.0f);
+        Module1.glRotatef(90, 1.0f, 0.0f, 0.0f);
         mygluDisk(m_radius, slices);
         Module1.glPopMatrix();
 
         Module1.glPushMatrix();
         Module1.glColor3f(1.0f, 0.0f, 0.0f);
-        Module1.glRotatef((float)(90), 0.0f, 1.0f, 0.0f);
+        Module1.glRotatef(90, 0.0f, 1.0f, 0.0f);
         mygluDisk(m_radius, slices);
         Module1.glPopMatrix();
 
@@ -968,9 +962,9 @@ public partial class Model : IModel
     {
         float l;
         float d1, d2, d3;                    // distance
-        d1 = (float)Math.Abs(boundingBox[1] - boundingBox[0]);
-        d2 = (float)Math.Abs(boundingBox[3] - boundingBox[2]);
-        d3 = (float)Math.Abs(boundingBox[5] - boundingBox[4]);
+        d1 = Math.Abs(boundingBox[1] - boundingBox[0]);
+        d2 = Math.Abs(boundingBox[3] - boundingBox[2]);
+        d3 = Math.Abs(boundingBox[5] - boundingBox[4]);
 
         // the largest bounding box, should be based upon the center of the geometry as its base/origin
         l = d1;
@@ -1049,8 +1043,7 @@ public partial class Model : IModel
         mat = new Material();
         MaterialList.Add(mat);
         m_MaterialServices.Add(mat);
-        GeometryInterface.IMaterial iMat = mat;
-        return iMat;
+        return mat;
     }
 
     public virtual void AddMaterial(GeometryInterface.IMaterial aMat)
@@ -1066,16 +1059,12 @@ public partial class Model : IModel
     /// </summary>
     public virtual GeometryInterface.IMaterial GetMaterialByIndex(int matIndex)
     {
-        GeometryInterface.IMaterial iMat = m_MaterialServices.GetMaterialByIndex(matIndex);
-        return iMat;
+        return m_MaterialServices.GetMaterialByIndex(matIndex);
     }
 
     public virtual GeometryInterface.IMaterial GetMaterial(String matName, ref int matIndex)
     {
-        IMaterial result = null;
-        result = (IMaterial)m_MaterialServices.GetMaterial(matName, ref matIndex);
-        IMaterial im = result;
-        return im;
+        return m_MaterialServices.GetMaterial(matName, ref matIndex);
     }
     public virtual int GetNumMaterials()
     {
@@ -1114,12 +1103,12 @@ public partial class Model : IModel
         Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_DITHER);
-        Module1.GLModelTypes either_purge_raw = Module1.GLModelTypes.GLM_PickModeMesh;
+        Module1.GLModelTypes pickMeshMode = Module1.GLModelTypes.GLM_PickModeMesh;
         int c = MeshList.Count;
         for (i = 0; i < c; i++)
         {
             m = MeshList[i];
-            m.Draw((UInt32)either_purge_raw);
+            m.Draw((UInt32)pickMeshMode);
         }
         Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
@@ -1133,11 +1122,11 @@ public partial class Model : IModel
         Module1.glEnable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_LIGHTING);
         Module1.glDisable((UInt32)Module1.EnableCap.GL_DITHER);
-        Module1.GLModelTypes hier = Module1.GLModelTypes.GLM_PickModeModel;
+        Module1.GLModelTypes pickModelMode = Module1.GLModelTypes.GLM_PickModeModel;
         for (int i = 0; i < c; i++)
         {
             Mesh m = MeshList[i];
-            m.Draw((UInt32)hier);
+            m.Draw((UInt32)pickModelMode);
         }
         Module1.glDisable((UInt32)Module1.EnableCap.GL_COLOR_MATERIAL);
         Module1.glEnable((UInt32)Module1.EnableCap.GL_LIGHTING);
