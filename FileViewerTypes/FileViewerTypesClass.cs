@@ -98,11 +98,11 @@ namespace FileViewerTypes
 
         public static Vector3 Normalize(Vector3 vNormal)
         {
-            double num = 0.0;
-            num = Magnitude(vNormal);
-            vNormal.X = (float)((double)vNormal.X / (float)num);
-            vNormal.Y = (float)((double)vNormal.Y / (float)num);
-            vNormal.Z = (float)((double)vNormal.Z / (float)num);
+            double magnitude = 0.0;
+            magnitude = Magnitude(vNormal);
+            vNormal.X = (float)((double)vNormal.X / (float)magnitude);
+            vNormal.Y = (float)((double)vNormal.Y / (float)magnitude);
+            vNormal.Z = (float)((double)vNormal.Z / (float)magnitude);
             Vector3 result = vNormal;
             return result;
         }
@@ -155,31 +155,31 @@ namespace FileViewerTypes
 
         public unsafe void Rotate(double* Matrix)
         {
-            double num = 0.0;
-            double num2 = 0.0;
-            double num3 = 0.0;
-            num = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 12);
-            num2 = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 13);
-            num3 = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 14);
-            X = (float)num;
-            Y = (float)num2;
-            Z = (float)num3;
+            double newX = 0.0;
+            double newY = 0.0;
+            double newZ = 0.0;
+            newX = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 12);
+            newY = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 13);
+            newZ = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 14);
+            X = (float)newX;
+            Y = (float)newY;
+            Z = (float)newZ;
         }
 
         public void Translate(float x, float y, float z)
         {
-            float num = 0.0f;
-            float num2 = 0.0f;
-            float num3 = 0.0f;
-            num = x;
-            num2 = y;
-            num3 = z;
-            num += X;
-            num2 += Y;
-            num3 += Z;
-            X = num;
-            Y = num2;
-            Z = num3;
+            float newX = 0.0f;
+            float newY = 0.0f;
+            float newZ = 0.0f;
+            newX = x;
+            newY = y;
+            newZ = z;
+            newX += X;
+            newY += Y;
+            newZ += Z;
+            X = newX;
+            Y = newY;
+            Z = newZ;
         }
     }
 
