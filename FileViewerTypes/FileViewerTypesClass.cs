@@ -40,77 +40,57 @@ namespace FileViewerTypes
 
         public static Vector3 Zero()
         {
-            Vector3 vector = new Vector3(0.0f, 0.0f, 0.0f);
-            return vector;
+            return new Vector3(0.0f, 0.0f, 0.0f);
         }
 
         public static Vector3 operator +(Vector3 lhs, Vector3 rhs)
         {
-            Vector3 result = null;
-            result = new Vector3(lhs.X + rhs.X, lhs.Y + rhs.Y, lhs.Z + rhs.Z);
-            return result;
+            return new Vector3(lhs.X + rhs.X, lhs.Y + rhs.Y, lhs.Z + rhs.Z);
         }
 
         [SpecialName]
         public static Vector3 op_SubtractionAssignment(Vector3 lhs, Vector3 rhs)
         {
-            Vector3 result = null;
-            result = new Vector3(lhs.X - rhs.X, lhs.Y - rhs.Y, lhs.Z - rhs.Z);
-            return result;
+            return new Vector3(lhs.X - rhs.X, lhs.Y - rhs.Y, lhs.Z - rhs.Z);
         }
 
         public static Vector3 operator -(Vector3 lhs, Vector3 rhs)
         {
-            Vector3 result = null;
-            result = new Vector3(lhs.X - rhs.X, lhs.Y - rhs.Y, lhs.Z - rhs.Z);
-            return result;
+            return new Vector3(lhs.X - rhs.X, lhs.Y - rhs.Y, lhs.Z - rhs.Z);
         }
 
         public static double Magnitude(Vector3 v)
         {
-            double result;
-            double num = Math.Sqrt((double)v.X * v.X + (double)v.Y * v.Y + (double)v.Z * v.Z);
-            result = num;
-            return result;
+            return Math.Sqrt((double)v.X * v.X + (double)v.Y * v.Y + (double)v.Z * v.Z);
         }
 
         public double Magnitude()
         {
-            double result;
-            double num = Math.Sqrt((double)X * X + (double)Y * Y + (double)Z * Z);
-            result = num;
-            return result;
+            return Math.Sqrt((double)X * X + (double)Y * Y + (double)Z * Z);
         }
 
         public Vector3 Cross(Vector3 right)
         {
-            Vector3 result = null;
-            result = new Vector3((float)((double)Y * right.Z - (double)Z * right.Y), (float)((double)Z * right.X - (double)X * right.Z), (float)((double)X * right.Y - (double)Y * right.X));
-            return result;
+            return new Vector3((float)((double)Y * right.Z - (double)Z * right.Y), (float)((double)Z * right.X - (double)X * right.Z), (float)((double)X * right.Y - (double)Y * right.X));
         }
 
         public static Vector3 Cross(Vector3 left, Vector3 right)
         {
-            Vector3 result = null;
-            result = new Vector3((float)((double)left.Y * right.Z - (double)left.Z * right.Y), (float)((double)left.Z * right.X - (double)left.X * right.Z), (float)((double)left.X * right.Y - (double)left.Y * right.X));
-            return result;
+            return new Vector3((float)((double)left.Y * right.Z - (double)left.Z * right.Y), (float)((double)left.Z * right.X - (double)left.X * right.Z), (float)((double)left.X * right.Y - (double)left.Y * right.X));
         }
 
         public static Vector3 Normalize(Vector3 vNormal)
         {
-            double magnitude = 0.0;
-            magnitude = Magnitude(vNormal);
+            double magnitude = Magnitude(vNormal);
             vNormal.X = (float)((double)vNormal.X / (float)magnitude);
             vNormal.Y = (float)((double)vNormal.Y / (float)magnitude);
             vNormal.Z = (float)((double)vNormal.Z / (float)magnitude);
-            Vector3 result = vNormal;
-            return result;
+            return vNormal;
         }
 
         public static Vector3 DivideVectorByScaler(Vector3 vec, float scaler)
         {
-            Vector3 result = null;
-            result = new Vector3(0.0f, 0.0f, 0.0f);
+            Vector3 result = new Vector3(0.0f, 0.0f, 0.0f);
             result.X = (float)((double)vec.X / (double)scaler);
             result.Y = (float)((double)vec.Y / (double)scaler);
             result.Z = (float)((double)vec.Z / (double)scaler);
@@ -119,8 +99,7 @@ namespace FileViewerTypes
 
         public static Vector3 operator /(Vector3 vec, float scaler)
         {
-            Vector3 result = null;
-            result = new Vector3(0.0f, 0.0f, 0.0f);
+            Vector3 result = new Vector3(0.0f, 0.0f, 0.0f);
             result.X = (float)((double)vec.X / (double)scaler);
             result.Y = (float)((double)vec.Y / (double)scaler);
             result.Z = (float)((double)vec.Z / (double)scaler);
@@ -129,38 +108,29 @@ namespace FileViewerTypes
 
         public static Vector3 operator *(Vector3 lhs, float scaler)
         {
-            Vector3 result = null;
-            result = new Vector3(lhs.X * scaler, lhs.Y * scaler, lhs.Z * scaler);
-            return result;
+            return new Vector3(lhs.X * scaler, lhs.Y * scaler, lhs.Z * scaler);
         }
 
         public static Vector3 operator *(Vector3 lhs, Vector3 rhs)
         {
-            Vector3 result = null;
-            result = new Vector3((float)((double)lhs.Y * rhs.Z - (double)lhs.Z * rhs.Y), (float)((double)lhs.Z * rhs.X - (double)lhs.X * rhs.Z), (float)((double)lhs.X * rhs.Y - (double)lhs.Y * rhs.X));
-            return result;
+            return new Vector3((float)((double)lhs.Y * rhs.Z - (double)lhs.Z * rhs.Y), (float)((double)lhs.Z * rhs.X - (double)lhs.X * rhs.Z), (float)((double)lhs.X * rhs.Y - (double)lhs.Y * rhs.X));
         }
 
         public float innerProduct(Vector3 v)
         {
-            float result = (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
-            return result;
+            return (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
         }
 
         public float Dot(Vector3 v)
         {
-            float result = (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
-            return result;
+            return (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
         }
 
         public unsafe void Rotate(double* Matrix)
         {
-            double newX = 0.0;
-            double newY = 0.0;
-            double newZ = 0.0;
-            newX = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 12);
-            newY = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 13);
-            newZ = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 14);
+            double newX = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 12);
+            double newY = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 13);
+            double newZ = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 14);
             X = (float)newX;
             Y = (float)newY;
             Z = (float)newZ;
@@ -168,12 +138,9 @@ namespace FileViewerTypes
 
         public void Translate(float x, float y, float z)
         {
-            float newX = 0.0f;
-            float newY = 0.0f;
-            float newZ = 0.0f;
-            newX = x;
-            newY = y;
-            newZ = z;
+            float newX = x;
+            float newY = y;
+            float newZ = z;
             newX += X;
             newY += Y;
             newZ += Z;
@@ -203,8 +170,7 @@ namespace FileViewerTypes
 
         public static Vector4 Zero()
         {
-            Vector4 vector = new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
-            return vector;
+            return new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
         }
     }
 
@@ -269,8 +235,7 @@ namespace FileViewerTypes
         {
             get
             {
-                int result = boneIndex;
-                return result;
+                return boneIndex;
             }
             set
             {
