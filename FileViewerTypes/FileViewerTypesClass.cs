@@ -91,18 +91,18 @@ namespace FileViewerTypes
         public static Vector3 DivideVectorByScaler(Vector3 vec, float scaler)
         {
             Vector3 result = new Vector3(0.0f, 0.0f, 0.0f);
-            result.X = (float)((double)vec.X / (double)scaler);
-            result.Y = (float)((double)vec.Y / (double)scaler);
-            result.Z = (float)((double)vec.Z / (double)scaler);
+            result.X = (float)((double)vec.X / scaler);
+            result.Y = (float)((double)vec.Y / scaler);
+            result.Z = (float)((double)vec.Z / scaler);
             return result;
         }
 
         public static Vector3 operator /(Vector3 vec, float scaler)
         {
             Vector3 result = new Vector3(0.0f, 0.0f, 0.0f);
-            result.X = (float)((double)vec.X / (double)scaler);
-            result.Y = (float)((double)vec.Y / (double)scaler);
-            result.Z = (float)((double)vec.Z / (double)scaler);
+            result.X = (float)((double)vec.X / scaler);
+            result.Y = (float)((double)vec.Y / scaler);
+            result.Z = (float)((double)vec.Z / scaler);
             return result;
         }
 
@@ -118,19 +118,19 @@ namespace FileViewerTypes
 
         public float innerProduct(Vector3 v)
         {
-            return (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
+            return (float)((double)X * v.X + (double)Y * v.Y + (double)Z * v.Z);
         }
 
         public float Dot(Vector3 v)
         {
-            return (float)((double)X * (double)v.X + (double)Y * (double)v.Y + (double)Z * (double)v.Z);
+            return (float)((double)X * v.X + (double)Y * v.Y + (double)Z * v.Z);
         }
 
         public unsafe void Rotate(double* Matrix)
         {
-            double newX = (double)X * *Matrix + (double)Y * *(Matrix + 4) + (double)Z * *(Matrix + 8) + *(Matrix + 12);
-            double newY = (double)X * *(Matrix + 1) + (double)Y * *(Matrix + 5) + (double)Z * *(Matrix + 9) + *(Matrix + 13);
-            double newZ = (double)X * *(Matrix + 2) + (double)Y * *(Matrix + 6) + (double)Z * *(Matrix + 10) + *(Matrix + 14);
+            double newX = X * *Matrix + Y * *(Matrix + 4) + Z * *(Matrix + 8) + *(Matrix + 12);
+            double newY = X * *(Matrix + 1) + Y * *(Matrix + 5) + Z * *(Matrix + 9) + *(Matrix + 13);
+            double newZ = X * *(Matrix + 2) + Y * *(Matrix + 6) + Z * *(Matrix + 10) + *(Matrix + 14);
             X = (float)newX;
             Y = (float)newY;
             Z = (float)newZ;
