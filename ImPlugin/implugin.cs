@@ -223,11 +223,11 @@ namespace ImPlugin
             if (bReadSize == true)
             {
                 *chunkBytesLeft = _reader.ReadInt32();
-                _bytesread += (int)sizeof(Int32);
+                _bytesread += sizeof(Int32);
             }
             else
             {
-                *chunkBytesLeft -= (int)sizeof(Int32);
+                *chunkBytesLeft -= sizeof(Int32);
             }
 
             return myString.ToString();
@@ -311,7 +311,7 @@ namespace ImPlugin
                 }
 
                 //Modelpath
-                FileInfo fiModel = new FileInfo((string)IModelRef.FullFilePath);
+                FileInfo fiModel = new FileInfo(IModelRef.FullFilePath);
 
                 //build up a new texture file path from the model dir, and the texture specified in the file
                 sModelDir = fiModel.DirectoryName;
