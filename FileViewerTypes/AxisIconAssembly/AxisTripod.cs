@@ -334,7 +334,7 @@ namespace AxisIconAssembly
         /// </summary>
         public void SetAxisColor(int theAxisHitTypeID)
         {
-            if( theAxisHitTypeID == 2 )
+            if( theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_XAXIS )
             {
                 m_tripodColor[1] = GLSELECTED_AXIS_COLOR;
                 m_tripodColor[2] = GLSELECTED_ZTRIPOD_COLOR;
@@ -354,7 +354,7 @@ namespace AxisIconAssembly
                 m_bXSelected = true;
             }
             else
-                if( theAxisHitTypeID == 3 )
+                if( theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_YAXIS )
                 {
                     m_tripodColor[1] = GLSELECTED_XTRIPOD_COLOR;
                     m_tripodColor[2] = GLSELECTED_AXIS_COLOR;
@@ -372,7 +372,7 @@ namespace AxisIconAssembly
                     m_bXSelected = false;
                 }
                 else
-                    if( theAxisHitTypeID == 4 )
+                    if( theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_ZAXIS )
                     {
                         m_tripodColor[1] = GLSELECTED_XTRIPOD_COLOR;
                         m_tripodColor[2] = GLSELECTED_ZTRIPOD_COLOR;
@@ -390,7 +390,7 @@ namespace AxisIconAssembly
                         m_bXSelected = false;
                     }
                     else
-                        if (theAxisHitTypeID == 5)
+                        if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_XZPLANE)
                         {
                             m_tripodColor[1] = GLSELECTED_AXIS_COLOR;
                             m_tripodColor[2] = GLSELECTED_AXIS_COLOR;
@@ -410,7 +410,7 @@ namespace AxisIconAssembly
                             
                         }
                         else
-                            if (theAxisHitTypeID == 6)
+                            if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_XYPLANE)
                             {
                                 m_tripodColor[1] = GLSELECTED_AXIS_COLOR;
                                 m_tripodColor[2] = GLSELECTED_ZTRIPOD_COLOR;
@@ -429,7 +429,7 @@ namespace AxisIconAssembly
                                     
                             }
                             else
-                                if (theAxisHitTypeID == 7)
+                                if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_YZPLANE)
                                 {
                                     m_tripodColor[1] = GLSELECTED_XTRIPOD_COLOR;
                                     m_tripodColor[2] = GLSELECTED_AXIS_COLOR;

@@ -238,7 +238,7 @@ namespace AxisIconAssembly
         /// no effect until the mode changes.
         /// </summary>
         public void SetAxisColor([MarshalAs(UnmanagedType.I4)] int theAxisHitTypeID) {
-            if (theAxisHitTypeID == 2) { // X-Axis selected
+            if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_XAXIS) { // X-Axis selected
                 m_tripodColor[1] = GLSELECTED_AXIS_COLOR;
                 m_tripodColor[2] = GLSELECTED_ZTRIPOD_COLOR;
                 m_tripodColor[3] = GLSELECTED_YTRIPOD_COLOR;
@@ -249,7 +249,7 @@ namespace AxisIconAssembly
                 m_PlaneCornerColor[4] = GLSELECTED_YTRIPOD_COLOR;
                 m_PlaneCornerColor[5] = GLSELECTED_ZTRIPOD_COLOR;
                 m_bXSelected = true;
-            } else if (theAxisHitTypeID == 3) { // Y-Axis selected
+            } else if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_YAXIS) { // Y-Axis selected
                 m_tripodColor[1] = GLSELECTED_XTRIPOD_COLOR;	
                 m_tripodColor[2] = GLSELECTED_AXIS_COLOR;
                 m_tripodColor[3] = GLSELECTED_YTRIPOD_COLOR;
@@ -261,7 +261,7 @@ namespace AxisIconAssembly
                 m_PlaneCornerColor[5] = GLSELECTED_ZTRIPOD_COLOR;
 
                 m_bXSelected = false;
-            } else if (theAxisHitTypeID == 4) { // Z-Axis selected
+            } else if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_ZAXIS) { // Z-Axis selected
                 m_tripodColor[1] = GLSELECTED_XTRIPOD_COLOR;	
                 m_tripodColor[2] = GLSELECTED_ZTRIPOD_COLOR;
                 m_tripodColor[3] = GLSELECTED_AXIS_COLOR;
@@ -273,7 +273,7 @@ namespace AxisIconAssembly
                 m_PlaneCornerColor[5] = GLSELECTED_ZTRIPOD_COLOR;
 
                 m_bXSelected = false;
-            } else if (theAxisHitTypeID == 5) { // XZPlane was selected
+            } else if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_XZPLANE) { // XZPlane was selected
                 // A plane pick lights both bounding axes: X and tripod index 2 turn yellow, along
                 // with corner entries 0 and 1. DrawCornerColor uses those entries for corner IDs 7
                 // and 8, the pair drawn for the unrotated XZ mark.
@@ -287,7 +287,7 @@ namespace AxisIconAssembly
                 m_PlaneCornerColor[3] = GLSELECTED_YTRIPOD_COLOR;
                 m_PlaneCornerColor[4] = GLSELECTED_YTRIPOD_COLOR;
                 m_PlaneCornerColor[5] = GLSELECTED_ZTRIPOD_COLOR;
-            } else if (theAxisHitTypeID == 6) { // YZPlane was selected
+            } else if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_XYPLANE) { // XYPlane was selected
                 // Corner entries 2 and 3 are the ones DrawCornerColor uses for corner IDs 9 and
                 // 10.
                 m_tripodColor[1] = GLSELECTED_AXIS_COLOR;	
@@ -300,7 +300,7 @@ namespace AxisIconAssembly
                 m_PlaneCornerColor[3] = GLSELECTED_AXIS_COLOR;
                 m_PlaneCornerColor[4] = GLSELECTED_YTRIPOD_COLOR;
                 m_PlaneCornerColor[5] = GLSELECTED_ZTRIPOD_COLOR;
-            } else if (theAxisHitTypeID == 7) { // XYPlane was selected
+            } else if (theAxisHitTypeID == (int)SelectionState.GL_HITTYPE_YZPLANE) { // YZPlane was selected
                 // Corner entries 4 and 5 serve corner IDs 11 and 12 in DrawCornerColor.
                 m_tripodColor[1] = GLSELECTED_XTRIPOD_COLOR;	
                 m_tripodColor[2] = GLSELECTED_AXIS_COLOR;
