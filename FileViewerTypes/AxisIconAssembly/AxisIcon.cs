@@ -116,7 +116,7 @@ namespace AxisIconAssembly
 
             // The colour set here is replaced inside glPrintAxisText, which sets its own colour
             // for each letter it knows.
-            Module1.glColor3f((float)1.0, (float)0.0, (float)0.0);
+            Module1.glColor3f(1.0f, 0.0f, 0.0f);
             glPrintAxisText((float)x, (float)y, "x");
 
             Module1.glPushMatrix();
@@ -128,7 +128,7 @@ namespace AxisIconAssembly
 
             Get2DPosition(ref x, ref y, ref z, yPos);
 
-            Module1.glColor3f((float)0.0, (float)1.0, (float)0.0);
+            Module1.glColor3f(0.0f, 1.0f, 0.0f);
             glPrintAxisText((float)x, (float)y, "y");
             Module1.glPopMatrix();
             Module1.glPushMatrix();
@@ -138,7 +138,7 @@ namespace AxisIconAssembly
 
             Get2DPosition(ref x, ref y, ref z, z1Pos);
 
-            Module1.glColor3f((float)0.0, (float)1.0, (float)1.0);
+            Module1.glColor3f(0.0f, 1.0f, 1.0f);
             glPrintAxisText((float)x, (float)y, "z");
             Module1.glPopMatrix();
         }
@@ -155,14 +155,14 @@ namespace AxisIconAssembly
             Module1.glTranslated(x, y, 0);
             // Each glyph is laid out in an 8 by 8 cell, so a scale of 1.3 makes it about 10 pixels
             // tall.
-            Module1.glScalef((float)1.3, (float)1.3, (float)1.3);
+            Module1.glScalef(1.3f, 1.3f, 1.3f);
 
             Module1.glPolygonMode(Module1.GL_FRONT_AND_BACK, Module1.GL_FILL);
             Module1.glShadeModel(Module1.GL_SMOOTH);
 
             Module1.glDisable(Module1.GL_DEPTH_TEST);
             Module1.glDisable(Module1.GL_TEXTURE_2D);
-            Module1.glLineWidth((float)1.5);
+            Module1.glLineWidth(1.5f);
 
 
             // In GL_LINES mode, each pair of vertices makes one segment. The X is two crossing
@@ -174,7 +174,7 @@ namespace AxisIconAssembly
             if (s.Equals("x") || s.Equals("X"))
             {
                 //Red
-                Module1.glColor3f((float)1.0, (float)0.0, (float)0.0);
+                Module1.glColor3f(1.0f, 0.0f, 0.0f);
 
                 Module1.glVertex2i(3, 8);
                 Module1.glVertex2i(7, 0);
@@ -184,7 +184,7 @@ namespace AxisIconAssembly
             else if (s.Equals("y") || s.Equals("Y"))
             {
                 //Green
-                Module1.glColor3f((float)0.0, (float)1.0, (float)0.0);
+                Module1.glColor3f(0.0f, 1.0f, 0.0f);
 
                 Module1.glVertex2i(3, 8);
                 Module1.glVertex2i(5, 3);
@@ -198,7 +198,7 @@ namespace AxisIconAssembly
             else if (s.Equals("z") || s.Equals("Z"))
             {
                 //Blue
-                Module1.glColor3f((float)0.0, (float)0.0, (float)1.0);
+                Module1.glColor3f(0.0f, 0.0f, 1.0f);
 
                 Module1.glVertex2i(3, 7);
                 Module1.glVertex2i(7, 7);

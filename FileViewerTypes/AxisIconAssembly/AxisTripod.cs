@@ -278,23 +278,23 @@ namespace AxisIconAssembly
         /// </summary>
         public void SetTripod()
         {
-            m_axisTripod[0].X = (float)0;
-            m_axisTripod[0].Y = (float)0;
-            m_axisTripod[0].Z = (float)0;
+            m_axisTripod[0].X = 0;
+            m_axisTripod[0].Y = 0;
+            m_axisTripod[0].Z = 0;
 
-            m_axisTripod[1].X = (float)(m_axisTripod[0].X + (float)m_axislen);
+            m_axisTripod[1].X = m_axisTripod[0].X + (float)m_axislen;
             m_axisTripod[1].Y = m_axisTripod[0].Y;
             m_axisTripod[1].Z = m_axisTripod[0].Z;
 
             m_axisTripod[2].X = m_axisTripod[0].X;
-            m_axisTripod[2].Y = (float)(m_axisTripod[0].Y + (float)m_axislen);
+            m_axisTripod[2].Y = m_axisTripod[0].Y + (float)m_axislen;
             m_axisTripod[2].Z = m_axisTripod[0].Z;
 
             m_axisTripod[3].X = m_axisTripod[0].X;
             m_axisTripod[3].Y = m_axisTripod[0].Y;
-            m_axisTripod[3].Z = (float)(m_axisTripod[0].Z - (float)m_axislen);
+            m_axisTripod[3].Z = m_axisTripod[0].Z - (float)m_axislen;
 
-            m_axislinestart.X = (float)(m_axisTripod[0].X + 0.5f);
+            m_axislinestart.X = m_axisTripod[0].X + 0.5f;
             m_axislinestart.Y = m_axisTripod[0].Y;
             m_axislinestart.Z = m_axisTripod[0].Z;
             SetFeatures();
@@ -310,14 +310,14 @@ namespace AxisIconAssembly
             m_linedarrowheadlen = m_axislen * 0.05f;
             m_planecornerlen = m_axislen * 0.8f;
 
-	        m_coneheadlen = (float)((float)m_axislen * 0.3f);
-            m_coneheadheight = (float)(m_coneheadlen * 0.15f);
-            m_coneheadwidth = (float)(m_coneheadheight * 0.50f);
+	        m_coneheadlen = (float)m_axislen * 0.3f;
+            m_coneheadheight = m_coneheadlen * 0.15f;
+            m_coneheadwidth = m_coneheadheight * 0.50f;
 
             m_hitgeomsize = MAX_AXIS_HIT_AREA;
             if( m_axislen < 10 )
             {
-                m_hitgeomsize = (float)((float)m_axislen * 0.005f);
+                m_hitgeomsize = (float)m_axislen * 0.005f;
             }
             else
             {

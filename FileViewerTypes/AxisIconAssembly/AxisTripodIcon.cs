@@ -183,17 +183,17 @@ namespace AxisIconAssembly
             m_axisTripod[0].Y = 0;
             m_axisTripod[0].Z = 0;
 
-            m_axisTripod[1].X = (float)(m_axisTripod[0].X + (float)m_axislen);
+            m_axisTripod[1].X = m_axisTripod[0].X + (float)m_axislen;
             m_axisTripod[1].Y = m_axisTripod[0].Y;
             m_axisTripod[1].Z = m_axisTripod[0].Z;
 
             m_axisTripod[2].X = m_axisTripod[0].X;
-            m_axisTripod[2].Y = (float)(m_axisTripod[0].Y + (float)m_axislen);
+            m_axisTripod[2].Y = m_axisTripod[0].Y + (float)m_axislen;
             m_axisTripod[2].Z = m_axisTripod[0].Z;
 
             m_axisTripod[3].X = m_axisTripod[0].X;
             m_axisTripod[3].Y = m_axisTripod[0].Y;
-            m_axisTripod[3].Z = (float)(m_axisTripod[0].Z - (float)m_axislen);
+            m_axisTripod[3].Z = m_axisTripod[0].Z - (float)m_axislen;
             
             // The line start sits half a unit along X from the origin; Draw and DrawGL later
             // replace it with the drawing position.
@@ -215,8 +215,8 @@ namespace AxisIconAssembly
             
             m_planecornerlen = m_axislen * .80f;
                                     
-            m_coneheadlen = (float)((float)m_axislen * .30f);
-            m_coneheadheight = (float)(m_coneheadlen * .15f);
+            m_coneheadlen = (float)m_axislen * .30f;
+            m_coneheadheight = m_coneheadlen * .15f;
             m_coneheadwidth = (float)(m_coneheadheight * .5);
     
             m_hitgeomsize = MAX_AXIS_HIT_AREA;
@@ -224,7 +224,7 @@ namespace AxisIconAssembly
             // Short axes get a hit size proportional to their length, so 8 gives 0.04 and 0 gives
             // 0. From 10 upward the size is fixed at MAX_AXIS_HIT_AREA.
             if (m_axislen < 10) {
-                m_hitgeomsize = (float)((float)m_axislen * 0.005f);
+                m_hitgeomsize = (float)m_axislen * 0.005f;
             } else {
                 m_hitgeomsize = MAX_AXIS_HIT_AREA;
             }
