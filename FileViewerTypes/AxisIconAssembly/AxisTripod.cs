@@ -472,11 +472,7 @@ namespace AxisIconAssembly
         /// </summary>
         public Vector3 GetLabelPosition()
         {
-            Vector3 res;
-
-            res = m_axisTripod[1];
-
-            return res;
+            return m_axisTripod[1];
         }
 
 
@@ -590,8 +586,7 @@ namespace AxisIconAssembly
 
          public int GetHitAxis(int aHitAxisID)
         {
-            int res = 1;
-            return ( res );
+            return 1;
         }
 
 #region OpenGL Display
@@ -604,11 +599,8 @@ namespace AxisIconAssembly
         /// </summary>
         public void Draw(Vector3 aPos, bool ahitTestMode, int ahitTestID)
         {
-            Vector3 Pos = new Vector3();
-
-            Pos = aPos;
-            m_Position = Pos;
-            m_Position = new Vector3(Pos.X,Pos.Y,Pos.Z);
+            m_Position = aPos;
+            m_Position = new Vector3(aPos.X,aPos.Y,aPos.Z);
             m_axislinestart = m_Position;
             m_bHitTestMode = ahitTestMode;
 
@@ -712,10 +704,7 @@ namespace AxisIconAssembly
         /// </summary>
         public void DrawGL(Vector3 aPos, bool ahitTestMode, int ahitTestID)
         {
-            Vector3 Pos = new Vector3();
-
-            Pos = new Vector3(aPos.X,aPos.Y,aPos.Z);
-            m_Position = Pos;
+            m_Position = new Vector3(aPos.X,aPos.Y,aPos.Z);
             m_axislinestart = m_Position;
             m_bHitTestMode = ahitTestMode;
 
@@ -808,10 +797,7 @@ namespace AxisIconAssembly
         /// </summary>
         public void DrawGLIcon(Vector3 aPos, bool ahitTestMode, int ahitTestID)
         {
-            Vector3 Pos = new Vector3();
-
-            Pos = aPos;
-            m_Position = Pos;
+            m_Position = aPos;
             m_bHitTestMode = ahitTestMode;
 
             if (m_bHitTestMode)

@@ -333,8 +333,7 @@ namespace AxisIconAssembly
         /// whatever m_Position holds.
         /// </summary>
         public FileViewerTypes.Vector3 GetLabelPosition() {
-            FileViewerTypes.Vector3 theLabelPosition = m_axisTripod[1];
-            return theLabelPosition;
+            return m_axisTripod[1];
         }
         
         // label Visibility
