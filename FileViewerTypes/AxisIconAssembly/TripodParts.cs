@@ -33,7 +33,7 @@ namespace AxisIconAssembly
         {
             float bx = tip.X - height * 2.0f;
             float[,] corners = { { width, width }, { -width, width }, { -width, -width }, { width, -width }, { width, width } };
-            Module1.glBegin(4 /* GL_TRIANGLES */);
+            Module1.glBegin((uint)Module1.PrimitiveType.GL_TRIANGLES);
             for (int i = 0; i < 4; i++)
             {
                 Vector3 c = (i % 2 == 0) ? color : shadow;
