@@ -99,20 +99,20 @@ namespace AxisIconAssembly
         {
             FileViewerTypes.Vector3 labelPos = null;
             double x, y, z;
-            FileViewerTypes.Vector3 yPos, z1Pos;
-            FileViewerTypes.Vector3 tempVect = null;
-            z1Pos = null;
+            FileViewerTypes.Vector3 yPos, zPos;
+            FileViewerTypes.Vector3 xPos = null;
+            zPos = null;
             yPos = null;
             labelPos = m_axisTripod.GetLabelPosition();
             x = labelPos.X;
             y = labelPos.Y;
             z = labelPos.Z;
 
-            tempVect = new FileViewerTypes.Vector3(labelPos.X, labelPos.Y, labelPos.Z);
+            xPos = new FileViewerTypes.Vector3(labelPos.X, labelPos.Y, labelPos.Z);
 
             // x, y and z are passed by reference and are overwritten, and the new x and y are used
             // as the label's screen position.
-            Get2DPosition(ref x, ref y, ref z, tempVect);
+            Get2DPosition(ref x, ref y, ref z, xPos);
 
             // The colour set here is replaced inside glPrintAxisText, which sets its own colour
             // for each letter it knows.
@@ -134,9 +134,9 @@ namespace AxisIconAssembly
             Module1.glPushMatrix();
             m_axisTripod.SelfRotate(0, 0, 90);
 
-            z1Pos = new FileViewerTypes.Vector3(labelPos.X, labelPos.Y, labelPos.Z);
+            zPos = new FileViewerTypes.Vector3(labelPos.X, labelPos.Y, labelPos.Z);
 
-            Get2DPosition(ref x, ref y, ref z, z1Pos);
+            Get2DPosition(ref x, ref y, ref z, zPos);
 
             Module1.glColor3f(0.0f, 1.0f, 1.0f);
             glPrintAxisText((float)x, (float)y, "z");
