@@ -17,11 +17,11 @@ public partial class Module1 {
 	public const double PERSP_ZFAR = 1000.0;
 	public const double ORTHO_ZNEAR = -200.0;
 	public const double ORTHO_ZFAR = 1000.0;
-	public static float cs = 1.0f;					// default transform gadget axis length
+	public static float GadgetAxisLength = 1.0f;					// default transform gadget axis length
 
 	public static bool IS_VERTEX_BUFFER_SUPPORTED = false;	// set by gldemoengine.InitialiseGLCAPS
-	public static int ba = 0;						// material name counter
-	public static int bb = 0;						// mesh name counter
+	public static int MaterialNameCounter = 0;						// material name counter
+	public static int MeshNameCounter = 0;						// mesh name counter
 	public static GLModelTypes m_GLDrawMode;
 
 	public static int abs(int v) { return Math.Abs(v); }

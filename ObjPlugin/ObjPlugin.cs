@@ -384,8 +384,8 @@ namespace ObjPlugin
                         tempMeshName = listMeshName[p];
                         if (meshName.Equals(tempMeshName)) //same name, change it to something else..., add a number.
                         {
-                            Module1.bb += 1;
-                            StringBuilder tempStr = new StringBuilder(meshName + Module1.bb);
+                            Module1.MeshNameCounter += 1;
+                            StringBuilder tempStr = new StringBuilder(meshName + Module1.MeshNameCounter);
                             meshName = tempStr.ToString();
                             break;
                         }

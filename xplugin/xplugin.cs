@@ -247,17 +247,17 @@ namespace xplugin
 
                 if (curToken == 10)
                 {
-                    ++Module1.bb;
+                    ++Module1.MeshNameCounter;
                     defaultName = new StringBuilder("Mesh");
-                    defaultName.Append(Module1.bb);
+                    defaultName.Append(Module1.MeshNameCounter);
                     meshName = defaultName.ToString();
                 }
 
                 else if (2 == curToken)
                 {
-                    ++Module1.bb;
+                    ++Module1.MeshNameCounter;
                     name = new StringBuilder("Mesh");
-                    name.Append(Module1.bb);
+                    name.Append(Module1.MeshNameCounter);
 
                     meshName = name.ToString();
                 }
@@ -838,14 +838,14 @@ namespace xplugin
                     return false;
                 }
 
-                matName = "NoMatName" + Module1.ba++;
+                matName = "NoMatName" + Module1.MaterialNameCounter++;
             }
 
             if (line.Length == 2)
             {
                 if (line[0].Equals("Material") && line[1].Equals("{"))
                 {
-                    matName = "NoMatName" + Module1.ba++;
+                    matName = "NoMatName" + Module1.MaterialNameCounter++;
                 }
                 else
                 {

@@ -168,7 +168,7 @@ namespace glRenderer
 				return;
 			}
 
-            m_TransformGadget.AxisLength = (double)Module1.cs;
+            m_TransformGadget.AxisLength = (double)Module1.GadgetAxisLength;
 			m_TransformGadget.SetTripod();
             m_TransformGadget.PlanesVis = false;
             m_TransformGadget.ArrowVis = true;
