@@ -16,22 +16,22 @@ public class MaterialMesh : Mesh
     {
         if (m_VertexArray != null)
         {
-            Module1.delete(m_VertexArray);
+            Module1.free(m_VertexArray);
             m_VertexArray = null;
         }
         if (m_VNormalArray != null)
         {
-            Module1.delete(m_VNormalArray);
+            Module1.free(m_VNormalArray);
             m_VNormalArray = null;
         }
         if (m_UVArray != null)
         {
-            Module1.delete(m_UVArray);
+            Module1.free(m_UVArray);
             m_UVArray = null;
         }
         if (m_VertexIndexArray != null)
         {
-            Module1.delete(m_VertexIndexArray);
+            Module1.free(m_VertexIndexArray);
             m_VertexIndexArray = null;
         }
     }

@@ -55,11 +55,11 @@ public partial class Module1 {
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, EntryPoint = "malloc", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void * @new(uint p0);
+	public extern static unsafe void * malloc(uint p0);
 	[DllImport("msvcrt", CallingConvention = CallingConvention.Cdecl, EntryPoint = "free", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public extern static unsafe void delete(void * p0);
+	public extern static unsafe void free(void * p0);
 	[DllImport("opengl32", CallingConvention = CallingConvention.StdCall, EntryPoint = "glCullFace", SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]

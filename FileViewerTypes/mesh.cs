@@ -631,19 +631,19 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
 		int n = m_vertexCnt * 3;
 		int allocsize = (n <= 1073741823) ? (n * 4) : -1;
-		m_VertexArray = (float *)Module1.@new((uint)allocsize);
+		m_VertexArray = (float *)Module1.malloc((uint)allocsize);
 		
 		n = m_vertexCnt * 3;
 		allocsize = (n <= 1073741823) ? (n * 4) : -1;
-		m_VNormalArray = (float*) Module1.@new((uint)allocsize);
+		m_VNormalArray = (float*) Module1.malloc((uint)allocsize);
 
 		n = m_vertexCnt * 2; // since (U,V)
 		allocsize = (n <= 1073741823) ? (n * 4) : -1;
-		m_UVArray = (float*) Module1.@new((uint)allocsize);
+		m_UVArray = (float*) Module1.malloc((uint)allocsize);
 		
 		n = m_vertexCnt; // no need for *VertexCountPerTriangle
 		allocsize = (n <= 1073741823) ? (n * 2) : -1;
-		m_VertexIndexArray = (ushort *)Module1.@new((uint)allocsize);
+		m_VertexIndexArray = (ushort *)Module1.malloc((uint)allocsize);
 
 
 		// copy the data from global vertexdata
@@ -916,22 +916,22 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
     {
         if (m_VertexArray != null)
         {
-            Module1.delete(m_VertexArray);
+            Module1.free(m_VertexArray);
             m_VertexArray = null;
         }
         if (m_VNormalArray != null)
         {
-            Module1.delete(m_VNormalArray);
+            Module1.free(m_VNormalArray);
             m_VNormalArray = null;
         }
         if (m_UVArray != null)
         {
-            Module1.delete(m_UVArray);
+            Module1.free(m_UVArray);
             m_UVArray = null;
         }
         if (m_VertexIndexArray != null)
         {
-            Module1.delete(m_VertexIndexArray);
+            Module1.free(m_VertexIndexArray);
             m_VertexIndexArray = null;
         }
 
@@ -1222,7 +1222,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         int t = tcnt * 3;
         int allocsize = (t <= 1073741823) ? (t * 4) : -1;
-        tempArray = (float *)Module1.@new((uint)allocsize);
+        tempArray = (float *)Module1.malloc((uint)allocsize);
         j = 0;
 
         Model m = (Model)m_ParentModelRef;
@@ -1274,7 +1274,7 @@ public partial class Mesh : GeometryInterface.IMesh, System.IDisposable
 
         Module1.glDisableClientState(0x8074 /*GL_VERTEX_ARRAY */);
 
-        Module1.delete(tempArray);
+        Module1.free(tempArray);
         tempArray = null;
     }
 
