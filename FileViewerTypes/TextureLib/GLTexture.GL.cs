@@ -23,10 +23,10 @@ namespace TextureLib
 			m_data = m_bitmapData.Scan0.ToPointer();
 
 			Module1.glGenTextures(1, &textureID);
-			Module1.glBindTexture(0x0DE1 /*GL_TEXTURE_2D*/, textureID);
-			Module1.glTexParameteri(0x0DE1 /*GL_TEXTURE_2D*/, 0x2801 /*GL_TEXTURE_MIN_FILTER*/, 0x2703 /*GL_LINEAR_MIPMAP_LINEAR*/);
-			Module1.glTexParameteri(0x0DE1 /*GL_TEXTURE_2D*/, 0x2800 /*GL_TEXTURE_MAG_FILTER*/, 0x2601 /*GL_LINEAR*/);
-			Module1.gluBuild2DMipmaps(0x0DE1 /*GL_TEXTURE_2D*/, 4, m_Bitmap.Width, m_Bitmap.Height, format, 0x1401 /*GL_UNSIGNED_BYTE*/, m_data);
+			Module1.glBindTexture(Module1.GL_TEXTURE_2D, textureID);
+			Module1.glTexParameteri(Module1.GL_TEXTURE_2D, 0x2801 /*GL_TEXTURE_MIN_FILTER*/, 0x2703 /*GL_LINEAR_MIPMAP_LINEAR*/);
+			Module1.glTexParameteri(Module1.GL_TEXTURE_2D, 0x2800 /*GL_TEXTURE_MAG_FILTER*/, 0x2601 /*GL_LINEAR*/);
+			Module1.gluBuild2DMipmaps(Module1.GL_TEXTURE_2D, 4, m_Bitmap.Width, m_Bitmap.Height, format, 0x1401 /*GL_UNSIGNED_BYTE*/, m_data);
 
 			m_Bitmap.UnlockBits(m_bitmapData);
 			GLTextureID = textureID;
