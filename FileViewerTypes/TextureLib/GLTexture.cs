@@ -285,12 +285,12 @@ namespace TextureLib
 		{
 			int iPixel;
 			Bitmap texture;
-			byte[] data2;
+			byte[] texBytes;
 			int iData;
-			int iData2Size;
+			int texBytesSize;
 			byte[] data;
 			BitmapData texData;
-			int texDataSize;
+			int srcDataSize;
 			BitmapData srcData;
 			System.Drawing.Imaging.ColorPalette palette = null;
 			Color[] color_entries;
@@ -300,53 +300,51 @@ namespace TextureLib
 			texData = null;
 			srcData = null;
 			data = null;
-			data2 = null;
+			texBytes = null;
 
 			palette = m_Bitmap.Palette;
 			color_entries = palette.Entries;
 
 			// Get texture data
-			System.Drawing.Rectangle rect, rect2;
-			IntPtr ptr;
-			IntPtr ptr2;
-			System.Drawing.Rectangle srcRect, texRect;
+			System.Drawing.Rectangle srcRect;
+			IntPtr srcPtr;
+			IntPtr texPtr;
+			System.Drawing.Rectangle texRect;
 
 			PixelFormat texFormat = System.Drawing.Imaging.PixelFormat.Format24bppRgb;
 			// Lock the bitmap
 			texture = new Bitmap(m_Bitmap.Width, m_Bitmap.Height, texFormat);
 			texRect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
-			srcRect = texRect;
-			texData = texture.LockBits(srcRect, ImageLockMode.ReadWrite, texture.PixelFormat);
-			ptr2 = texData.Scan0;
-			rect2 = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
-			rect = rect2;
-			srcData = m_Bitmap.LockBits(rect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
-			ptr = srcData.Scan0;
-			texDataSize = m_Bitmap.Width * m_Bitmap.Height;
+			texData = texture.LockBits(texRect, ImageLockMode.ReadWrite, texture.PixelFormat);
+			texPtr = texData.Scan0;
+			srcRect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
+			srcData = m_Bitmap.LockBits(srcRect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
+			srcPtr = srcData.Scan0;
+			srcDataSize = m_Bitmap.Width * m_Bitmap.Height;
 			// Copy srcData from bitmap into a byte array, row by row (the bitmap's rows are padded to 4 bytes)
-			data = new byte[texDataSize];
+			data = new byte[srcDataSize];
 			for (int y = 0; y < m_Bitmap.Height; y++)
-				Marshal.Copy(ptr + y * srcData.Stride, data, y * m_Bitmap.Width, m_Bitmap.Width);
+				Marshal.Copy(srcPtr + y * srcData.Stride, data, y * m_Bitmap.Width, m_Bitmap.Width);
 			// Allocate enough memory to hold new array
-			iData2Size = texture.Width * texture.Height * 3;
-			data2 = new byte[iData2Size];
+			texBytesSize = texture.Width * texture.Height * 3;
+			texBytes = new byte[texBytesSize];
 			iData = 0;
 			iPixel = 0;
-			for (iPixel = 0; iPixel < iData2Size; iPixel += 3)
+			for (iPixel = 0; iPixel < texBytesSize; iPixel += 3)
 			{
 				// Lookup the color index from the array
 				// Set 24 bpp color to the palette color
-				byte srcData2 =data[iData];
+				byte palette_index =data[iData];
 				iData++;
-				Color color = color_entries[(int)(srcData2)];
-				data2[iPixel] = color.B;
-				data2[iPixel + 1] = color.G;
-				data2[iPixel + 2] = color.R;
+				Color color = color_entries[(int)(palette_index)];
+				texBytes[iPixel] = color.B;
+				texBytes[iPixel + 1] = color.G;
+				texBytes[iPixel + 2] = color.R;
 			}
 
 			// Copy back srcData to tex intptr, row by row
 			for (int y = 0; y < texture.Height; y++)
-				Marshal.Copy(data2, y * texture.Width * 3, ptr2 + y * texData.Stride, texture.Width * 3);
+				Marshal.Copy(texBytes, y * texture.Width * 3, texPtr + y * texData.Stride, texture.Width * 3);
 
 			// Clean up reference to the source so  that new  bitmap object is active
 			m_Bitmap.UnlockBits(srcData);
@@ -360,13 +358,13 @@ namespace TextureLib
 		public void Convert8To32Bpp()
 		{
 			int iPixel;
-			byte[] data2;
+			byte[] texBytes;
 			Bitmap texture;
 			int iData;
-			int iData2Size;
+			int texBytesSize;
 			byte[] data;
 			BitmapData texData;
-			int texDataSize;
+			int srcDataSize;
 			BitmapData srcData;
 			System.Drawing.Imaging.ColorPalette palette = null;
 			Color[] color_entries;
@@ -376,53 +374,51 @@ namespace TextureLib
 			texData = null;
 			srcData = null;
 			data = null;
-			data2 = null;
+			texBytes = null;
 
 			palette = m_Bitmap.Palette;
 			color_entries = palette.Entries;
 
 			// Get texture data
-			System.Drawing.Rectangle rect, rect2;
-			IntPtr ptr;
-			IntPtr ptr2;
-			System.Drawing.Rectangle srcRect, texRect;
+			System.Drawing.Rectangle srcRect;
+			IntPtr srcPtr;
+			IntPtr texPtr;
+			System.Drawing.Rectangle texRect;
 
 			PixelFormat texFormat = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
 			// Lock the bitmap
 			texture = new Bitmap(m_Bitmap.Width, m_Bitmap.Height, texFormat);
 			texRect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
-			srcRect = texRect;
-			texData = texture.LockBits(srcRect, ImageLockMode.ReadWrite, texture.PixelFormat);
-			ptr2 = texData.Scan0;
-			rect2 = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
-			rect = rect2;
-			srcData = m_Bitmap.LockBits(rect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
-			ptr = srcData.Scan0;
-			texDataSize = m_Bitmap.Width * m_Bitmap.Height;
+			texData = texture.LockBits(texRect, ImageLockMode.ReadWrite, texture.PixelFormat);
+			texPtr = texData.Scan0;
+			srcRect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
+			srcData = m_Bitmap.LockBits(srcRect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
+			srcPtr = srcData.Scan0;
+			srcDataSize = m_Bitmap.Width * m_Bitmap.Height;
 			// Copy srcData from bitmap into a byte array, row by row (the bitmap's rows are padded to 4 bytes)
-			data = new byte[texDataSize];
+			data = new byte[srcDataSize];
 			for (int y = 0; y < m_Bitmap.Height; y++)
-				Marshal.Copy(ptr + y * srcData.Stride, data, y * m_Bitmap.Width, m_Bitmap.Width);
+				Marshal.Copy(srcPtr + y * srcData.Stride, data, y * m_Bitmap.Width, m_Bitmap.Width);
 			// Allocate enough memory to hold new array
-			iData2Size = texture.Width * texture.Height * 4;
-			data2 = new byte[iData2Size];
+			texBytesSize = texture.Width * texture.Height * 4;
+			texBytes = new byte[texBytesSize];
 			iData = 0;
 			iPixel = 0;
-			for (iPixel = 0; iPixel < iData2Size; iPixel += 4)
+			for (iPixel = 0; iPixel < texBytesSize; iPixel += 4)
 			{
 				// Lookup the color index from the array
 				// Set 32 bpp color to the palette color
-				byte srcData2 = data[iData];
+				byte palette_index = data[iData];
 				iData++;
-				Color color = color_entries[(int)(srcData2)];
-				data2[iPixel] = color.R;
-				data2[iPixel + 1] = color.G;
-				data2[iPixel + 2] = color.B;
-				data2[iPixel + 3] = color.A;
+				Color color = color_entries[(int)(palette_index)];
+				texBytes[iPixel] = color.R;
+				texBytes[iPixel + 1] = color.G;
+				texBytes[iPixel + 2] = color.B;
+				texBytes[iPixel + 3] = color.A;
 			}
 
 			// Copy back srcData to tex intptr
-			Marshal.Copy(data2, 0, ptr2, iData2Size);
+			Marshal.Copy(texBytes, 0, texPtr, texBytesSize);
 
 			// Clean up reference to the source so  that new  bitmap object is active
 			m_Bitmap.UnlockBits(srcData);
@@ -436,14 +432,14 @@ namespace TextureLib
 
 		public void ConvertTo32Bpp()
 		{
-			byte[] data2 = null;
+			byte[] texBytes = null;
 			int alpha_data_size;
 			Bitmap texture;
 			BitmapData texData = null;
 			int iPixel;
-			int texDataSize;
+			int srcDataSize;
 			BitmapData srcData;
-			byte[] srcData2;
+			byte[] srcBytes;
 			int iData;
 			System.Drawing.Imaging.ColorPalette palette = null;
 			Color[] color_entries;
@@ -451,37 +447,34 @@ namespace TextureLib
 
 			texture = null;
 			srcData = null;
-			srcData2 = null;
+			srcBytes = null;
 			palette = null;
 			color_entries = null;
 
-			texDataSize = 0;
+			srcDataSize = 0;
 			int bitsPerPixel = System.Drawing.Image.GetPixelFormatSize(m_Bitmap.PixelFormat);
 			int bytesPerPixel = bitsPerPixel / 8;
-			texDataSize = m_Bitmap.Width * m_Bitmap.Height * bytesPerPixel;
-			srcData2 = new byte[texDataSize];
+			srcDataSize = m_Bitmap.Width * m_Bitmap.Height * bytesPerPixel;
+			srcBytes = new byte[srcDataSize];
 			// Get texture data
-			System.Drawing.Rectangle srcRect2;
 			System.Drawing.Rectangle texRect, srcRect;
-			IntPtr ptr, ptr2;
-			int texDataSize2;
-			srcRect2 = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
-			srcRect = srcRect2;
+			IntPtr srcPtr, texPtr;
+			int texBytesSize;
+			srcRect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
 			srcData = m_Bitmap.LockBits(srcRect, ImageLockMode.ReadOnly, m_Bitmap.PixelFormat);
-			ptr = srcData.Scan0;
+			srcPtr = srcData.Scan0;
 			// row by row: the bitmap's rows are padded to 4 bytes
 			for (int y = 0; y < m_Bitmap.Height; y++)
-				Marshal.Copy(ptr + y * srcData.Stride, srcData2, y * m_Bitmap.Width * bytesPerPixel, m_Bitmap.Width * bytesPerPixel);
+				Marshal.Copy(srcPtr + y * srcData.Stride, srcBytes, y * m_Bitmap.Width * bytesPerPixel, m_Bitmap.Width * bytesPerPixel);
 			// Lock the bitmap
 			PixelFormat texFormat = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
 			texture = new Bitmap(m_Bitmap.Width, m_Bitmap.Height, texFormat);
 			texRect = new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height);
-			srcRect = texRect;
-			texData = texture.LockBits(srcRect, ImageLockMode.ReadWrite, texture.PixelFormat);
-			ptr2 = texData.Scan0;
-			texDataSize2 = texture.Width * texture.Height * 4;
+			texData = texture.LockBits(texRect, ImageLockMode.ReadWrite, texture.PixelFormat);
+			texPtr = texData.Scan0;
+			texBytesSize = texture.Width * texture.Height * 4;
 			// Allocate enough memory to hold new array
-			data2 = new byte[texDataSize2];
+			texBytes = new byte[texBytesSize];
 			if (PixelFormat.Format8bppIndexed == m_Bitmap.PixelFormat)
 			{
 				palette = m_Bitmap.Palette;
@@ -489,34 +482,34 @@ namespace TextureLib
 				iData = 0;
 				iPixel = 0;
 
-				for (iPixel = 0; iPixel < texDataSize2; iPixel = iPixel + 4)
+				for (iPixel = 0; iPixel < texBytesSize; iPixel = iPixel + 4)
 				{
 					// Lookup the color index from the array
 					// Set 32 bpp color to the palette color
-					palette_index = srcData2[iData];
+					palette_index = srcBytes[iData];
 					iData++;
 					Color color = color_entries[(int)(palette_index)];
-					data2[iPixel] = color.R;
-					data2[iPixel + 1] = color.G;
-					data2[iPixel + 2] = color.B;
-					data2[iPixel + 3] = color.A;
+					texBytes[iPixel] = color.R;
+					texBytes[iPixel + 1] = color.G;
+					texBytes[iPixel + 2] = color.B;
+					texBytes[iPixel + 3] = color.A;
 				}
 			}
 			else if (PixelFormat.Format24bppRgb == m_Bitmap.PixelFormat || PixelFormat.Format32bppRgb == m_Bitmap.PixelFormat)
 			{
 				iData = 0;
 				iPixel = 0;
-				for (iPixel = 0; iPixel < texDataSize2; iPixel = iPixel + 4)
+				for (iPixel = 0; iPixel < texBytesSize; iPixel = iPixel + 4)
 				{
-					data2[iPixel] = srcData2[iData + 2];
-					data2[iPixel + 1] = srcData2[iData + 1];
-					data2[iPixel + 2] = srcData2[iData];
-					data2[iPixel + 3] = (byte)255;
+					texBytes[iPixel] = srcBytes[iData + 2];
+					texBytes[iPixel + 1] = srcBytes[iData + 1];
+					texBytes[iPixel + 2] = srcBytes[iData];
+					texBytes[iPixel + 3] = (byte)255;
 					iData += bytesPerPixel;
 				}
 			}
 			// Copy back srcData to tex intptr
-			Marshal.Copy(data2, 0, ptr2, texDataSize2);
+			Marshal.Copy(texBytes, 0, texPtr, texBytesSize);
 			// Clean up reference to the source so  that new  bitmap object is active
 			m_Bitmap.UnlockBits(srcData);
 			m_Bitmap.Dispose();
