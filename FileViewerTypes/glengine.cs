@@ -41,15 +41,15 @@ public class glengine
 		byte* pszWhere, pszTerminator;
 
 		// Extension names should not have spaces
-		pszWhere = (byte*)Module1.strchr( szTargetExtension, (int)((byte)UTF8Encoding.UTF8.GetBytes(" ")[0]) );
+		pszWhere = (byte*)Module1.strchr( szTargetExtension, UTF8Encoding.UTF8.GetBytes(" ")[0] );
 		// A target holding a space could never match a single space-separated name, and an empty
 		// one would match anywhere, so both are rejected early.
-		if (pszWhere!=null || *szTargetExtension == (byte)0)
+		if (pszWhere!=null || *szTargetExtension == 0)
 			return false;
 
 		// Get Extensions String
 		if (extensions==null)
-			extensions = (byte*)Module1.glGetString(Module1.GL_EXTENSIONS);
+			extensions = Module1.glGetString(Module1.GL_EXTENSIONS);
 		// Search The Extensions String For An Exact Copy
 		pszStart = extensions;
 		// A null extensions pointer makes the method read GL_EXTENSIONS itself, which needs a
@@ -63,8 +63,8 @@ public class glengine
 			if (pszWhere == null)
 			    break;
 		    pszTerminator = pszWhere + Module1.strlen( szTargetExtension );
-		    if (pszWhere == pszStart || *( pszWhere - 1 ) == (char)UTF8Encoding.UTF8.GetBytes(" ")[0])
-		        if (*pszTerminator == (char)UTF8Encoding.UTF8.GetBytes(" ")[0] || *pszTerminator == (byte)0 )
+		    if (pszWhere == pszStart || *( pszWhere - 1 ) == UTF8Encoding.UTF8.GetBytes(" ")[0])
+		        if (*pszTerminator == UTF8Encoding.UTF8.GetBytes(" ")[0] || *pszTerminator == 0 )
 					return true;
 			// Resuming at the end of a rejected hit keeps the scan moving forward, so the loop
 			// ends.

@@ -72,7 +72,7 @@ namespace ImTextureStaticLib
 
 			if (bReadSize)
 			{
-				*chunkSize = (int)_reader.ReadInt32();
+				*chunkSize = _reader.ReadInt32();
 				_bytesread += 4;
 			}
 			else

@@ -336,7 +336,7 @@ namespace TextureLib
 				// Set 24 bpp color to the palette color
 				byte palette_index =data[iData];
 				iData++;
-				Color color = color_entries[(int)(palette_index)];
+				Color color = color_entries[palette_index];
 				texBytes[iPixel] = color.B;
 				texBytes[iPixel + 1] = color.G;
 				texBytes[iPixel + 2] = color.R;
@@ -410,7 +410,7 @@ namespace TextureLib
 				// Set 32 bpp color to the palette color
 				byte palette_index = data[iData];
 				iData++;
-				Color color = color_entries[(int)(palette_index)];
+				Color color = color_entries[palette_index];
 				texBytes[iPixel] = color.R;
 				texBytes[iPixel + 1] = color.G;
 				texBytes[iPixel + 2] = color.B;
@@ -488,7 +488,7 @@ namespace TextureLib
 					// Set 32 bpp color to the palette color
 					palette_index = srcBytes[iData];
 					iData++;
-					Color color = color_entries[(int)(palette_index)];
+					Color color = color_entries[palette_index];
 					texBytes[iPixel] = color.R;
 					texBytes[iPixel + 1] = color.G;
 					texBytes[iPixel + 2] = color.B;
@@ -504,7 +504,7 @@ namespace TextureLib
 					texBytes[iPixel] = srcBytes[iData + 2];
 					texBytes[iPixel + 1] = srcBytes[iData + 1];
 					texBytes[iPixel + 2] = srcBytes[iData];
-					texBytes[iPixel + 3] = (byte)255;
+					texBytes[iPixel + 3] = 255;
 					iData += bytesPerPixel;
 				}
 			}

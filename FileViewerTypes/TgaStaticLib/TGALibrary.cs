@@ -198,7 +198,7 @@ namespace TgaStaticLib
 					pTempImagg32 = new byte [pixelCount];
 					byte alpha = 255; 
 
-					bytes2Skip = (uint)targa_info_header->idlength;
+					bytes2Skip = targa_info_header->idlength;
 
 					_reader.ReadBytes((int)bytes2Skip);
 					int numpixels = (int)(m_width*m_height);
@@ -213,9 +213,9 @@ namespace TgaStaticLib
 						for (i = 0; i < pixels2Grab;  )
 						{
 							byte ch = _reader.ReadByte();
-							bit16 = (byte)((byte)ch & 0x7f);
+							bit16 = (byte)(ch & 0x7f);
 							runCount = (int)(bit16 + 1);
-							if ((byte)ch >= 128)
+							if (ch >= 128)
 							{
 								_reader.Read(tgaBuff, 0, 3);
 								
@@ -255,10 +255,10 @@ namespace TgaStaticLib
 						for (i = 0; i < pixels2Grab; )
 						{
 							byte ch = _reader.ReadByte();
-							bit16 = (byte)((byte)ch & 0x7f);
+							bit16 = (byte)(ch & 0x7f);
 							runCount = (int)(bit16 + 1);
 
-							if ((byte)ch >= 128)
+							if (ch >= 128)
 							{
 								
 								_reader.Read(tgaBuff, 0, 4);
@@ -361,7 +361,7 @@ namespace TgaStaticLib
 				tgaData = new byte [pixelCount];
 				alpha = 255;
 
-				bytes2Skip = (uint)targa_info_header->idlength;
+				bytes2Skip = targa_info_header->idlength;
 				_reader.ReadBytes((int)bytes2Skip);
 
 				bitsPerClrMapEntry = targa_info_header->colormapdepth/3;
@@ -467,7 +467,7 @@ namespace TgaStaticLib
 						bits = 32;
 						m_BytesPerPixel = (uint)(bits / 8);
 
-						int tgaReadResult16 = ReadTGA16((byte)targa_info_header->idlength);
+						int tgaReadResult16 = ReadTGA16(targa_info_header->idlength);
 						if (tgaReadResult16 == -1)
 						{
 							MessageBox.Show("TgaLib: 16 bit UncompressedTrueColorImage unsupported","Msg");
@@ -480,7 +480,7 @@ namespace TgaStaticLib
 					break;
 				
 					case 24:
-						int tgaReadResult24 = ReadTGA24((byte)targa_info_header->idlength, opacity);
+						int tgaReadResult24 = ReadTGA24(targa_info_header->idlength, opacity);
 						if (tgaReadResult24 == -1)
 						{
 							status = -1;
@@ -492,7 +492,7 @@ namespace TgaStaticLib
 					break;
 
 					case 32:
-						int tgaReadResult32 = ReadTGA32((byte) targa_info_header->idlength, opacity);
+						int tgaReadResult32 = ReadTGA32(targa_info_header->idlength, opacity);
 
 						if (tgaReadResult32 == -1)
 						{
