@@ -42,9 +42,7 @@ public partial class Material : IMaterial
 		result = null;
 		if (glRenderer.Glb.BlendAlphaChannel == false)
 		{
-			GLTexture temp = null;
-			temp = new GLTexture();
-			result = temp;
+			result = new GLTexture();
 			this.TextureList.Add(result);
 		}
 		this.TextureCount = this.TextureList.Count;
@@ -280,14 +278,12 @@ public partial class Material : IMaterial
 			int result;
 			if (this.TextureList.Count <= 0)
 			{
-				int iResult = -1;
-				result = iResult;
+				result = -1;
 			}
 			else
 			{
 				GLTexture glt = (GLTexture) this.TextureList[0];
-				int iResult = (int) glt.GLTextureID;
-				result = iResult;
+				result = (int) glt.GLTextureID;
 			}
 			return result;
 		}
@@ -310,13 +306,11 @@ public partial class Material : IMaterial
 			GLTexture result;
 			if (this.TextureList.Count <= 0)
 			{
-				GLTexture glt = null;
-				result = glt;
+				result = null;
 			}
 			else
 			{
-				GLTexture glt = (GLTexture) this.TextureList[0];
-				result = glt;
+				result = (GLTexture) this.TextureList[0];
 			}
 			return result;
 		}
@@ -401,8 +395,7 @@ public class MaterialCollection : System.Collections.CollectionBase
 	public int GetMaterialIndex(Material material)
 	{
 		int index = List.IndexOf(material);
-		int result = index;
-		return result;
+		return index;
 	}
 
 
@@ -411,13 +404,11 @@ public class MaterialCollection : System.Collections.CollectionBase
 		Material result;
 		if (0 <= materialIndex && materialIndex < List.Count)
 		{
-			Material m = (Material) List[materialIndex];
-			result = m;
+			result = (Material) List[materialIndex];
 		}
 		else
 		{
-			Material m = null;
-			result = m;
+			result = null;
 		}
 		return result;
 	}
@@ -437,8 +428,7 @@ public class MaterialCollection : System.Collections.CollectionBase
 				mat = (Material) List[i];
 			}
 		}
-		Material result = mat;
-		return result;
+		return mat;
 	}
 
 
@@ -502,8 +492,7 @@ public class MaterialServices
 	{
 		Material material = null;
 		material = MaterialServices.materialCollection.GetMaterial(matName, ref matIndex);
-		Material result = material;
-		return result;
+		return material;
 	}
 
 

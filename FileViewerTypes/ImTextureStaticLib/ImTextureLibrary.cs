@@ -64,8 +64,7 @@ namespace ImTextureStaticLib
 
 			for (ichar = 0; ichar < 4; ichar ++)
 			{
-				char c = _reader.ReadChar() ;
-				char ch = c;
+				char ch = _reader.ReadChar() ;
 				strb.Append(ch.ToString()) ;
 			}
 			_bytesread += 4;

@@ -186,7 +186,6 @@ namespace TextureLib
 		{
 			bool result, result2;
 			FileInfo fi = null;
-			Exception ex = null;
 
 			fi = null;
 			result = true;
@@ -202,10 +201,8 @@ namespace TextureLib
 					// System.Drawing opens the file itself: give it this system's separators (the plug-ins join with a backslash)
 					m_Bitmap = new Bitmap(fileName.Replace('\\', Path.DirectorySeparatorChar));
 				}
-				catch (Exception ex1)
+				catch (Exception)
 				{
-					ex = ex1;
-					ex = null;
 					fileName = fileName.ToLower();
 					fi = new FileInfo(fileName);
 					if (fi.Extension.Equals(".tga"))
@@ -266,8 +263,7 @@ namespace TextureLib
 			tgaLib = new TgaStaticLib.TgaLibrary();
 			tga = tgaLib.Load(filename);
 			this.HasAlphaChannel = tgaLib.BlendAlphaChannel;
-			Bitmap result = tga;
-			return result;
+			return tga;
 		}
 
 		public Bitmap LoadImTexture(string filename)
@@ -277,8 +273,7 @@ namespace TextureLib
 			texLib = new ImTextureStaticLib.ImTextureLibrary();
 			tex = texLib.Load(filename);
 			this.HasAlphaChannel = texLib.BlendAlphaChannel;
-			Bitmap result = tex;
-			return result;
+			return tex;
 		}
 
 		public void Convert8To24bpp()
