@@ -322,10 +322,10 @@ public partial class Module1 {
 	}
 
 	internal unsafe static void CQuaternionFromAxisAngle(CQuaternion *a, CVector4 *b, float phi) {
-		float temp1 = 0;
+		float sinHalfPhi = 0;
 
 		phi *= 0.5f;
-		temp1 = sin(phi);
+		sinHalfPhi = sin(phi);
 
 		CVector4Normalize(b);
 
@@ -333,9 +333,9 @@ public partial class Module1 {
 		a->y = b->y;
 		a->z = b->z;
 
-		a->x *= temp1;
-		a->y *= temp1;
-		a->z *= temp1;
+		a->x *= sinHalfPhi;
+		a->y *= sinHalfPhi;
+		a->z *= sinHalfPhi;
 		a->w = cos(phi);
 	}
 
@@ -557,28 +557,28 @@ public partial class Module1 {
 	}
 
 	internal unsafe static CVector4 *CVector4RotateX(CVector4 *a, CVector4 *b, double angle) {
-		float temp2 = (float) sin(3.141592654 * angle / 180.0);
-		float temp3 = (float) cos(3.141592654 * angle / 180.0);
+		float sinAngle = (float) sin(3.141592654 * angle / 180.0);
+		float cosAngle = (float) cos(3.141592654 * angle / 180.0);
 
-		CVector4Construct(b, a->x, (float) (a->y * temp3 - a->z * temp2), (float) (a->y * temp2 + a->z * temp3), a->w);
+		CVector4Construct(b, a->x, (float) (a->y * cosAngle - a->z * sinAngle), (float) (a->y * sinAngle + a->z * cosAngle), a->w);
 
 		return b;
 	}
 
 	internal unsafe static CVector4 *CVector4RotateY(CVector4 *a, CVector4 *b, double angle) {
-		float temp2 = (float) sin(3.141592654 * angle / 180.0);
-		float temp3 = (float) cos(3.141592654 * angle / 180.0);
+		float sinAngle = (float) sin(3.141592654 * angle / 180.0);
+		float cosAngle = (float) cos(3.141592654 * angle / 180.0);
 
-		CVector4Construct(b, (float) (a->x * temp3 + a->z * temp2), a->y, (float) (-a->x * temp2 + a->z * temp3), a->w);
+		CVector4Construct(b, (float) (a->x * cosAngle + a->z * sinAngle), a->y, (float) (-a->x * sinAngle + a->z * cosAngle), a->w);
 
 		return b;
 	}
 
 	internal unsafe static CVector4 *CVector4RotateZ(CVector4 *a, CVector4 *b, double angle) {
-		float temp2 = (float) sin(3.141592654 * angle / 180.0);
-		float temp3 = (float) cos(3.141592654 * angle / 180.0);
+		float sinAngle = (float) sin(3.141592654 * angle / 180.0);
+		float cosAngle = (float) cos(3.141592654 * angle / 180.0);
 
-		CVector4Construct(b, (float) (a->x * temp3 - a->y * temp2), (float) (a->x * temp2 + a->y * temp3), a->z, a->w);
+		CVector4Construct(b, (float) (a->x * cosAngle - a->y * sinAngle), (float) (a->x * sinAngle + a->y * cosAngle), a->z, a->w);
 
 		return b;
 	}
