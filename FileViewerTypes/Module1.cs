@@ -560,7 +560,7 @@ public partial class Module1 {
 		float sinAngle = (float) sin(3.141592654 * angle / 180.0);
 		float cosAngle = (float) cos(3.141592654 * angle / 180.0);
 
-		CVector4Construct(b, a->x, (float) (a->y * cosAngle - a->z * sinAngle), (float) (a->y * sinAngle + a->z * cosAngle), a->w);
+		CVector4Construct(b, a->x, a->y * cosAngle - a->z * sinAngle, a->y * sinAngle + a->z * cosAngle, a->w);
 
 		return b;
 	}
@@ -569,7 +569,7 @@ public partial class Module1 {
 		float sinAngle = (float) sin(3.141592654 * angle / 180.0);
 		float cosAngle = (float) cos(3.141592654 * angle / 180.0);
 
-		CVector4Construct(b, (float) (a->x * cosAngle + a->z * sinAngle), a->y, (float) (-a->x * sinAngle + a->z * cosAngle), a->w);
+		CVector4Construct(b, a->x * cosAngle + a->z * sinAngle, a->y, -a->x * sinAngle + a->z * cosAngle, a->w);
 
 		return b;
 	}
@@ -578,7 +578,7 @@ public partial class Module1 {
 		float sinAngle = (float) sin(3.141592654 * angle / 180.0);
 		float cosAngle = (float) cos(3.141592654 * angle / 180.0);
 
-		CVector4Construct(b, (float) (a->x * cosAngle - a->y * sinAngle), (float) (a->x * sinAngle + a->y * cosAngle), a->z, a->w);
+		CVector4Construct(b, a->x * cosAngle - a->y * sinAngle, a->x * sinAngle + a->y * cosAngle, a->z, a->w);
 
 		return b;
 	}
