@@ -144,7 +144,7 @@ namespace TgaStaticLib
 			int runCount;
 			int i;
 			int j;
-			uint bit16 ;
+			uint runBits ;
 			uint bytes2Skip;
 			byte[] pTempImagg32 = null;
 			byte[] tgaBuff = null;
@@ -213,8 +213,8 @@ namespace TgaStaticLib
 						for (i = 0; i < pixels2Grab;  )
 						{
 							byte ch = _reader.ReadByte();
-							bit16 = (byte)(ch & 0x7f);
-							runCount = (int)(bit16 + 1);
+							runBits = (byte)(ch & 0x7f);
+							runCount = (int)(runBits + 1);
 							if (ch >= 128)
 							{
 								_reader.Read(tgaBuff, 0, 3);
@@ -255,8 +255,8 @@ namespace TgaStaticLib
 						for (i = 0; i < pixels2Grab; )
 						{
 							byte ch = _reader.ReadByte();
-							bit16 = (byte)(ch & 0x7f);
-							runCount = (int)(bit16 + 1);
+							runBits = (byte)(ch & 0x7f);
+							runCount = (int)(runBits + 1);
 
 							if (ch >= 128)
 							{
