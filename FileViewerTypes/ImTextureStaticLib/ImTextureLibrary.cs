@@ -64,15 +64,14 @@ namespace ImTextureStaticLib
 
 			for (ichar = 0; ichar < 4; ichar ++)
 			{
-				char c = _reader.ReadChar() ;
-				char ch = c;
+				char ch = _reader.ReadChar() ;
 				strb.Append(ch.ToString()) ;
 			}
 			_bytesread += 4;
 
 			if (bReadSize)
 			{
-				*chunkSize = (int)_reader.ReadInt32();
+				*chunkSize = _reader.ReadInt32();
 				_bytesread += 4;
 			}
 			else
