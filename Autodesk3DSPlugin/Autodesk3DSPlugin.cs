@@ -191,16 +191,16 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 	{
 		int i;
 		int bytesRemaining = bytesToRead;
-		float VV, Vy;
+		float v, u;
 		short nrUVs = _reader.ReadInt16();
 		_bytesread += 2;
 		bytesToRead -= 2;
 		bytesRemaining -= 2;
 		for (i = 0; i < nrUVs; i++)
 		{
-			Vy = _reader.ReadSingle();
-			VV = _reader.ReadSingle();
-			IModelRef.AddTVertex(-1,Vy, -VV, 0);
+			u = _reader.ReadSingle();
+			v = _reader.ReadSingle();
+			IModelRef.AddTVertex(-1,u, -v, 0);
 		}
 		_bytesread += bytesToRead;
 	}
