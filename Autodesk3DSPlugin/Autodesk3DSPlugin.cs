@@ -182,7 +182,7 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 			vX = _reader.ReadSingle();
 			vY = _reader.ReadSingle();
 			vZ = _reader.ReadSingle();
-			IModelRef.AddVertex(vX, vY, vZ, (int)0);
+			IModelRef.AddVertex(vX, vY, vZ, 0);
 		}
 		_bytesread += bytesToRead;
 		return (i);
@@ -190,12 +190,10 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 	private void ReadUVs (int bytesToRead)
 	{
 		int i;
-		int bytesRemaining = bytesToRead;
 		float v, u;
 		short nrUVs = _reader.ReadInt16();
 		_bytesread += 2;
 		bytesToRead -= 2;
-		bytesRemaining -= 2;
 		for (i = 0; i < nrUVs; i++)
 		{
 			u = _reader.ReadSingle();
@@ -290,8 +288,7 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 			_tmpChar = _reader.ReadChar();
 			stringLength++;
 			if (_tmpChar == '\0') break;
-			char byTemp = (char)(_tmpChar);
-			_str.Append(byTemp.ToString());
+			_str.Append(_tmpChar.ToString());
 		}
 		return (_str);
 	}
