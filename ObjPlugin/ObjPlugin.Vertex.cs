@@ -8,8 +8,8 @@ namespace ObjPlugin
     {
         private bool ReadVertexInfo(string curLine)
         {
-            char[] array = { ' ', '\t' };
-            string[] vertexInfo = curLine.Split(array, StringSplitOptions.RemoveEmptyEntries);
+            char[] separators = { ' ', '\t' };
+            string[] vertexInfo = curLine.Split(separators, StringSplitOptions.RemoveEmptyEntries);
 
             if (vertexInfo[0] == "v")
             {

@@ -225,7 +225,7 @@ namespace ObjPlugin
             _bytesread = 0;
             _reader = new StreamReader(filePath);
 
-            int numTotalLines = 0;
+            int numSmoothingLines = 0;
             int numElseExec   = 0;
             int numIgnoreLine = 0;
             try
@@ -292,7 +292,7 @@ namespace ObjPlugin
                     }
                     else if (theChar == 's')
                     {
-                        numTotalLines++;
+                        numSmoothingLines++;
                     }
                     else if (theChar == 'v') // world coordinates
                     {
@@ -307,7 +307,7 @@ namespace ObjPlugin
                 }
                 m_curLineCnt += 1;
             }
-            int numTotal = m_VertexCnt + m_FaceCnt + m_MeshCnt + numTotalLines + numElseExec;
+            int numTotal = m_VertexCnt + m_FaceCnt + m_MeshCnt + numSmoothingLines + numElseExec;
             }
             finally
             {
@@ -325,7 +325,7 @@ namespace ObjPlugin
         #region IPPlugin_Considered_OBS_20110323
         public virtual bool DoExport(string filePath, List<IModel> _IModelList)
         {
-            int bufferlength;
+            int vertexOffset;
             StringBuilder stringOut;
 
             _writer = new StreamWriter(filePath);
@@ -365,9 +365,9 @@ namespace ObjPlugin
 
             for (int im = 0; im < numModels; im++)
             {
-                bufferlength = 0;
+                vertexOffset = 0;
                 if (im > 0)
-                    bufferlength = previousVertexCount[im - 1];
+                    vertexOffset = previousVertexCount[im - 1];
 
                 IModel curModel = _IModelList[im];
                 int numMeshes = curModel.MeshCount;
@@ -407,11 +407,11 @@ namespace ObjPlugin
                         // OBJ always triangles... for now at least
                         StringBuilder stringFace = new StringBuilder("f ");
                         stringFace.Append(" ");
-                        stringFace.Append(tris[0] + bufferlength + 1);
+                        stringFace.Append(tris[0] + vertexOffset + 1);
                         stringFace.Append(" ");
-                        stringFace.Append(tris[1] + bufferlength + 1);
+                        stringFace.Append(tris[1] + vertexOffset + 1);
                         stringFace.Append(" ");
-                        stringFace.Append(tris[2] + bufferlength + 1);
+                        stringFace.Append(tris[2] + vertexOffset + 1);
                         _writer.WriteLine(stringFace.ToString());
                     }
                 }
@@ -539,8 +539,8 @@ namespace ObjPlugin
             List<int>  faceIndices = null;
 
             workingStr = curLine.Remove(0, 2);
-            char[] array = { ' ' };
-	        faceInfo = workingStr.Split(array);
+            char[] spaceChar = { ' ' };
+	        faceInfo = workingStr.Split(spaceChar);
 
 	        int numFaceIndices = faceInfo.Length;
 	        faceIndices = new List<int>();
@@ -554,13 +554,13 @@ namespace ObjPlugin
                     char[] slashChar = { '/' };
                     for (int i = 0; i < numFaceIndices; i++)
                     {
-                        string face3 = faceInfo[i];
-                        string[] individualIndices = face3.Split(slashChar);
+                        string faceVertex = faceInfo[i];
+                        string[] individualIndices = faceVertex.Split(slashChar);
 
                         if (!string.IsNullOrEmpty(individualIndices[0]))
                         {
-				            int face1 = int.Parse(individualIndices[0]) - 1;
-				            faceIndices.Add(face1);
+				            int vertexIndex = int.Parse(individualIndices[0]) - 1;
+				            faceIndices.Add(vertexIndex);
                         }
 			        }
                 }
@@ -569,13 +569,13 @@ namespace ObjPlugin
                     char[] slashChar = { '/' };
                     for (int i = 0; i < numFaceIndices; i++)
                     {
-                        string face3 = faceInfo[i];
-                        string[] individualIndices = face3.Split(slashChar);
+                        string faceVertex = faceInfo[i];
+                        string[] individualIndices = faceVertex.Split(slashChar);
 
                         if (!string.IsNullOrEmpty(individualIndices[0]))
                         {
-                            int face1 = int.Parse(individualIndices[0]) - 1;
-				            faceIndices.Add(face1);
+                            int vertexIndex = int.Parse(individualIndices[0]) - 1;
+				            faceIndices.Add(vertexIndex);
                         }
                     }
                 }
@@ -585,13 +585,13 @@ namespace ObjPlugin
                 char[] slashChar = { '/' };
                 for (int i = 0; i < numFaceIndices; i++)
                 {
-                    string face3 = faceInfo[i];
-                    string[] individualIndices = face3.Split(slashChar);
+                    string faceVertex = faceInfo[i];
+                    string[] individualIndices = faceVertex.Split(slashChar);
 
                     if (!string.IsNullOrEmpty(individualIndices[0]))
                     {
-                        int face1 = int.Parse(individualIndices[0]) - 1;
-				        faceIndices.Add(face1);
+                        int vertexIndex = int.Parse(individualIndices[0]) - 1;
+				        faceIndices.Add(vertexIndex);
                     }
 
                     if (individualIndices.Length > 2 && !string.IsNullOrEmpty(individualIndices[2]))
@@ -608,8 +608,8 @@ namespace ObjPlugin
                 {
                     if (!string.IsNullOrEmpty(faceInfo[i]))
                     {
-                        int face1 = int.Parse(faceInfo[i], System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite) - 1;
-				        faceIndices.Add(face1);
+                        int vertexIndex = int.Parse(faceInfo[i], System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite) - 1;
+				        faceIndices.Add(vertexIndex);
                     }
 		        }
 	        }
@@ -617,8 +617,8 @@ namespace ObjPlugin
             if (faceIndices.Count > 3) // NGON considered as Polygon
             {
                 int k = 1;
-		        int num = faceIndices.Count - 2;
-		        for (int i4 = 0; i4 < num; i4++)
+		        int numTriangles = faceIndices.Count - 2;
+		        for (int t = 0; t < numTriangles; t++)
                 {
                     IModelRef.SetDuplicateVert(faceIndices[0], IModelRef.TriangleCount);
                     IModelRef.SetDuplicateVert(faceIndices[k], IModelRef.TriangleCount);
@@ -659,8 +659,8 @@ namespace ObjPlugin
                 string pStr       = null;
                 string[] splitStr = null;
 		        pStr = curLine.Remove(0,2);
-		        char[] array2 = { '\n' };
-		        splitStr = pStr.Split(array2);
+		        char[] newLineChar = { '\n' };
+		        splitStr = pStr.Split(newLineChar);
 		        pGroupName = splitStr[0];
             }
             return pGroupName;
