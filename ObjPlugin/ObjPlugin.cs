@@ -174,7 +174,7 @@ namespace ObjPlugin
             if (_reader != null)
             {
                 _reader.Close();
-                IDisposable disposable = (this._reader as IDisposable);
+                IDisposable disposable = this._reader;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -312,7 +312,7 @@ namespace ObjPlugin
             finally
             {
             _reader.Close();
-            IDisposable idis = (this._reader as IDisposable);
+            IDisposable idis = this._reader;
             if (idis != null)
             {
                 idis.Dispose();
@@ -420,7 +420,7 @@ namespace ObjPlugin
             if (_writer != null)
             {
                 _writer.Close();
-                IDisposable disposable = (this._writer as IDisposable);
+                IDisposable disposable = this._writer;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -496,7 +496,7 @@ namespace ObjPlugin
             if (_writer != null)
             {
                 _writer.Close();
-                IDisposable disposable = (this._writer as IDisposable);
+                IDisposable disposable = this._writer;
                 if (disposable != null)
                 {
                     disposable.Dispose();
@@ -603,7 +603,6 @@ namespace ObjPlugin
             }
             else // CURLINE ONLY V F V F V F NUMBERS ONLY IS PRESENT
 	        {
-		        char[] spaceParse = { ' ' };
                 for (int i = 0; i < numFaceIndices; i++)
                 {
                     if (!string.IsNullOrEmpty(faceInfo[i]))
