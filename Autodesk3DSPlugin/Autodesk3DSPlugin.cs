@@ -278,15 +278,13 @@ public class Autodesk3DSPlugin : PluginInterface.IPlugin
 		StringBuilder _str = null;
 
 		_str = new StringBuilder("O");
-		int stringLength = _str.EnsureCapacity(55);
+		_str.EnsureCapacity(55);
 		_tmpChar = _reader.ReadChar();
 		_str.Replace('O', _tmpChar);
 		if (_tmpChar == '\0') _str.Length = 0;
-		stringLength = 1;
 		while (_tmpChar != '\0')
 		{
 			_tmpChar = _reader.ReadChar();
-			stringLength++;
 			if (_tmpChar == '\0') break;
 			_str.Append(_tmpChar.ToString());
 		}
