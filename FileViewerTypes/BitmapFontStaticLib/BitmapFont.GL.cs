@@ -10,7 +10,7 @@ namespace BitmapFontStaticLib
     {
         private static uint texture;            // Font Texture
 
-        // Data/Font.bmp: a 16 by 16 grid of glyphs (a blank placeholder ships: the art is missing).
+        // Data/Font.bmp: a 16 by 16 grid of glyphs.
         private static unsafe bool LoadGLTexture()
         {
             Bitmap bitmap = LoadBMP("Font.bmp");
