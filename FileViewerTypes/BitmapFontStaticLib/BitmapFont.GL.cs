@@ -46,8 +46,8 @@ namespace BitmapFontStaticLib
             Module1.glBindTexture(Module1.GL_TEXTURE_2D, texture);
             for (loop = 0; loop < 256; loop++)
             {
-                cx = (float)(loop % 16) / 16.0f;
-                cy = (float)(loop / 16) / 16.0f;
+                cx = (loop % 16) / 16.0f;
+                cy = (loop / 16) / 16.0f;
 
                 Module1.glNewList((uint)(fontbase + loop), (uint)ListMode.Compile);
                 Module1.glBegin(Module1.GL_QUADS);
