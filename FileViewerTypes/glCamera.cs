@@ -232,7 +232,7 @@ public class GLCamera : Camera
 
         Module1.glMatrixMode((UInt32)Module1.GLMATRIXMODE.GL_MODELVIEW);
 
-        if (m_Projection == 0)
+        if (m_Projection == ViewportProjection.Orthographic)
         {
             SetOrthoFustrum();
         }
@@ -407,7 +407,7 @@ public class GLCamera : Camera
 
         Module1.glMatrixMode((UInt32)Module1.GLMATRIXMODE.GL_MODELVIEW);
 
-        if (m_Projection == 0)
+        if (m_Projection == ViewportProjection.Orthographic)
         {
             SetOrthoFustrum();
         }
@@ -440,7 +440,7 @@ public class GLCamera : Camera
                 xrot = xrot + (float)((YmouseMovement - m_lastMouseY) * rotateVelocity);
                 yrot = yrot + (float)((XmouseMovement - m_lastMouseX) * rotateVelocity);
 
-                if (m_Projection == 0)
+                if (m_Projection == ViewportProjection.Orthographic)
                 {
                     topClipPlane = camzoom + ypos;
                     botClipPlane = -camzoom + ypos;
@@ -516,7 +516,7 @@ public class GLCamera : Camera
     }
     public override void ApplyViewProjection(int width, int height)
     {
-        if (m_Projection == 0)
+        if (m_Projection == ViewportProjection.Orthographic)
         {
             SetProjectionOrtho3D();
         }
