@@ -340,15 +340,15 @@ namespace glRenderer
         public  OpenglViewport(int x, int y, int w, int h)
         {
             
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 InitializeViewComponent( x, y, w, h );
-                flag = true; // on failure, i clean up
+                initialized = true; // on failure, i clean up
             }
             finally
             {
-                if (!flag)
+                if (!initialized)
                 {
                     base.Dispose(true);
                 }
