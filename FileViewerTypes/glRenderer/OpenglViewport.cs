@@ -405,19 +405,15 @@ namespace glRenderer
          /// </summary>
          unsafe public void DrawFrame()
          {
-             bool camMoved = true; 
-
              SetContext(null);
 
              Module1.glClear(Module1.GL_DEPTH_BUFFER_BIT | Module1.GL_STENCIL_BUFFER_BIT | Module1.GL_COLOR_BUFFER_BIT);
 
              m_camera.ApplyViewProjection(this.Width, this.Height);
 
-             if (m_bZoomCam == camMoved )// camera zooming
+             if (m_bZoomCam == true )// camera zooming
              {
                  ScaleGrid();
-
-                 float scaledValue = (float) (m_Grid.m_fTotalGridWidth*2);
              }
 
              // Grid - move to the scene draw area
