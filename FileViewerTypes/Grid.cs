@@ -46,8 +46,8 @@ public class Grid
     public Grid()
     {
         m_GridColor = new Vector3(0.2f, 0.2f, 0.2f);
-        m_SubGridColor = new Vector3((float)m_GridColor.X * 2.5f, (float)m_GridColor.Y * 2.5f, (float)m_GridColor.Z * 2.5f);
-        m_MajGridColor = new Vector3((float)m_GridColor.X * 1.8f, (float)m_GridColor.Y * 1.8f, (float)m_GridColor.Z * 1.8f);
+        m_SubGridColor = new Vector3(m_GridColor.X * 2.5f, m_GridColor.Y * 2.5f, m_GridColor.Z * 2.5f);
+        m_MajGridColor = new Vector3(m_GridColor.X * 1.8f, m_GridColor.Y * 1.8f, m_GridColor.Z * 1.8f);
         m_GridAxis = GRID_XYPLANE;
         m_fGridlineSpacing = 1;
         m_fCurGridSpacing = m_fGridlineSpacing;
