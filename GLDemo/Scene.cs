@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Security;
 using GeometryInterface;
@@ -212,15 +213,15 @@ public class Scene
             model.DrawPickModeModel();
         }
     }
-    public void SetEditModeRotateOn(bool on)
+    public void SetEditModeRotateOn([MarshalAs(UnmanagedType.U1)] bool on)
     {
         this.m_bRotateSelSet = on;
     }
-    public void SetEditModeMoveOn(bool on)
+    public void SetEditModeMoveOn([MarshalAs(UnmanagedType.U1)] bool on)
     {
         this.m_bMoveSelSet = on;
     }
-    public void SetEditModeSelectOn(bool on)
+    public void SetEditModeSelectOn([MarshalAs(UnmanagedType.U1)] bool on)
     {
         this.m_bSelect = on;
     }

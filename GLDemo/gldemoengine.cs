@@ -33,6 +33,7 @@ public class gldemoengine
         m_bInitialized = true;
     }
 
+    [return: MarshalAs(UnmanagedType.U1)]
     public unsafe bool IsOpenGLExtensionSupported(byte* extensions, sbyte* szTargetExtension)
     {
         byte* where;
