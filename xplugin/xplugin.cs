@@ -195,7 +195,7 @@ namespace xplugin
 
             nameLength = _binreader.ReadInt32();
 
-            m_CurBytePosition = m_CurBytePosition + 4;
+            m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
             if (nameLength > 255)
             {
@@ -210,7 +210,7 @@ namespace xplugin
             {
                 char curChar = _binreader.ReadChar();
 
-                m_CurBytePosition = m_CurBytePosition + 1;
+                m_CurBytePosition = (int)(m_CurBytePosition + 1);
 
                 bldr.Append(curChar.ToString());
             }
@@ -329,13 +329,13 @@ namespace xplugin
                     for (int m = 0; m < numVertices; ++m)
                     {
                         x = _binreader.ReadSingle();
-                            m_CurBytePosition = m_CurBytePosition + 4;
+                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                         y = _binreader.ReadSingle();
-                            m_CurBytePosition = m_CurBytePosition + 4;
+                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                         z = _binreader.ReadSingle();
-                            m_CurBytePosition = m_CurBytePosition + 4;
+                            m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                         // convert to left handed coordinates
                         IModelRef.AddVertex(x, -z, y, 0);
@@ -355,22 +355,22 @@ namespace xplugin
                 int faceListCount = 0;
 
                 faceListCount = _binreader.ReadInt32();
-                m_CurBytePosition = m_CurBytePosition + 4;
+                m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                 numFaces = _binreader.ReadInt32();
-                m_CurBytePosition = m_CurBytePosition + 4;
+                m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                 for (j = 0; j < numFaces; ++j)
                 {
                     int curNumVertices = _binreader.ReadInt32();
-                    m_CurBytePosition = m_CurBytePosition + 4;
+                    m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                     vectorIndices = new System.Collections.Generic.List<int>();
 
                     for (k = 0; k < curNumVertices; ++k)
                     {
                         int curIndex = _binreader.ReadInt32();
-                        m_CurBytePosition = m_CurBytePosition + 4;
+                        m_CurBytePosition = (int)(m_CurBytePosition + 4);
 
                         vectorIndices.Add(curIndex);
                     }
